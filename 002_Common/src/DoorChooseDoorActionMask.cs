@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; it has no logic.
+/// </summary>
+public class DoorChooseDoorActionMask : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

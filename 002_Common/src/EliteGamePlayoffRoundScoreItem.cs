@@ -1,0 +1,56 @@
+using Common.Variable;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Engine.Games.CSEngine.Enums;
+using Engine.Games.CSEngine;
+using Common.Data.Datas;
+using Common.Settings;
+using Common.Message.Command;
+using HeavyDutyInspector;
+using Common.ChairController;
+using UnityEngine.UI;
+using Common.MatchTable;
+using Engine.Net;
+using Engine.Message;
+using Engine.Exceptions;
+using Common.Game.CSEngine.Enums;
+using Common.Variable;
+using MsgPack;
+using Cyrevio.UI;
+using Common.Match.Enums;
+using Newtonsoft.Json;
+using Common.Game.GameData;
+
+/// <summary>
+/// One playoff game score; its number is shown 1-based and a tap replays the game.
+/// </summary>
+public class EliteGamePlayoffRoundScoreItem : BasePage
+{
+    [Comment("場次", CommentType.Info)]
+    public Text TxIndex;
+    [Comment("比分", CommentType.Info)]
+    public Text TxScore;
+
+    private string _gameId;
+
+    public void SetData(string gameId, int index, int homeScore, int awayScore)
+    {
+        _gameId = gameId;
+        TxIndex.text = string.Format("第{0}場", index + 1);
+
+        // On a tie, the home-win format is used.
+        if (homeScore >= awayScore)
+        {
+            TxScore.text = string.Format(EliteController.LEFT_WIN_COLOR, homeScore, awayScore);
+        }
+        else
+        {
+            TxScore.text = string.Format(EliteController.RIGHT_WIN_COLOR, homeScore, awayScore);
+        }
+    }
+
+    public void WatchGame()
+    {
+        StartCoroutine(EliteController.WatchEliteGame(_gameId));
+    }
+}

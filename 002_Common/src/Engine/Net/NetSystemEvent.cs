@@ -1,0 +1,21 @@
+#region Header
+/**
+ * 系統連線的事件
+ *
+ *
+ * @file NetSystemEvent.cs
+ */
+#endregion Header
+
+using UnityEngine;
+
+namespace Engine.Net
+{
+	/// <summary>
+	/// 
+	/// </summary>
+	public class NetSystemEvent : NetBaseEvent<Json>
+	{
+
+	}
+}

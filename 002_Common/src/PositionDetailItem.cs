@@ -1,0 +1,27 @@
+using Common.Settings;
+using Common.Model;
+using Engine;
+using Engine.Utility;
+using Common.Data;
+using DataProxy;
+using UnityEngine.UI;
+using Engine.Net;
+using P31RestKit;
+
+/// <summary>
+/// Row for one position holder; Remove and UpdateItem do nothing.
+/// </summary>
+public class PositionDetailItem : UnityEngine.MonoBehaviour {
+
+	public Button _btnRemove;
+	public Text _txtTitle;
+	public Text _txtName;
+
+	public void Remove(){
+
+	}
+
+	public void UpdateItem(){
+				
+	}
+}

@@ -1,0 +1,30 @@
+using Engine.Net;
+using Engine.Utility;
+using System.Collections.Generic;
+
+public class RID153Request : BaseRequest
+{
+    /// <summary>
+    /// Request 153 sends no parameters. Its debug reply echoes the rid along with a random status.
+    /// </summary>
+    public RID153Request()
+    {
+    }
+
+    [JsonIgnore]
+    public override int Rid
+    {
+        get { return 153; }
+    }
+
+    public override Json GetDebugData()
+    {
+        Json ret = new Json();
+        ret["status"] = RandomEx.GetInt(0, 10);
+        ret["data"] = new Dictionary<string, object>
+        {
+            {"rid", Rid},
+        };
+        return ret;
+    }
+}
