@@ -5,13 +5,8 @@ using System.Globalization;
 using System.Text;
 using System.Xml.Serialization;
 using Cyrevio;
-using Cyrevio.Events;
-using Cyrevio.LayerSystem;
-using ZalsaRo.Loading;
 using UnityEngine;
 using Engine;
-using Engine.LayerSystem;
-using Engine.Resource;
 using Engine.Utility;
 
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
@@ -668,8 +663,9 @@ public class TimerEx
                             int shoot = (int)(pass / t.stepTime);
                             float delta = t.stepTime * shoot;
                             t.callback(delta);
-                            // prevTime moves to now plus the leftover time, here 0.05.
-                            t.prevTime = now + (pass - delta);
+                            // prevTime moves to now less the leftover time, here 0.05, so
+                            // the leftover counts towards the next step.
+                            t.prevTime = now - (pass - delta);
                         }
                     }
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using Engine.Utility;
 
 namespace TELDALOR
 {
@@ -139,7 +140,7 @@ namespace TELDALOR
 			return _sock != null && _sock.Connected;
 		}
 
-		public bool Call(string func, object[] args)
+		public bool Call(string func, params object[] args)
 		{
 			Json message = (Json)new Dictionary<string, object>() { { "func", func }, { "args", args } };
 			byte[] payload = Encoding.UTF8.GetBytes(message.ToString());
@@ -186,7 +187,7 @@ namespace TELDALOR
 			}
 			try
 			{
-				if (Recv() > 0)
+				if (Recv() >= 0)
 				{
 					Dispatch();
 				}
@@ -250,8 +251,7 @@ namespace TELDALOR
 		}
 
 		/// <summary>
-		/// Handles at most one complete frame per call, so leftover frames wait for later Runs that
-		/// receive more data.
+		/// Handles at most one complete frame per call, so leftover frames wait for the next Runs.
 		/// </summary>
 		protected void Dispatch()
 		{

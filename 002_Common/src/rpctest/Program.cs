@@ -1,6 +1,7 @@
 using System;
 using TELDALOR;
 using System.Threading;
+using Engine.Utility;
 
 namespace rpctest
 {
@@ -10,7 +11,13 @@ namespace rpctest
         {
             // Runs the RPC client forever; Run is polled about every millisecond, since Sleep(1)
             // keeps the loop from spinning a whole core.
-            RPC rpc  = new RPC("192.168.7.57",9955,true,65535);
+            // The chat server's host and port may be given as arguments; the default is the
+            // game's own server.
+            RPC rpc  = new RPC(args.Length > 0 ? args[0] : "192.168.7.57",args.Length > 1 ? int.Parse(args[1]) : 9955,true,65535);
+            rpc.OnConnect = OnConnect;
+            rpc.OnDisconnect = OnDisconnect;
+            rpc.Register("chat", RpcChat);
+            rpc.Register("sys_msg", RpcSysMsg);
 
             while (true)
             {

@@ -1,0 +1,383 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Engine.Utility
+{
+	/// <summary>
+	/// The game's JSON value: null, a bool, a number, a string, an array or an object. Indexers
+	/// give null for a missing key or index, and grow the value when set.
+	/// </summary>
+	public class Json : IEnumerable<Json>
+	{
+		private object _value;
+		private List<Json> _array;
+		private Dictionary<string, Json> _object;
+
+		public Json()
+		{
+		}
+
+		/// <summary>
+		/// Parses JSON text; throws on text that is not JSON.
+		/// </summary>
+		public static Json Parse(string text)
+		{
+			JsonTextReader reader = new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None };
+			Json json = FromToken(JToken.ReadFrom(reader));
+			if (reader.Read())
+			{
+				throw new JsonReaderException("Additional text after the JSON value.");
+			}
+			return json;
+		}
+
+		/// <summary>
+		/// Builds the value of an object: its public fields and readable properties under their
+		/// JsonName, less the JsonIgnore ones; lists and arrays become arrays, dictionaries objects.
+		/// </summary>
+		public static Json Parse(object obj)
+		{
+			if (obj == null || obj is Json)
+			{
+				return (Json)obj;
+			}
+			Json json = new Json();
+			if (obj is string || obj is bool)
+			{
+				json._value = obj;
+			}
+			else if (obj is Enum)
+			{
+				json._value = Convert.ToInt64(obj);
+			}
+			else if (obj is float)
+			{
+				json._value = double.Parse(((float)obj).ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+			}
+			else if (obj is double || obj is decimal)
+			{
+				json._value = Convert.ToDouble(obj);
+			}
+			else if (obj is IConvertible)
+			{
+				json._value = Convert.ToInt64(obj);
+			}
+			else if (obj is IDictionary)
+			{
+				json._object = new Dictionary<string, Json>();
+				foreach (DictionaryEntry entry in (IDictionary)obj)
+				{
+					json._object[entry.Key.ToString()] = Parse(entry.Value);
+				}
+			}
+			else if (obj is IEnumerable)
+			{
+				json._array = new List<Json>();
+				foreach (object item in (IEnumerable)obj)
+				{
+					json._array.Add(Parse(item));
+				}
+			}
+			else
+			{
+				json._object = new Dictionary<string, Json>();
+				foreach (MemberInfo member in obj.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
+				{
+					FieldInfo field = member as FieldInfo;
+					PropertyInfo property = member as PropertyInfo;
+					if ((field == null && (property == null || property.GetGetMethod() == null || property.GetIndexParameters().Length > 0))
+						|| member.IsDefined(typeof(JsonIgnoreAttribute), true))
+					{
+						continue;
+					}
+					JsonNameAttribute alias = (JsonNameAttribute)member.GetCustomAttribute(typeof(JsonNameAttribute), true);
+					json._object[alias == null ? member.Name : alias.AliasName] = Parse(field != null ? field.GetValue(obj) : property.GetValue(obj, null));
+				}
+			}
+			return json;
+		}
+
+		/// <summary>
+		/// The JSON text of a value; compact leaves out all white space, else it is indented.
+		/// </summary>
+		public static string Stringify(Json json, bool compact)
+		{
+			return json == null ? "null" : json.ToToken().ToString(compact ? Formatting.None : Formatting.Indented);
+		}
+
+		public override string ToString()
+		{
+			return Stringify(this, true);
+		}
+
+		public bool IsArray
+		{
+			get { return _array != null; }
+			set
+			{
+				if (value && _array == null)
+				{
+					_array = _object == null ? new List<Json>() : new List<Json>(_object.Values);
+					_object = null;
+					_value = null;
+				}
+				else if (!value && _array != null)
+				{
+					_object = new Dictionary<string, Json>();
+					for (int i = 0; i < _array.Count; i++)
+					{
+						_object[i.ToString()] = _array[i];
+					}
+					_array = null;
+				}
+			}
+		}
+
+		public int Count
+		{
+			get { return _array != null ? _array.Count : _object != null ? _object.Count : 0; }
+		}
+
+		public string[] Keys
+		{
+			get { return _object == null ? new string[0] : new List<string>(_object.Keys).ToArray(); }
+		}
+
+		public bool ContainsKey(string key)
+		{
+			return _object != null && _object.ContainsKey(key);
+		}
+
+		public Json this[string key]
+		{
+			get
+			{
+				Json item;
+				return _object != null && _object.TryGetValue(key, out item) ? item : null;
+			}
+			set
+			{
+				if (_object == null)
+				{
+					_object = new Dictionary<string, Json>();
+					_array = null;
+					_value = null;
+				}
+				_object[key] = value;
+			}
+		}
+
+		public Json this[int index]
+		{
+			get
+			{
+				if (_object != null)
+				{
+					return this[index.ToString()];
+				}
+				return _array != null && index >= 0 && index < _array.Count ? _array[index] : null;
+			}
+			set
+			{
+				if (_object != null)
+				{
+					this[index.ToString()] = value;
+					return;
+				}
+				IsArray = true;
+				while (_array.Count <= index)
+				{
+					_array.Add(null);
+				}
+				_array[index] = value;
+			}
+		}
+
+		public int IntValue
+		{
+			get { return (int)DoubleValue; }
+		}
+
+		public long LongValue
+		{
+			get { return _value is long ? (long)_value : (long)DoubleValue; }
+		}
+
+		public float FloatValue
+		{
+			get { return (float)DoubleValue; }
+		}
+
+		/// <summary>
+		/// A number, a numeric string, or 1 for true; anything else is 0.
+		/// </summary>
+		public double DoubleValue
+		{
+			get
+			{
+				double number;
+				if (_value is bool)
+				{
+					return (bool)_value ? 1 : 0;
+				}
+				if (_value is string)
+				{
+					return double.TryParse((string)_value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : 0;
+				}
+				return _value == null ? 0 : Convert.ToDouble(_value);
+			}
+		}
+
+		/// <summary>
+		/// A string as it is; null as null; any other value as its JSON text.
+		/// </summary>
+		public string StringValue
+		{
+			get
+			{
+				if (_value is string || (_value == null && _array == null && _object == null))
+				{
+					return (string)_value;
+				}
+				return ToString();
+			}
+		}
+
+		/// <summary>
+		/// False for null, 0, an empty string, "false", "0" and an empty array or object.
+		/// </summary>
+		public bool BoolValue
+		{
+			get
+			{
+				if (_value is bool)
+				{
+					return (bool)_value;
+				}
+				if (_value is string)
+				{
+					string text = (string)_value;
+					return text.Length > 0 && text != "false" && text != "0";
+				}
+				return _value != null ? DoubleValue != 0 : Count > 0;
+			}
+		}
+
+		public IEnumerator<Json> GetEnumerator()
+		{
+			IEnumerable<Json> items = _array ?? (IEnumerable<Json>)(_object == null ? null : _object.Values) ?? new Json[0];
+			return items.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		public static implicit operator Json(int value)
+		{
+			return Parse(value);
+		}
+
+		public static implicit operator Json(float value)
+		{
+			return Parse(value);
+		}
+
+		public static implicit operator Json(bool value)
+		{
+			return Parse(value);
+		}
+
+		public static implicit operator Json(string value)
+		{
+			return Parse((object)value);
+		}
+
+		public static implicit operator Json(Dictionary<string, object> value)
+		{
+			return Parse((object)value);
+		}
+
+		public static explicit operator int(Json json)
+		{
+			return json.IntValue;
+		}
+
+		public static explicit operator float(Json json)
+		{
+			return json.FloatValue;
+		}
+
+		public static explicit operator bool(Json json)
+		{
+			return json.BoolValue;
+		}
+
+		public static explicit operator string(Json json)
+		{
+			return json == null ? null : json.StringValue;
+		}
+
+		private static Json FromToken(JToken token)
+		{
+			Json json = new Json();
+			switch (token.Type)
+			{
+				case JTokenType.Object:
+					json._object = new Dictionary<string, Json>();
+					foreach (JProperty property in ((JObject)token).Properties())
+					{
+						json._object[property.Name] = FromToken(property.Value);
+					}
+					break;
+				case JTokenType.Array:
+					json._array = new List<Json>();
+					foreach (JToken item in (JArray)token)
+					{
+						json._array.Add(FromToken(item));
+					}
+					break;
+				case JTokenType.Integer:
+					json._value = ((JValue)token).Value is long ? ((JValue)token).Value : token.Value<double>();
+					break;
+				case JTokenType.Float:
+					json._value = token.Value<double>();
+					break;
+				case JTokenType.Null:
+				case JTokenType.Undefined:
+					break;
+				default:
+					json._value = ((JValue)token).Value is bool ? ((JValue)token).Value : token.ToString();
+					break;
+			}
+			return json;
+		}
+
+		private JToken ToToken()
+		{
+			if (_array != null)
+			{
+				JArray array = new JArray();
+				_array.ForEach(item => array.Add(item == null ? JValue.CreateNull() : item.ToToken()));
+				return array;
+			}
+			if (_object != null)
+			{
+				JObject obj = new JObject();
+				foreach (KeyValuePair<string, Json> pair in _object)
+				{
+					obj[pair.Key] = pair.Value == null ? JValue.CreateNull() : pair.Value.ToToken();
+				}
+				return obj;
+			}
+			return new JValue(_value);
+		}
+	}
+}
