@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class BundleDataRequest : BaseDataRequest
 {
-    public BundleDataRequest(string key, int ver, string[] objectKeys = null)
+    public BundleDataRequest(string key, int ver, params string[] objectKeys)
         : base(key,ver)
     {
         ObjectKeys = objectKeys;

@@ -13,7 +13,7 @@ public static class RectTransformExtension
 		var right = -(trans.sizeDelta.x + trans.anchoredPosition.x);
 		var bottom = trans.anchoredPosition.y - trans.sizeDelta.y;
 
-		return new AnchorPosition(left, top, right, bottom);
+		return new AnchorPosition(left, right, top, bottom);
 	}
 
 	public static void ExSetAnchorPosition(this RectTransform trans, AnchorPosition pos)

@@ -1,5 +1,6 @@
 using Cyrevio.Utils;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// Holds encrypted settings bytes; each read of DecryptedJson decrypts and parses again.

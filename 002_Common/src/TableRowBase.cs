@@ -1,3 +1,4 @@
+using Engine.Utility;
 /// <summary>
 /// Wraps a Json table; SetData keeps the given object itself and does not copy it.
 /// </summary>

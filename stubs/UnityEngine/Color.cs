@@ -20,6 +20,16 @@ namespace UnityEngine
 			this.a = a;
 		}
 
+		public static Color black
+		{
+			get { return new Color(0, 0, 0, 1); }
+		}
+
+		public static Color white
+		{
+			get { return new Color(1, 1, 1, 1); }
+		}
+
 		public override string ToString()
 		{
 			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);

@@ -16,9 +16,29 @@ namespace UnityEngine
 	{
 		internal bool destroyed;
 
-		public string name { get; set; }
+		public virtual string name { get; set; }
 
 		public HideFlags hideFlags { get; set; }
+
+		/// <summary>
+		/// Copies an object: a GameObject with copies of its components and its children, each
+		/// copy woken as a new object is.
+		/// </summary>
+		public static Object Instantiate(Object original)
+		{
+			if (original == null)
+			{
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			}
+			GameObject go = original as GameObject ?? ((Component)original).gameObject;
+			GameObject copy = go.Clone(null);
+			return original is GameObject ? copy : (Object)copy.GetComponent(original.GetType());
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Instantiate((Object)original);
+		}
 
 		public static void Destroy(Object obj)
 		{
@@ -58,6 +78,11 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
+		public static implicit operator bool(Object obj)
+		{
+			return obj != null;
+		}
+
 		public override bool Equals(object other)
 		{
 			return other is Object ? this == (Object)other : other == null && destroyed;
@@ -76,6 +101,7 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
+		private static readonly List<GameObject> _all = new List<GameObject>();
 		private readonly List<Component> _components = new List<Component>();
 
 		public GameObject() : this("New Game Object")
@@ -86,6 +112,10 @@ namespace UnityEngine
 		{
 			this.name = name;
 			activeSelf = true;
+			tag = "Untagged";
+			transform = new Transform { gameObject = this };
+			_components.Add(transform);
+			_all.Add(this);
 			foreach (Type type in components)
 			{
 				AddComponent(type);
@@ -93,6 +123,15 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get; private set; }
+
+		public bool activeInHierarchy
+		{
+			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+
+		public string tag { get; set; }
+
+		public Transform transform { get; private set; }
 
 		public GameObject gameObject
 		{
@@ -104,10 +143,36 @@ namespace UnityEngine
 			activeSelf = value;
 		}
 
+		/// <summary>
+		/// A RectTransform takes the place of the plain Transform, keeping its place in the
+		/// hierarchy.
+		/// </summary>
 		public Component AddComponent(Type type)
 		{
+			if (typeof(Transform).IsAssignableFrom(type) && type.IsInstanceOfType(transform))
+			{
+				return transform;
+			}
 			Component component = (Component)Activator.CreateInstance(type, true);
 			component.gameObject = this;
+			if (component is Transform)
+			{
+				Transform old = transform;
+				transform = (Transform)component;
+				_components[_components.IndexOf(old)] = transform;
+				transform.localPosition = old.localPosition;
+				transform._parent = old._parent;
+				if (old._parent != null)
+				{
+					old._parent._children[old._parent._children.IndexOf(old)] = transform;
+				}
+				foreach (Transform child in old._children)
+				{
+					child._parent = transform;
+				}
+				transform._children.AddRange(old._children);
+				return transform;
+			}
 			_components.Add(component);
 			component.OnAdded();
 			return component;
@@ -129,9 +194,72 @@ namespace UnityEngine
 			return component == null ? default(T) : (T)component;
 		}
 
+		/// <summary>
+		/// Finds an active object by its name, or by a path of names from a root object.
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			string[] path = name.Trim('/').Split(new[] { '/' }, 2);
+			GameObject found = _all.Find(g => g.activeInHierarchy && g.name == path[0] && (path.Length == 1 || g.transform.parent == null));
+			if (found != null && path.Length > 1)
+			{
+				Transform child = found.transform.Find(path[1]);
+				found = child == null ? null : child.gameObject;
+			}
+			return found;
+		}
+
+		internal GameObject Clone(Transform parent)
+		{
+			GameObject copy = new GameObject(name + (parent == null ? "(Clone)" : ""));
+			copy.tag = tag;
+			copy.activeSelf = activeSelf;
+			copy.transform.SetParent(parent, false);
+			foreach (Component component in _components)
+			{
+				if (component is Transform)
+				{
+					copy.AddComponent(component.GetType());
+					copy.transform.localPosition = component.transform.localPosition;
+					copy.transform.localScale = component.transform.localScale;
+					continue;
+				}
+				Component clone = (Component)component.MemberwiseCloneComponent();
+				clone.gameObject = copy;
+				copy._components.Add(clone);
+				clone.OnAdded();
+			}
+			foreach (Transform child in transform)
+			{
+				child.gameObject.Clone(copy.transform);
+			}
+			return copy;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return _components.FindAll(c => !c.destroyed && c is T).ConvertAll(c => (T)(object)c).ToArray();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			T found = GetComponent<T>();
+			for (int i = 0; found == null && i < transform.childCount; i++)
+			{
+				found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
+			}
+			return found;
+		}
+
 		internal override void OnDestroyed()
 		{
 			base.OnDestroyed();
+			_all.Remove(this);
+			transform.SetParent(null, false);
+			foreach (Transform child in transform)
+			{
+				child.gameObject.OnDestroyed();
+			}
 			_components.ForEach(c => c.OnDestroyed());
 		}
 	}
@@ -140,13 +268,42 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 
+		public Transform transform
+		{
+			get { return gameObject.transform; }
+		}
+
+		public override string name
+		{
+			get { return gameObject == null ? base.name : gameObject.name; }
+			set { gameObject.name = value; }
+		}
+
+		public string tag
+		{
+			get { return gameObject.tag; }
+			set { gameObject.tag = value; }
+		}
+
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
 		}
 
+		public T GetComponentInChildren<T>()
+		{
+			return gameObject.GetComponentInChildren<T>();
+		}
+
 		internal virtual void OnAdded()
 		{
+		}
+
+		internal object MemberwiseCloneComponent()
+		{
+			Component clone = (Component)MemberwiseClone();
+			clone.destroyed = false;
+			return clone;
 		}
 	}
 
@@ -162,7 +319,7 @@ namespace UnityEngine
 
 		public bool isActiveAndEnabled
 		{
-			get { return _enabled && gameObject.activeSelf; }
+			get { return _enabled && gameObject.activeInHierarchy; }
 		}
 	}
 

@@ -1,3 +1,4 @@
+using Engine.Utility;
 namespace Engine.IAP
 {
     public class IAPTransactionStruct

@@ -10,6 +10,7 @@
 
 using System;
 using UnityEngine;
+using Engine.Utility;
 
 namespace Engine.Net
 {

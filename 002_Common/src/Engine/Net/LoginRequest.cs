@@ -9,6 +9,7 @@
 
 using System.Collections.Generic;
 using UnityEngine;
+using Engine.Utility;
 
 namespace Engine.Net
 {

@@ -14,6 +14,7 @@ using UnityEngine;
 using Engine.Loader;
 using Engine.Net;
 using Engine.Net.Generic;
+using Engine.Utility;
 
 namespace Engine.Net
 	{

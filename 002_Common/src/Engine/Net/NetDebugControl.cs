@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Engine.Utility;
 
 namespace Engine.Net
 {
@@ -45,7 +46,7 @@ namespace Engine.Net
 			{
 				// The receive event is raised before the result is set, so listeners see it ahead
 				// of any result handler.
-				NetBaseEvent<NetConnectEvent>.DispatchEvent(new NetConnectEvent(NetConnectType.EVENT_TYPE_RECVREQUEST_ONE, req.Key));
+				NetBaseEvent<NetConnectEvent>.DispatchEvent(new NetConnectEvent(NetConnectType.EVENT_TYPE_RECVREQUEST_ONE, new object[]{ req.Key }));
 				Json debugResult = req.Value.Request.GetDebugData();
 				req.Value.SetResultData(debugResult);
 			}

@@ -8,6 +8,7 @@
 #endregion Header
 
 using UnityEngine;
+using Engine.Utility;
 
 namespace Engine.Net
 {

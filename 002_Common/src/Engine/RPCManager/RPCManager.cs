@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using TELDALOR;
+using Engine.Utility;
 
 namespace Engine.RPCManager
 {

@@ -4,6 +4,7 @@ using System.IO;
 using Engine.Loader;
 using Engine.Stage;
 using UnityEngine;
+using Engine.Utility;
 
 namespace Engine.Settings
 {

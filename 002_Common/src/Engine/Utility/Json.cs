@@ -154,6 +154,21 @@ namespace Engine.Utility
 			return _object != null && _object.ContainsKey(key);
 		}
 
+		public bool ContainsKey(int key)
+		{
+			return ContainsKey(key.ToString());
+		}
+
+		/// <summary>
+		/// Builds a value of the given type: arrays and lists from an array, dictionaries from an
+		/// object, a class's public fields and properties from the keys of their JsonName or name,
+		/// enums from their numbers and bools as BoolValue reads them.
+		/// </summary>
+		public T ConvertTo<T>()
+		{
+			return (T)ConvertTo(typeof(T));
+		}
+
 		public Json this[string key]
 		{
 			get
@@ -323,6 +338,88 @@ namespace Engine.Utility
 		public static explicit operator string(Json json)
 		{
 			return json == null ? null : json.StringValue;
+		}
+
+		private static object ConvertTo(Json json, Type type)
+		{
+			if (json == null || (json._value == null && json._array == null && json._object == null && type != typeof(Json)))
+			{
+				return type.IsValueType ? Activator.CreateInstance(type) : null;
+			}
+			return json.ConvertTo(type);
+		}
+
+		private object ConvertTo(Type type)
+		{
+			if (type == typeof(Json) || type == typeof(object))
+			{
+				return this;
+			}
+			if (type == typeof(string))
+			{
+				return StringValue;
+			}
+			if (type == typeof(bool))
+			{
+				return BoolValue;
+			}
+			if (type.IsEnum)
+			{
+				return Enum.ToObject(type, LongValue);
+			}
+			if (type.IsPrimitive || type == typeof(decimal))
+			{
+				return Convert.ChangeType(_value is long ? _value : DoubleValue, type, CultureInfo.InvariantCulture);
+			}
+			if (type.IsArray)
+			{
+				Array array = Array.CreateInstance(type.GetElementType(), Count);
+				int index = 0;
+				foreach (Json item in this)
+				{
+					array.SetValue(ConvertTo(item, type.GetElementType()), index++);
+				}
+				return array;
+			}
+			object obj = Activator.CreateInstance(type, true);
+			if (obj is IDictionary)
+			{
+				Type[] types = type.GetGenericArguments();
+				foreach (string key in Keys)
+				{
+					((IDictionary)obj)[Convert.ChangeType(key, types[0], CultureInfo.InvariantCulture)] = ConvertTo(_object[key], types[1]);
+				}
+			}
+			else if (obj is IList)
+			{
+				foreach (Json item in this)
+				{
+					((IList)obj).Add(ConvertTo(item, type.GetGenericArguments()[0]));
+				}
+			}
+			else
+			{
+				foreach (MemberInfo member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public))
+				{
+					FieldInfo field = member as FieldInfo;
+					PropertyInfo property = member as PropertyInfo;
+					JsonNameAttribute alias = (JsonNameAttribute)member.GetCustomAttribute(typeof(JsonNameAttribute), true);
+					string key = alias == null ? member.Name : alias.AliasName;
+					if (!ContainsKey(key))
+					{
+						continue;
+					}
+					if (field != null)
+					{
+						field.SetValue(obj, ConvertTo(_object[key], field.FieldType));
+					}
+					else if (property != null && property.GetSetMethod() != null && property.GetIndexParameters().Length == 0)
+					{
+						property.SetValue(obj, ConvertTo(_object[key], property.PropertyType), null);
+					}
+				}
+			}
+			return obj;
 		}
 
 		private static Json FromToken(JToken token)

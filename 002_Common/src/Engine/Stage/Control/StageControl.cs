@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Engine.Assets;
 using System.Collections.Generic;
 using Engine;
 

@@ -1,0 +1,43 @@
+/// <summary>
+/// Resource item types. The server and the package table send the type as its number, and 0
+/// (NONE) is no item.
+/// </summary>
+public enum ResourceItemType
+{
+	NONE = 0,
+	GOLD,
+	MONEY,
+	STAMINA,
+	SEAL,
+	FOOD,
+	FOOD_EXTRA_TIME,
+	EXP,
+	CONSUME,
+	CARD,
+	CHIP_SET,
+	ITEM_UP,
+	PACK,
+	PLAYER_CARD,
+	JADE1,
+	JADE2,
+	JADE3,
+	JADE4,
+	GOLD_GLOVE,
+	CARD_SLOT,
+	SEASON_TICKET,
+	STAMINA_EXTRA_TIME,
+	SEAL_EXTRA_TIME,
+	FESTIVAL_TOKEN,
+	CHIP,
+	GOLD_CHIP,
+	SILVER_CHIP,
+	DG_SCORE,
+	GOLD_GLOVE_CHIP,
+	EXPLOIT,
+	WAR_FLAG,
+	PVP_REWARD,
+	VIP_MONTH,
+	ELITE_TOKEN,
+	EXPLORE,
+	EXPLORE_EXTRA_TIME,
+}

@@ -1,0 +1,149 @@
+// Stand-in for UnityEngine's Transform and RectTransform: a hierarchy of children with local positions; nothing is laid out.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform _parent;
+		internal readonly List<Transform> _children = new List<Transform>();
+
+		public Transform()
+		{
+			localScale = Vector3.one;
+		}
+
+		public Transform parent
+		{
+			get { return _parent; }
+			set { SetParent(value); }
+		}
+
+		public Transform root
+		{
+			get { return _parent == null ? this : _parent.root; }
+		}
+
+		public int childCount
+		{
+			get { return _children.Count; }
+		}
+
+		public Vector3 localPosition { get; set; }
+
+		public Vector3 localScale { get; set; }
+
+		/// <summary>
+		/// The position in the world: the local positions up the hierarchy added together.
+		/// </summary>
+		public Vector3 position
+		{
+			get { return _parent == null ? localPosition : _parent.position + localPosition; }
+			set { localPosition = _parent == null ? value : value - _parent.position; }
+		}
+
+		public void SetParent(Transform parent)
+		{
+			SetParent(parent, true);
+		}
+
+		public void SetParent(Transform parent, bool worldPositionStays)
+		{
+			Vector3 world = position;
+			if (_parent != null)
+			{
+				_parent._children.Remove(this);
+			}
+			_parent = parent;
+			if (parent != null)
+			{
+				parent._children.Add(this);
+			}
+			if (worldPositionStays)
+			{
+				position = world;
+			}
+		}
+
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
+
+		public int GetSiblingIndex()
+		{
+			return _parent == null ? 0 : _parent._children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (_parent != null)
+			{
+				_parent._children.Remove(this);
+				_parent._children.Insert(Math.Max(0, Math.Min(index, _parent._children.Count)), this);
+			}
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public Transform GetChild(int index)
+		{
+			return _children[index];
+		}
+
+		/// <summary>
+		/// Finds a descendant by its path of names, such as "Panel/Button".
+		/// </summary>
+		public Transform Find(string name)
+		{
+			Transform found = this;
+			foreach (string part in name.Split('/'))
+			{
+				found = found._children.Find(c => c.gameObject.name == part);
+				if (found == null)
+				{
+					return null;
+				}
+			}
+			return found;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<Transform>(_children).GetEnumerator();
+		}
+	}
+
+	public class RectTransform : Transform
+	{
+		public RectTransform()
+		{
+			anchorMin = anchorMax = pivot = new Vector2(0.5f, 0.5f);
+			sizeDelta = new Vector2(100, 100);
+		}
+
+		public Vector2 anchorMin { get; set; }
+
+		public Vector2 anchorMax { get; set; }
+
+		public Vector2 pivot { get; set; }
+
+		public Vector2 sizeDelta { get; set; }
+
+		public Vector2 anchoredPosition
+		{
+			get { return localPosition; }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+	}
+}
