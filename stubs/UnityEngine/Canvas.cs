@@ -60,6 +60,7 @@ namespace UnityEngine
 		}
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public bool pixelPerfect { get; set; }
@@ -76,6 +77,11 @@ namespace UnityEngine
 	/// </summary>
 	public sealed class Sprite : Object
 	{
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture };
+		}
+
 		public Texture2D texture { get; internal set; }
 	}
 }

@@ -153,6 +153,13 @@ namespace UnityEngine
 			{
 				return transform;
 			}
+			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				if (GetComponent(require.m_Type0) == null)
+				{
+					AddComponent(require.m_Type0);
+				}
+			}
 			Component component = (Component)Activator.CreateInstance(type, true);
 			component.gameObject = this;
 			if (component is Transform)
