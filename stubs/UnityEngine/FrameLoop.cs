@@ -10,10 +10,16 @@ namespace UnityEngine
 	{
 		private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+		private static readonly List<Object> _destroyed = new List<Object>();
 
 		internal static void Add(MonoBehaviour behaviour)
 		{
 			_behaviours.Add(behaviour);
+		}
+
+		internal static void DestroyAtEndOfFrame(Object obj)
+		{
+			_destroyed.Add(obj);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -70,6 +76,11 @@ namespace UnityEngine
 				}
 			}
 			_coroutines.RemoveAll(c => c.done);
+			foreach (Object obj in _destroyed.ToArray())
+			{
+				Object.DestroyImmediate(obj);
+			}
+			_destroyed.Clear();
 		}
 
 		/// <summary>

@@ -40,9 +40,15 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original);
 		}
 
+		/// <summary>
+		/// The object is destroyed at the end of the frame.
+		/// </summary>
 		public static void Destroy(Object obj)
 		{
-			DestroyImmediate(obj);
+			if (obj != null)
+			{
+				FrameLoop.DestroyAtEndOfFrame(obj);
+			}
 		}
 
 		public static void DestroyImmediate(Object obj)

@@ -28,6 +28,17 @@ namespace UnityEngine
 
 	public static class Resources
 	{
+		private static readonly System.Collections.Generic.Dictionary<string, Object> _assets = new System.Collections.Generic.Dictionary<string, Object>();
+
+		/// <summary>
+		/// Puts an asset, such as a prefab a test builds, where Load finds it, as a file in a
+		/// Resources folder would be.
+		/// </summary>
+		public static void Place(string path, Object asset)
+		{
+			_assets[path] = asset;
+		}
+
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
@@ -35,6 +46,11 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			Object asset;
+			if (_assets.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
+			{
+				return asset;
+			}
 			return Placeholder(path, systemTypeInstance);
 		}
 

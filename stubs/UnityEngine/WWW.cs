@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW and WWWForm: a real HTTP request that a coroutine waits on.
+// Stand-in for UnityEngine.WWW and WWWForm: a real HTTP request, or a read of a file:// address, that a coroutine waits on.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -148,6 +148,12 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (url.StartsWith("file://"))
+				{
+					_bytes = System.IO.File.ReadAllBytes(new Uri(url).LocalPath);
+					_isDone = true;
+					return;
+				}
 				HttpRequestMessage request = new HttpRequestMessage(method, url) { Content = content };
 				foreach (KeyValuePair<string, string> header in headers ?? new Dictionary<string, string>())
 				{

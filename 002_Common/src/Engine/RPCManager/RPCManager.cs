@@ -40,6 +40,7 @@ namespace Engine.RPCManager
 			_rpc.OnConnect = OnConnect;
 			_rpc.OnDisconnect = OnDisconnect;
 			OnLogin = onLoginFun;
+			_rpc.Connect();
 			CoroutineEx.StartCoroutine(Run());
 		}
 
@@ -85,7 +86,7 @@ namespace Engine.RPCManager
 /// </summary>
 /// <param name="protocolSend"></param> 封包型態列舉
 /// <param name="args"></param> 要送的資料列表
-		public static void Send(RPCSendProtocol protocolSend, object[] args)
+		public static void Send(RPCSendProtocol protocolSend, params object[] args)
 		{
 			if(_rpc != null)
 			{
