@@ -1,13 +1,8 @@
-using Common.Common.Settings;
-using Common.Data.Datas;
-using Common.Managers;
-using DecayObject;
+using static Common.Data.Datas;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Settings;
-using Common.Misc;
-using Common.Misc.New;
 
     /// <summary>
     /// List entry for a timed event campaign. It subscribes to the war timer events for as long as

@@ -1,4 +1,3 @@
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,7 +32,7 @@ public class ActivityAdRow : MonoBehaviour
         }
 
         _data = data;
-        ImgAd.ExSetTexture(string.Format(AD_PATH, data.Pic));
+        ImgAd.ExSetTexture(string.Format(AD_PATH, data.Pic), 1);
         TxTitle.text = data.Title;
         TxContent.text = data.Content;
         TxTime.text = string.Format(TIME_STRING, data.ActivityTime);

@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using Common.Data;
 using Engine;
 using Engine.Net;
 using Engine.Stage;
@@ -46,7 +46,7 @@ public class ActivityController : BaseStage
             }
 
             yield return CoroutineEx.StartCoroutine(RequestAds());
-            if (ActivityData.AdData.Ads.Count <= 0)
+            if (Datas.ActivityData.AdData.Ads.Count <= 0)
             {
                 yield break;
             }
@@ -157,13 +157,13 @@ public class ActivityController : BaseStage
     {
         // Ads are fetched only when the cached data has expired; on a failed request the old data
         // stays.
-        if (ActivityData.IsExpire)
+        if (Datas.ActivityData.IsExpire)
         {
-            var req = new RID90Request(ActivityData.GetOwnAdIds());
+            var req = new RID90Request(Datas.ActivityData.GetOwnAdIds());
             yield return NetManager.Send(req);
             if (req.Status == StatusCode.解析完成)
             {
-                ActivityData.SetAdData(req.Result);
+                Datas.ActivityData.SetAdData(req.Result);
             }
         }
     }
@@ -228,7 +228,7 @@ public class ActivityController : BaseStage
         // The rows are filled only after the stage has been placed in the scene.
         yield return new WaitForSeconds(0.5f);
         // 尚未加到場景
-        AdContent.ChildCount = ActivityData.AdData.Ads.Count;
+        AdContent.ChildCount = Datas.ActivityData.AdData.Ads.Count;
         TxCount.text = AdContent.ChildCount.ToString();
     }
 
@@ -244,6 +244,6 @@ public class ActivityController : BaseStage
     /// </summary>
     public void SetAdRowData(int index, GameObject go)
     {
-        go.GetComponent<ActivityAdRow>().SetData(ActivityData.AdData.Ads[index]);
+        go.GetComponent<ActivityAdRow>().SetData(Datas.ActivityData.AdData.Ads[index]);
     }
 }

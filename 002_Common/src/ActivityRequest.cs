@@ -1,5 +1,4 @@
 using Engine.Net.Generic;
-using P31RestKit;
 using System;
 using System.Collections.Generic;
 

@@ -5,8 +5,7 @@ using System;
 using Common.Event;
 using Engine.Net;
 using Engine.Utility;
-using Engine.Utility.Event.Extension;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Main;
 
 /// <summary>

@@ -1,5 +1,4 @@
-using Common.Data.Datas;
-using Common.ResultCode;
+using Common.Data;
 using Engine;
 using Engine.Message;
 using Engine.Net;
@@ -108,27 +107,27 @@ public class AtariController : BaseStage
                     case AtariFightType.Normal:
                         // Local count is lowered here to match the server; one attempt for Normal,
                         // three for Triple.
-                        AtariData.StatusData.Times--;
+                        Datas.AtariData.StatusData.Times--;
                         break;
 
                     case AtariFightType.Triple:
-                        AtariData.StatusData.Times -= 3;
+                        Datas.AtariData.StatusData.Times -= 3;
                         break;
                 }
-                UI.TxTimes.text = AtariData.StatusData.Times.ToString();
+                UI.TxTimes.text = Datas.AtariData.StatusData.Times.ToString();
 
                 yield return StartCoroutine(UI.PlayHit(req.Result));
                 break;
 
-            case (StatusCode)AtariCode.KEY_NOT_ENOUGH:
+            case (int)AtariCode.KEY_NOT_ENOUGH:
                 MessageManager.YesMessage("次數不足");
                 break;
 
-            case (StatusCode)AtariCode.DATA_NOT_EXIST:
+            case (int)AtariCode.DATA_NOT_EXIST:
                 MessageManager.YesMessage("資料錯誤");
                 break;
 
-            case (StatusCode)AtariCode.CMD_FAILED:
+            case (int)AtariCode.CMD_FAILED:
                 MessageManager.YesMessage("操作不合法");
                 break;
         }
@@ -155,7 +154,7 @@ public class AtariController : BaseStage
 
     private IEnumerator CheckIfDataExpire()
     {
-        if (AtariData.StatusData.IsExpire)
+        if (Datas.AtariData.StatusData.IsExpire)
         {
             var req = new RID372Request();
             yield return NetManager.Send(req);
@@ -163,18 +162,18 @@ public class AtariController : BaseStage
             switch (req.Status)
             {
                 case StatusCode.解析完成:
-                    AtariData.StatusData = req.Result;
+                    Datas.AtariData.StatusData = req.Result;
                     RefreshUI(true);
 
                     // The server may already be in the reward step; open the window unless one is
                     // open.
-                    if (AtariData.StatusData.Status == AtariStatus.GettingRewards && !TreasureMsg.IsOpening)
+                    if (Datas.AtariData.StatusData.Status == AtariStatus.GettingRewards && !TreasureMsg.IsOpening)
                     {
                         GetRewards();
                     }
                     break;
 
-                case (StatusCode)AtariCode.KEY_NOT_ENOUGH:
+                case (int)AtariCode.KEY_NOT_ENOUGH:
                     MessageManager.YesMessage("資料錯誤");
                     break;
             }

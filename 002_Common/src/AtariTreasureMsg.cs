@@ -67,9 +67,9 @@ public class AtariTreasureMsg : MonoBehaviour
                     // NextEvents marks the last reward: the local state goes back to fighting with
                     // four cleared reward slots.
                     _hasNextReward = false;
-                    AtariData.StatusData.Events = result.NextEvents;
-                    AtariData.StatusData.Rewards = new int[4];
-                    AtariData.StatusData.Status = AtariStatus.Fight;
+                    Common.Data.Datas.AtariData.StatusData.Events = result.NextEvents;
+                    Common.Data.Datas.AtariData.StatusData.Rewards = new int[4];
+                    Common.Data.Datas.AtariData.StatusData.Status = AtariStatus.Fight;
                 }
                 else
                 {
@@ -81,11 +81,11 @@ public class AtariTreasureMsg : MonoBehaviour
                 break;
 
             // On errors the animator stays hidden and _hasNextReward is unchanged.
-            case (StatusCode)AtariCode.REWARD_NOT_EXIST:
+            case (int)AtariCode.REWARD_NOT_EXIST:
                 MessageManager.YesMessage("無獎勵可領取");
                 break;
 
-            case (StatusCode)AtariCode.DATA_NOT_EXIST:
+            case (int)AtariCode.DATA_NOT_EXIST:
                 MessageManager.YesMessage("資料錯誤");
                 break;
         }

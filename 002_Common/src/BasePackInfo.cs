@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using Common.Utils;
 
 public class BasePackInfo : BaseObj<Common.Mall.MallDB>
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UpdateUserData.Event;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Common.Settings.Tables;
+using Engine.Utility;
 using UnityEngine;
 
 /// <summary>
@@ -110,6 +111,15 @@ public class BattleBroadcaster : MonoBehaviour
                 break;
             case Battle.Enums.Cmd2Sub.BUNT_OUT_2:
                 break;
+        }
+
+        // Each runner who reached home on the play is announced after the play's own line.
+        foreach (Battle.Datas.RunningData rdata in result.RunningWay)
+        {
+            if (rdata.IsGotPoint)
+            {
+                ShowAddScore(rdata.Runner);
+            }
         }
 
         // The coroutine finishes in its first step; it exists so callers can yield on it alongside

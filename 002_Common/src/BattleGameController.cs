@@ -1,15 +1,14 @@
 using Battle.Datas;
 using Battle.Enums;
-using Battle.Tip;
-using Common.Data.Datas;
-using Common.Game.Battle;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using Common.Settings.Tables;
-using Common.Tip;
 using Engine.Stage;
+using Engine.Utility;
 using LinqTools;
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -144,7 +143,7 @@ public class BattleGameController : BaseStage
         if (_routine == null)
         {
             // RandomEx.GetInt(0, 12) picks the background index.
-            ImgBk.ExSetTextureFromBundle("images/battle/bg/bg_" + RandomEx.GetInt(0, 12));
+            ImgBk.ExSetTextureFromBundle("images/battle/bg/bg_" + RandomEx.GetInt(0, 12), 1);
         }            
         if (_routine != null)
         {

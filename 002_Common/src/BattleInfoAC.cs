@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Battle.Datas;
 using HeavyDutyInspector;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 

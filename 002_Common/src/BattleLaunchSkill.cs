@@ -1,4 +1,3 @@
-using Battle.LineupData;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;

@@ -1,8 +1,6 @@
 using Battle.Datas;
 using Common.Players.Enums;
 using HeavyDutyInspector;
-using Prod.Teams;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,8 @@
 using Cyrevio.UI;
 using Battle.Datas;
 
-using Common.Data.Datas;
-using Common.Data.BattleDatas;
+using static Common.Data.Datas;
+using static Common.Data.BattleDatas;
 using Common.Players;
 
 using HeavyDutyInspector;
@@ -13,8 +13,6 @@ using UnityEngine.UI;
 
 using Engine.Utility;
 
-using Json = Engine.JsonEx.Json;
-using LitJson;
 
 public class BattlePlayerRecord : MonoBehaviour {
 

@@ -1,3 +1,4 @@
+using Engine.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
-using Common.Data.BattleDatas;
-using Common.Teams;
+using static Common.Data.BattleDatas;
 using Engine.Stage;
+using Engine.Utility;
 using System.Collections;
 using UnityEngine;
 
@@ -175,7 +175,7 @@ public class BattleReduceResultPanel : BaseStage
         if (battleResultInfo.HasWhoJoin && battleResultInfo.IsWhoWin)
         {
             //因為勝利者會被多餘加入，必須回復
-            CoroutineEx.StartCoroutine(StageManager.RemoveStageAndResotre(SID.BattleReduceResultPanel, _rawData));
+            CoroutineEx.StartCoroutine(StageManager.RemoveStageAndResotre(SID.BattleReduceResultPanel, new object[] { _rawData }));
         }
         else {
             CoroutineEx.StartCoroutine(StageManager.RemoveStage(SID.BattleReduceResultPanel));

@@ -1,9 +1,7 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Mall;
-using CreatorEnum;
 using Engine;
 using Engine.Utility;
-using HeavyDutyBaseExtension;
 using UnityEngine;
 
 /// <summary>

@@ -6,8 +6,8 @@ using Battle.Datas;
 
 using Common.Settings.Tables;
 using Common.Players;
-using Common.Data.Datas;
-using Common.Data.BattleDatas;
+using static Common.Data.Datas;
+using static Common.Data.BattleDatas;
 using Common.Players.Enums;
 using Common.Settings;
 
@@ -15,7 +15,7 @@ using HeavyDutyInspector;
 
 using Engine.Datas;
 using Engine.Audio;
-using Json = Engine.JsonEx.Json;
+using Engine.Utility;
 using System;
 
 public class BattleResultController : MonoBehaviour {

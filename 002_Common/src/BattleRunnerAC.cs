@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Battle.Enums;
-using Common.UI;
 using HeavyDutyInspector;
 using DG.Tweening;
 using UnityEngine;

@@ -2,8 +2,8 @@ using Battle.Datas;
 
 using Cyrevio.UI;
 
-using Common.Data.Datas;
-using Common.Data.BattleDatas;
+using static Common.Data.Datas;
+using static Common.Data.BattleDatas;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;
@@ -18,7 +18,6 @@ using HeavyDutyInspector;
 
 using Engine.Utility;
 using Engine.Datas;
-using Json = Engine.JsonEx.Json;
 
 
 [RequireComponent(typeof(Animator))]

@@ -1,5 +1,4 @@
 using HeavyDutyInspector;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -74,12 +74,12 @@ public class BattleStartBattle : BattleACBehaviour {
                                                        DatasManager.Load(requestHomeLogo, StorageType.WeakSave));
 
         // A failed load leaves the previous texture on the logo image instead of clearing it.
-        if (requestAwayLogo.MainData) {
-            Away.ImgLogo.texture = requestAwayLogo.MainData;
+        if ((Texture)requestAwayLogo.MainData) {
+            Away.ImgLogo.texture = (Texture)requestAwayLogo.MainData;
         }
 
-        if (requestHomeLogo.MainData) {
-            Home.ImgLogo.texture = requestHomeLogo.MainData;
+        if ((Texture)requestHomeLogo.MainData) {
+            Home.ImgLogo.texture = (Texture)requestHomeLogo.MainData;
         }
     }
     public IEnumerator Show() {

@@ -1,5 +1,5 @@
 using CardEditor.Method;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 using Engine;
 using Engine.Stage;

@@ -1,26 +1,10 @@
 using System.Collections;
-using Common.Char.Renderer;
-using Common.Struct;
 using UnityEngine.UI;
 using UnityEngine;
-using GameStruct;
-using Common.Player;
-using Common.Resource;
-using Common.Results;
-using Common.Scene;
 using Common.Settings;
-using Common.Query;
-using Common.Scene.Command;
-using Common.Route;
-using Common.Motions;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
-using Common.Card.Obj.Small.Loader;
-using Common.Utility.Extension;
-using Common.Soul;
-using Common.Scene.Manager;
 using Common.Players.Enums;
-using Common.Player.Collect;
 using Engine.Utility;
 
 /// <summary>

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
-using Common.Resource;
-using Common.Scene.Command;
 using Common.Settings;
-using Common.Struct;
 using Engine.Message;
-using Engine.Play.Story;
-using Engine.Scene;
 using Engine.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 /// <summary>
 /// One stronghold on the campaign map: its image, its info panel, an open or locked look, and

@@ -1,28 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using Common.Char.Renderer;
-using Common.Struct;
 using UnityEngine.UI;
 using UnityEngine;
-using GameStruct;
-using Common.Player;
-using Common.Resource;
-using Common.Results;
-using Common.Scene;
 using Common.Settings;
-using Common.Query;
-using Common.Scene.Command;
-using Common.Route;
-using Common.Motions;
-using Common.Data.Datas;
 using Common.Players;
-using Common.Card.Obj.Small.Loader;
-using Common.Utility.Extension;
-using Common.Soul;
-using Common.Scene.Manager;
 using Common.Players.Enums;
-using Common.Player.Collect;
-using Common.Utility;
+using Engine.Utility;
 
 /// <summary>
 /// Capture offer: [card id, chance, optional item]; the chance shows red below 50.
@@ -75,7 +58,7 @@ public class CaptureInfo : BaseObj<Json> {
     public void ShowBigCard() {
         IList<PlayerBase> cardsInfo = new List<PlayerBase>();
         cardsInfo.Add(Card.GetComponentInChildren<SmallCard>().Info);
-        CoroutineEx.StartCoroutine(cardsInfo.ShowByPlayerBase(cardsInfo[0]));
+        CoroutineEx.StartCoroutine(BigCardPanel.ShowByPlayerBase(cardsInfo, cardsInfo[0]));
     }
 
     #endregion

@@ -2,18 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Engine;
-using Engine.Extension;
 using Engine.Net;
 using Engine.Resource;
 using Engine.Stage;
 using Engine.Utility;
-using NetMessageStructs;
-using Common.Data.Datas;
-using Common.Data.Events;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using Common.Mall;
-using Common.Utility;
 using Guide;
 
 /// <summary>
@@ -397,7 +393,7 @@ public class CardPackController : BaseStage
 
             // The currency tokens are set up only after the packs are known. On a failed request
             // they are never initialised.
-            Tokens.Initial(this);
+            Tokens.Initial(this, GetMallsByCurrency(ResourceItemType.WAR_FLAG).Count > 0, NowItemType);
         }
         else
         {
@@ -545,7 +541,7 @@ public class CardPackController : BaseStage
     }
 
 
-    public static IEnumerator Show(object[] param = null)
+    public static IEnumerator Show(params object[] param)
     {
         //太早指引求賢 指進去點求賢，卻需要有Tutorial的資料(IsCommonGuideFinish)，才會進到指引的地方，所以會造成卡在主畫面後面無法動作
         if(!UserData.hasTutorialStep(TutorialStep.BUILD518_EXPLAIN))

@@ -28,7 +28,9 @@ using Common.Event;
         PAY_ERROR_OK,
         RESEIVE_LOGIN_MONTH_CARD_REWARD,
         CHANGE_PAGE,
-        RELOAD_EXCHANGE_MENU
+        RELOAD_EXCHANGE_MENU,
+        SHELVES_REMAIN_TIME,
+        SHELVES
     }
 
 /// <summary>

@@ -3,17 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using Engine;
 using Engine.Utility;
-using Engine.Lua;
 using Engine.Resource;
 using Engine.Stage;
 using UnityEngine.UI;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using Common.Mall;
-using Common.Utility;
-using Engine.Extension;
 
 /// <summary>
 /// One page of the shop. It shows a pack's card, its price buttons and its unlock condition, and
@@ -58,13 +54,13 @@ public class CardPackObj : BaseObj<MallDB>
 
         _goldPackTitle = transform.ExBindComponent<Image>("GoldTitle").gameObject;
 
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE1, UpdateJADE1);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE2, UpdateJADE2);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE3, UpdateJADE3);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE4, UpdateJADE4);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.WAR_FLAG, UpdateFLAG);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGOLD);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.ELITE_TOKEN, UpdateElite);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE1, UpdateJADE1);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE2, UpdateJADE2);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE3, UpdateJADE3);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.JADE4, UpdateJADE4);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.WAR_FLAG, UpdateFLAG);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGOLD);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.ELITE_TOKEN, UpdateElite);
 
         _cardPackController.Event.AddCallback(CardPackEventType.SHELVES_REMAIN_TIME, UpdateRemainTime);
         _cardPackController.Event.AddCallback(CardPackEventType.SHELVES, UpdateShelves);
@@ -72,13 +68,13 @@ public class CardPackObj : BaseObj<MallDB>
 
     private void OnDestroy()
     {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE1, UpdateJADE1);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE2, UpdateJADE2);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE3, UpdateJADE3);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE4, UpdateJADE4);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.WAR_FLAG, UpdateFLAG);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGOLD);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.ELITE_TOKEN, UpdateElite);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE1, UpdateJADE1);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE2, UpdateJADE2);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE3, UpdateJADE3);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.JADE4, UpdateJADE4);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.WAR_FLAG, UpdateFLAG);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGOLD);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.ELITE_TOKEN, UpdateElite);
 
         _cardPackController.Event.RemoveCallback(CardPackEventType.SHELVES_REMAIN_TIME, UpdateRemainTime);
         _cardPackController.Event.RemoveCallback(CardPackEventType.SHELVES, UpdateShelves);
@@ -297,19 +293,19 @@ public class CardPackObj : BaseObj<MallDB>
     {
         string _OpenCondition = string.Empty;
 
-        if (info.LimitDgScore > UserData.DgScore)
+        if (info.LimitDgScore > Datas.UserData.DgScore)
         {
             _OpenCondition = string.Format(SBSettings.String[17624].Msg, info.LimitDgScore);
         }
-        else if (info.LimitStage > WarData.TotalSoulNum)
+        else if (info.LimitStage > Datas.WarData.TotalSoulNum)
         {
             _OpenCondition = string.Format(SBSettings.String[17622].Msg, info.LimitStage);
         }
-        else if (info.LimitSeason > SBSettings.SeasonLevel.ExpToLv(SeasonData.Base.Exp.Value))
+        else if (info.LimitSeason > SBSettings.SeasonLevel.ExpToLv(Datas.SeasonData.Base.Exp.Value))
         {
             _OpenCondition = string.Format(SBSettings.String[17621].Msg, info.LimitSeason.ToString(), SBSettings.SeasonLevel.ExpLvToName(info.LimitSeason));
         }
-        else if (info.LimitPVP > PvpData.RewardListData.AchieveTimes)
+        else if (info.LimitPVP > Datas.PvpData.RewardListData.AchieveTimes)
         {
             _OpenCondition = string.Format(SBSettings.String[17623].Msg, info.LimitPVP.ToString());
         }
@@ -325,21 +321,21 @@ public class CardPackObj : BaseObj<MallDB>
     {
         string _OpenCondition = string.Empty;
 
-        if (info.LimitDgScore > UserData.DgScore)
+        if (info.LimitDgScore > Datas.UserData.DgScore)
         {
-            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17626].Msg, UserData.DgScore.ToString());
+            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17626].Msg, Datas.UserData.DgScore.ToString());
         }
-        else if (info.LimitStage > WarData.TotalSoulNum)
+        else if (info.LimitStage > Datas.WarData.TotalSoulNum)
         {
-            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17627].Msg, WarData.TotalSoulNum.ToString());
+            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17627].Msg, Datas.WarData.TotalSoulNum.ToString());
         }
-        else if (info.LimitSeason > SBSettings.SeasonLevel.ExpToLv(SeasonData.Base.Exp.Value))
+        else if (info.LimitSeason > SBSettings.SeasonLevel.ExpToLv(Datas.SeasonData.Base.Exp.Value))
         {
-            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17625].Msg, SBSettings.SeasonLevel.ExpToName(SeasonData.Base.Exp.Value));
+            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17625].Msg, SBSettings.SeasonLevel.ExpToName(Datas.SeasonData.Base.Exp.Value));
         }
-        else if (info.LimitPVP > PvpData.RewardListData.AchieveTimes)
+        else if (info.LimitPVP > Datas.PvpData.RewardListData.AchieveTimes)
         {
-            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17628].Msg, PvpData.RewardListData.AchieveTimes.ToString());
+            _OpenCondition = StringExtension.ExCombineString(SBSettings.String[17628].Msg, Datas.PvpData.RewardListData.AchieveTimes.ToString());
         }
 
         return _OpenCondition;

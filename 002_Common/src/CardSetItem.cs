@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Common.Players;
 using Common.Settings;
-using UnityEngine.Assertions;
 using System;
+using Engine.Utility;
 
 /// <summary>
 /// 卡片集顯示

@@ -3,7 +3,8 @@ using Common.Settings;
 using Common.Players;
 using Common.Chip;
 using Common.EnhanceItem;
-using Common.Data.Datas;
+using static Common.Data.Datas;
+using Engine.Utility;
 
 /// <summary>
 /// 卡片位資源

@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Base for member popups: shows the member count for LID and fills rows of the shared infinite
 /// list.
 /// </summary>
-public class CheckBaseMsg : MonoBehaviour
+public partial class CheckBaseMsg : MonoBehaviour
 {
 	public CorpsControl _corpsControler;
 	public InfiniteLayoutGroup InfiniteGroup;
@@ -20,16 +20,10 @@ public class CheckBaseMsg : MonoBehaviour
 
 	protected int MODE_UI_PLAYER_LISTING = 1;
 
-	protected int MODE_UI_PROGRESS_MEMBER = 2;
-
-	protected int MODE_UI_APPOINT_POSITION = 3;
-
 	protected int PositionType { get; set; }
 
 	protected MemberStruct[] ShowMemberList { get; set; }
 	protected int LID { get; set; }
-
-	protected virtual int ModeType { get; set; }
 
 	private void OnEnable()
 	{

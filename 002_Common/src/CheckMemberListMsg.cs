@@ -1,5 +1,5 @@
 using System.Collections;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Engine;
 using Common.Settings;
 using DG.Tweening;
-using OrangeFramework;
 using Engine.Net;
 using Engine.Utility;
 

@@ -2,10 +2,8 @@ using Common.Data;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using DataProxy;
 using Engine;
 using Common.Settings;
-using OrangeFramework;
 using Engine.Net;
 using Engine.Utility;
 

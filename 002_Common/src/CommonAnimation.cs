@@ -1,5 +1,3 @@
-using Common.Templates;
-using DarkTonic.MasterAudio;
 using System.Collections;
 using UnityEngine;
 

@@ -1,15 +1,10 @@
 using System;
 using HeavyDutyInspector;
-using Common.Data.Datas;
 using Common.Settings;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Items;
-using Common.Exceptions;
-using Common.Equipments.Enums;
 using Engine.Message;
 using Engine.Utility;
-using Common.Beauties.Enums;
 
 //使用這個class 會解除譯文， 請勿在這邊寫訊息
 public static class CommonMessage

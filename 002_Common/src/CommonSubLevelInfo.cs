@@ -1,21 +1,10 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
-using DecayObject;
 using HeavyDutyInspector;
-using Common.Misc;
-using Common.Misc.New;
-using Common.Players.EquipSkills;
 
     /// <summary>
     /// Card for one checkpoint of a campaign map. It shows the building, the captain's camp and

@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Cyrevio.UI;
-using Common.Data.Datas;
-using Common.Data.Table;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine.Net;
 using Engine.Stage;
 using Engine.Utility;
-using Facebook.MiniJSON;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
@@ -98,7 +96,7 @@ public class CorpsControl : BaseStage
 		}
 		else
 		{
-			component.OnShowTeachIcon(isShowTeach: false);
+			component.OnShowTeachIcon(shoeMode: false);
 		}
 	}
 
@@ -197,7 +195,7 @@ public class CorpsControl : BaseStage
 			CommonMessage.createOkUI(SBSettings.CorpsDefinition[70020].StrName);
 			break;
 		case 0:
-			CorpsData.SetDoesJoin(value: true);
+			CorpsData.SetDoesJoin(bType: true);
 			CorpsData.OwnDatas.SetData(requestEntity.Result);
 			// Indexer assignment adds or replaces, so a repeat fetch never throws on a duplicate
 			// key.
@@ -325,7 +323,7 @@ public class CorpsControl : BaseStage
 		{
 		case 0:
 			CorpsData.OwnDatas.SetData(requestEntity.Result);
-			CorpsData.SetDoesJoin(value: true);
+			CorpsData.SetDoesJoin(bType: true);
 			CoroutineEx.StartCoroutine(IntoCorp());
 			_listsController._createCorpsMsg.Hide();
 			break;
@@ -494,7 +492,7 @@ public class CorpsControl : BaseStage
 		{
 		case 0:
 			CommonMessage.createOkUI(SBSettings.CorpsDefinition[70018].StrName);
-			CorpsData.SetDoesJoin(value: false);
+			CorpsData.SetDoesJoin(bType: false);
 			CorpsData.OwnDatas.Clear();
 			CoroutineEx.StartCoroutine(IntoCorp());
 			break;
@@ -527,7 +525,7 @@ public class CorpsControl : BaseStage
 		{
 		case 0:
 			CommonMessage.createOkUI(SBSettings.CorpsDefinition[70041].StrName);
-			CorpsData.SetDoesJoin(value: false);
+			CorpsData.SetDoesJoin(bType: false);
 			CorpsData.OwnDatas.Clear();
 			CoroutineEx.StartCoroutine(IntoCorp());
 			break;
@@ -594,7 +592,7 @@ public class CorpsControl : BaseStage
 	{
 		CorpsData.AllLeagueMap.Clear();
 		CorpsData.OwnDatas.Clear();
-		CorpsData.SetDoesJoin(value: false);
+		CorpsData.SetDoesJoin(bType: false);
 		yield return CoroutineEx.StartCoroutine(IntoCorp());
 	}
 

@@ -1,11 +1,9 @@
 using Common;
 using Common.Data;
-using Common.Data.Datas;
 using Cyrevio.UI;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
-using I2.Loc;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,15 +1,11 @@
 using System;
 using System.Text;
-using OrangeFramework;
 using Common.Settings;
-using Common.Model;
 using Engine;
 using Engine.Utility;
 using Common.Data;
-using DataProxy;
 using UnityEngine.UI;
 using Engine.Net;
-using P31RestKit;
 
 /// <summary>
 /// Edit box for guild notices, checked against the word filter and a byte limit before it is sent.

@@ -1,6 +1,5 @@
 using Common;
 using Common.Data;
-using Common.Data.Datas;
 using Cyrevio.UI;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using Common.Settings;
-using GameUI;
+using Engine.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

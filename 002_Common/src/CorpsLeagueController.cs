@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine.Net;
 using Engine.Utility;
 using HeavyDutyInspector;
-using Unity.Linq;
 using UnityEngine;
-using UnityEx;
 
 public class CorpsLeagueController : MonoBehaviour
 {

@@ -20,7 +20,7 @@ public class CorpsLeaguePage : MonoBehaviour, ICorpsPage
     public Button _btnLeaveLeague;
     public Button _btnForceLeaderLeave;
 
-    public Common.Data.Datas.KickOutLeader _KickOutLeader;
+    public KickOutLeader _KickOutLeader;
     public CorpsInputMsgPanel _corpsInputMsgPanel;
     /// <summary>
     /// IsOverSentence is never read by the shown code.
@@ -99,12 +99,12 @@ public class CorpsLeaguePage : MonoBehaviour, ICorpsPage
         // member prompt includes setting 6.
         if (Common.Data.Datas.CorpsData.OwnDatas.OwnMemberStruct.Position == MemberStruct.POSITION_LEADER)
         {
-            Engine.Message.CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70057].StrName, 
+            CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70057].StrName, 
                 (x)=> { CoroutineEx.StartCoroutine(CorpsControler.DismissLeague()); }, null);            
         }
         else
         {
-            Engine.Message.CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70056].StrName.ExCombineString(Common.Settings.SBSettings.CorpsDefinition[6].Value.ToString())
+            CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70056].StrName.ExCombineString(Common.Settings.SBSettings.CorpsDefinition[6].Value.ToString())
                 , (x) => { CoroutineEx.StartCoroutine(CorpsControler.LeaveLeague()); }, null);            
         }
     }

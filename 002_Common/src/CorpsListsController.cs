@@ -1,6 +1,5 @@
 using System.Collections;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using Engine.Net;
 using HeavyDutyInspector;
@@ -32,7 +31,7 @@ public class CorpsListsController : MonoBehaviour
     {
         var resource = Resources.Load<GameObject>(CommonPageSelector.ComonPrefabURL);
         pageSelectorCommom = _rightPanel.SelectPagePosition.ExAddChild(resource).GetComponent<CommonPageSelector>();
-        pageSelectorCommom.CurrentPage=CorpsData.PageListData.CurrentPage;
+        pageSelectorCommom.CurrentPage=Datas.CorpsData.PageListData.CurrentPage;
 
     }
 
@@ -41,14 +40,14 @@ public class CorpsListsController : MonoBehaviour
 	/// </summary>
 	public IEnumerator Show()
 	{
-	    CorpsData.PageListData.CurrentPage = 1;
+	    Datas.CorpsData.PageListData.CurrentPage = 1;
         yield return CoroutineEx.StartCoroutine(GetPageDetail());
     }
 
     //拿這頁資訊
     private IEnumerator GetPageDetail()
     {
-        yield return CoroutineEx.StartCoroutine(GetLeaguePageFromServer(CorpsData.PageListData.CurrentPage));
+        yield return CoroutineEx.StartCoroutine(GetLeaguePageFromServer(Datas.CorpsData.PageListData.CurrentPage));
         // The page selector is made on the first load only, after page data exists, so its
         // starting page and total are valid.
         if (pageSelectorCommom == null)
@@ -60,14 +59,14 @@ public class CorpsListsController : MonoBehaviour
 
     void OnSendPageChangedMessage(object[] param)
     {
-        CorpsData.PageListData.CurrentPage = pageSelectorCommom.CurrentPage;
+        Datas.CorpsData.PageListData.CurrentPage = pageSelectorCommom.CurrentPage;
         CoroutineEx.StartCoroutine(GetPageDetail());
     }
 
     //刷新UI
     private void UpdatePage()
     {
-        pageSelectorCommom.TotalPage =CorpsData.PageListData.TotalPage;
+        pageSelectorCommom.TotalPage =Datas.CorpsData.PageListData.TotalPage;
         _rightPanel.Show();
         // The left panel shows the first row's club. If that row is empty, it receives null and is
         // cleared.
@@ -117,7 +116,7 @@ public class CorpsListsController : MonoBehaviour
 
         if (req.Status == 0)
         {
-            yield return CoroutineEx.StartCoroutine(CorpsData.PageListData.SetData(req.Result));
+            yield return CoroutineEx.StartCoroutine(Datas.CorpsData.PageListData.SetData(req.Result));
 
             // Field "f" is optional. A non-zero value picks notice 70061 when it equals 1, and
             // 70060 for any other value.

@@ -1,6 +1,5 @@
 using System.Collections;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using Engine.Net;
 using HeavyDutyInspector;
@@ -55,7 +54,7 @@ public class CorpsListsLeftPanel : MonoBehaviour
     /// 目前聯盟訊息
     /// </summary>
     /// <value>The league.</value>
-    private LeagueData LeagueStruct { get { return CorpsData.AllLeagueMap[LID]; } }
+    private LeagueData LeagueStruct { get { return Datas.CorpsData.AllLeagueMap[LID]; } }
 	public Text _txtJoin;
 
     #endregion
@@ -181,7 +180,7 @@ public class CorpsListsLeftPanel : MonoBehaviour
         {
             // After a successful request, status 2 marks the club as pending, and the button is
             // refreshed to match.
-            CorpsData.AllLeagueMap[LID].Status=2;
+            Datas.CorpsData.AllLeagueMap[LID].Status=2;
             CommonMessage.createOkUI(SBSettings.CorpsDefinition[70005].StrName, null);
             UpdateJoinBtnStatus();    
         }

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Data.Datas;
 using HeavyDutyInspector;
 using UnityEngine;
 using Cyrevio.UI;
@@ -19,10 +18,10 @@ public class CorpsListsRightPanel : MonoBehaviour
 	/// </summary>
 	public void Show()
 	{
-        int page = CorpsData.PageListData.CurrentPage;
+        int page = Datas.CorpsData.PageListData.CurrentPage;
         // Expects the current page to already be stored. Rows past that page's row count are
         // cleared and hidden.
-        CorpsPage pagestruct = CorpsData.PageListData.Pages[page];
+        CorpsPage pagestruct = Datas.CorpsData.PageListData.Pages[page];
             
 		for (int i = 0; i < listItem.Length; i++)
 		{

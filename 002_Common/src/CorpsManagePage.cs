@@ -1,6 +1,5 @@
 using Common;
-using Common.Data.Datas;
-using Common.Tools;
+using static Common.Data.Datas;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -91,13 +90,13 @@ public class CorpsManagePage : MonoBehaviour, ICorpsPage
         // At or above the maximum level in setting 9, a notice is shown and no upgrade is offered.
         if(nLV >= Common.Settings.SBSettings.CorpsDefinition[9].Value)
         {
-            Engine.Message.CommonMessage.createOkUI(Common.Settings.SBSettings.CorpsDefinition[70075].StrName, null);
+            CommonMessage.createOkUI(Common.Settings.SBSettings.CorpsDefinition[70075].StrName, null);
             return;
         } 
         
         
         int nCost = Common.Data.Datas.CorpsData.OwnDatas.OwnLeagueStruct.UpgradeCost;
-        Engine.Message.CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70049].StrName.ExCombineString(nLV.ToString(), (nLV+1).ToString(), NumberExtension.ExFormatNumberWithComma(nCost))
+        CommonMessage.createYesNoUI(Common.Settings.SBSettings.CorpsDefinition[70049].StrName.ExCombineString(nLV.ToString(), (nLV+1).ToString(), NumberExtension.ExFormatNumberWithComma(nCost))
             , (x)=> { CoroutineEx.StartCoroutine(UpgradeLV()); }, null);
     
     }
@@ -244,8 +243,8 @@ public class CorpsManagePage : MonoBehaviour, ICorpsPage
 
     public void OnClickLeaderBtn()
     {
-        var data = new Engine.Message.MessageData(Engine.Message.MID.MessageYesNo, Common.Settings.SBSettings.CorpsDefinition[3504].StrName);
-        data.AddCallback(Engine.Message.MessageEventType.ENTER, (x) => 
+        var data = new Engine.Message.MessageData(MID.MessageYesNo, Common.Settings.SBSettings.CorpsDefinition[3504].StrName);
+        data.AddCallback(MessageEventType.ENTER, (x) => 
         {
             // Index 0 with the player's own member data opens the position dialog for handing over
             // the leader role.

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using UnityEngine;
@@ -51,12 +50,12 @@ public class CorpsMemberDetailRow : MonoBehaviour
 	public void SetData(int nIndex)
 	{
 		// Indexes past the end of the sorted list return early and leave the row showing old data.
-		if (nIndex >= CorpsData.OwnDatas.OwnLeagueStruct.GetSortOutLeagueMapByDonate().Count)
+		if (nIndex >= Datas.CorpsData.OwnDatas.OwnLeagueStruct.GetSortOutLeagueMapByDonate().Count)
 		{
 			return;
 		}
 
-        mStructs = CorpsData.OwnDatas.OwnLeagueStruct.GetSortOutLeagueMapByDonate()[nIndex];
+        mStructs = Datas.CorpsData.OwnDatas.OwnLeagueStruct.GetSortOutLeagueMapByDonate()[nIndex];
 		AID = mStructs.AID;
 
         LV.text = "Lv." + mStructs.LV + " " + mStructs.Name;
@@ -70,10 +69,10 @@ public class CorpsMemberDetailRow : MonoBehaviour
         player.AddPlayerImage(Common.Players.Enums.PlayerImageSize.MID, picHead);
         Status.text = mStructs.GetOnlineStatus();
         // Only your own row shows the edit-message button.
-        ModifyMessageBtn.gameObject.SetActive(mStructs.AID == UserData.Id);
+        ModifyMessageBtn.gameObject.SetActive(mStructs.AID == Datas.UserData.Id);
         // The kick button appears only when the viewer's CanFire is strictly higher than the
         // member's.
-        FireMemberBtn.gameObject.SetActive((mStructs.CanFire < CorpsData.OwnDatas.OwnMemberStruct.CanFire));
+        FireMemberBtn.gameObject.SetActive((mStructs.CanFire < Datas.CorpsData.OwnDatas.OwnMemberStruct.CanFire));
 	}
 
 	public void ModifyOwnMessageClick()
@@ -88,7 +87,7 @@ public class CorpsMemberDetailRow : MonoBehaviour
 		{
 			return;
 		}
-		string strName = CorpsData.OwnDatas.OwnLeagueStruct.LeagueMap[AID].Name;
+		string strName = Datas.CorpsData.OwnDatas.OwnLeagueStruct.LeagueMap[AID].Name;
 
         // The kick request is sent only after the player confirms in the yes/no dialog.
         CommonMessage.createYesNoUI(SBSettings.CorpsDefinition[70072].StrName.ExCombineString(strName), (param) => 

@@ -1,7 +1,5 @@
 using System.Collections;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.Structs;
 using Common.Settings;
 using Engine.Net;
 using UnityEngine;
@@ -47,7 +45,7 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
         }
         else
         {
-            InfiniteGroup.ChildCount = CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
+            InfiniteGroup.ChildCount = Datas.CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
             gameObject.SetActive(true);
         }
     }
@@ -55,7 +53,7 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
     //更新列表
     public void UpdateMemberItem()
     {
-        InfiniteGroup.ChildCount = CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
+        InfiniteGroup.ChildCount = Datas.CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
     }
 
     //從server重新拿成員列表
@@ -64,10 +62,10 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
         // The count is set only after the member list has been fetched, so the rows never read a
         // stale map. The cooldown starts only once the fetch has returned.
         NetLoadMaskObj.Instance.ShowBallMask();
-        yield return CoroutineEx.StartCoroutine(_corpsControler.GetMemberListFromServers(CorpsData.OwnDatas.OwnLeagueStruct.LID));
-        InfiniteGroup.ChildCount = CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
+        yield return CoroutineEx.StartCoroutine(_corpsControler.GetMemberListFromServers(Datas.CorpsData.OwnDatas.OwnLeagueStruct.LID));
+        InfiniteGroup.ChildCount = Datas.CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
         gameObject.SetActive(true);
-        CorpsData.OwnDatas.SetCDTime(CDType);
+        Datas.CorpsData.OwnDatas.SetCDTime(CDType);
         NetLoadMaskObj.Instance.HideMask();
         CorpsControler._leagueController._leftPanel.UpdateManagerBtn();
     }
@@ -81,7 +79,7 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
         }
         else
         {
-            CorpsControler._leagueController.ShowCDMSG(CorpsData.OwnDatas.BtnUpdateCDTime);
+            CorpsControler._leagueController.ShowCDMSG(Datas.CorpsData.OwnDatas.BtnUpdateCDTime);
         }
     }
 
@@ -93,8 +91,8 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
     public bool CheckIsCD(int CDType)
     {
         var CDTime = CDType == CorpsControl.MENU_BTN_CD
-            ? CorpsData.OwnDatas.MainMenuCDTime
-            : CorpsData.OwnDatas.BtnUpdateCDTime;
+            ? Datas.CorpsData.OwnDatas.MainMenuCDTime
+            : Datas.CorpsData.OwnDatas.BtnUpdateCDTime;
 
         System.DateTime NowTime = System.DateTime.Now;
 
@@ -140,18 +138,18 @@ public class CorpsMemberPage : MonoBehaviour, ICorpsPage
             if (req.Type == RID407Request._nFireMember)
             {
                 //球團人數減１
-                CorpsData.OwnDatas.OwnLeagueStruct.SetMemberAmount(CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount - 1);
+                Datas.CorpsData.OwnDatas.OwnLeagueStruct.SetMemberAmount(Datas.CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount - 1);
 
                 //被解雇者
-                var Befired = CorpsData.OwnDatas.OwnLeagueStruct.LeagueMap[aid];
+                var Befired = Datas.CorpsData.OwnDatas.OwnLeagueStruct.LeagueMap[aid];
 
-                CorpsData.OwnDatas.OwnLeagueStruct.RemoveMember(Befired);
+                Datas.CorpsData.OwnDatas.OwnLeagueStruct.RemoveMember(Befired);
 
                 //歸零冷卻時間以便重整名單
-                CorpsData.OwnDatas.MainMenuCDTime = new System.DateTime();
-                CorpsData.JournalDatas.MainMenuCDTime = new System.DateTime();
+                Datas.CorpsData.OwnDatas.MainMenuCDTime = new System.DateTime();
+                Datas.CorpsData.JournalDatas.MainMenuCDTime = new System.DateTime();
 
-                InfiniteGroup.ChildCount = CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
+                InfiniteGroup.ChildCount = Datas.CorpsData.OwnDatas.OwnLeagueStruct.MemberAmount;
             }
         }
         else

@@ -1,6 +1,5 @@
 using System;
 using Common.Data;
-using Common.Data.Datas;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -69,7 +68,7 @@ public class CorpsMemberRow : MonoBehaviour
 
     private void UpdateSelectIcon(string aid)
     {
-        var result = (aid == CorpsData.CurrentMsgAID) ? true : false;
+        var result = (aid == Datas.CorpsData.CurrentMsgAID) ? true : false;
         SelectIcon.SetActive(result);
     }
 
@@ -89,7 +88,7 @@ public class CorpsMemberRow : MonoBehaviour
 			return;
 		}
 
-		CorpsData.CurrentMsgAID = Member.AID;
+		Datas.CorpsData.CurrentMsgAID = Member.AID;
 
 		if (null != _callBack)
 		{
@@ -104,11 +103,11 @@ public class CorpsMemberRow : MonoBehaviour
 	/// </summary>
 	private void SetFirstFocus()
 	{
-		if (null == CorpsData.CurrentMsgAID)
+		if (null == Datas.CorpsData.CurrentMsgAID)
 		{
 			if (0 == Index && null != Member)
 			{
-				CorpsData.CurrentMsgAID = Member.AID;																		
+				Datas.CorpsData.CurrentMsgAID = Member.AID;																		
 			}
 		}
 	}

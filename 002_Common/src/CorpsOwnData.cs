@@ -1,12 +1,8 @@
 using UnityEngine;
 using System;
-using Engine.Logic;
 using Engine.Resource;
 using Engine.Utility;
-using Common.Action;
-using Common.Hint;
 
-using Common.UI.Factory;
 using Common.Data;
 
 /********************************* Self Corps Data *********************************/
@@ -116,7 +112,7 @@ public class CorpsOwnData
         {                        
             switch (type)
             {
-                case global::CorpsDonatePage.DonateDay.Today:
+                case global::CorpsDonatePage.DonateDay.TODAY:
                     {                        
                         DonateToday.SetData(len, data);                          
                         break;

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,13 +58,13 @@ public class CorpsPositionItemRow : BaseObj<CorpsPositionItemStruct>
 
     public void UpdateFocus()
     {
-        FocusIcon.SetActive((Info.Index == CorpsData.ManageDatas.CurrRowIndex));
+        FocusIcon.SetActive((Info.Index == Datas.CorpsData.ManageDatas.CurrRowIndex));
     }
 
     public void FocusRowIten()
     {
         AudioManagerEx.Play(AudioID.Click1);
-        CorpsData.ManageDatas.SetCurrRowIndex(Info.Index);
+        Datas.CorpsData.ManageDatas.SetCurrRowIndex(Info.Index);
         _pageControler.PositionRowClick(Info.Index);
     }
 }

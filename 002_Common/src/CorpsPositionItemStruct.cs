@@ -1,6 +1,5 @@
 using System;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 
 public class CorpsPositionItemStruct
@@ -15,7 +14,7 @@ public class CorpsPositionItemStruct
         Name = string.Empty;
         Position = position;
         Index = 0;
-        IsClickable = CorpsData.OwnDatas.OwnMemberStruct.CanAppoint >= SBSettings.CorpsAuthority[position].Power;
+        IsClickable = Datas.CorpsData.OwnDatas.OwnMemberStruct.CanAppoint >= SBSettings.CorpsAuthority[position].Power;
     }
 
     public CorpsPositionItemStruct(int index, MemberStruct member)
@@ -24,7 +23,7 @@ public class CorpsPositionItemStruct
         Name = member.Name;
         Position = member.Position;
         Index = index;
-        IsClickable = CorpsData.OwnDatas.OwnMemberStruct.CanAppoint >= member.Power;
+        IsClickable = Datas.CorpsData.OwnDatas.OwnMemberStruct.CanAppoint >= member.Power;
     }
 
     public string AID { get; private set; }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.Settings;
 using Common.Chip;
+using Engine.Utility;
 
 /// <summary>
 /// 可以numerical的道具

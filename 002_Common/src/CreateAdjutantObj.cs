@@ -34,13 +34,13 @@ public class CreateAdjutantObj : MonoBehaviour
                             Engine.Datas.DatasManager.Load(requestImg),
                             Engine.Datas.DatasManager.Load(requestName));
 
-        if (requestImg.MainData)
+        if ((Texture)requestImg.MainData)
         {
-            UIImage.texture = requestImg.MainData;
+            UIImage.texture = (Texture)requestImg.MainData;
         }
-        if (requestName.MainData)
+        if ((Texture)requestName.MainData)
         {
-            UIName.texture = requestName.MainData;
+            UIName.texture = (Texture)requestName.MainData;
         }
     }
 }

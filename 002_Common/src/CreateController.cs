@@ -8,8 +8,6 @@ using Engine.Net;
 using Engine.Message;
 using Engine.Settings;
 using Common.Settings;
-using Common.Data.Datas;
-using Common.Bonus;
 
 /// <summary>
 /// 按照選角色->選投手->選助手->選隊徽，流程來一一執行
@@ -172,7 +170,7 @@ public class CreateController : BaseStage
 
             CoroutineEx.StartSerialRoutines(
                 MainControl.Instance.ShowLoadPage(),
-                StageManager.ChangeScene(SID.MainMenuController, IsBackStack: true));
+                StageManager.ChangeScene(SID.MainMenuController, isRecord: true));
             AppsFlyer.trackEvent("CreatTeam", "true");
         }
         else

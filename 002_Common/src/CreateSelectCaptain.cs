@@ -49,9 +49,9 @@ public class CreateSelectCaptain : CreateSelectCard
         // Fast clicking can start several of these at once. Whichever finishes last sets the radar
         // image and story.
         yield return CoroutineEx.StartCoroutine(DatasManager.Load(req));
-        if (req.MainData)
+        if ((Texture)req.MainData)
         {
-            Ability.texture = req.MainData;
+            Ability.texture = (Texture)req.MainData;
         }
 
         //強制關掉 force close

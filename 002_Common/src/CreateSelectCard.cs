@@ -1,22 +1,14 @@
 using UnityEngine;
-using SRDebugger;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using Common.Settings;
 using Engine;
 using Engine.Utility;
-using Engine.Assets;
-using Engine.Network;
 using Engine.Datas;
-using Engine.Sound;
-using Engine.Serialize;
 using Engine.Stage;
-using Engine.Display;
 using LinqTools;
 using DG.Tweening;
-using Gameplay.Common;
-using Gameplay.Service;
 
 /// <summary>
 /// Horizontal card carousel. Five visible slots sit 290 apart and slot 2 is the centred, full-size

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SRDebugger;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -8,16 +7,8 @@ using System;
 using Common.Settings;
 using Engine;
 using Engine.Utility;
-using Engine.Assets;
-using Engine.Network;
 using Engine.Datas;
-using Engine.Sound;
-using Engine.Serialize;
 using Engine.Stage;
-using Engine.Display;
-using P31RestKit;
-using Gameplay.Common;
-using Gameplay.Service;
 
 /// <summary>
 /// Gender and nickname page. SelectSexIndex only ever alternates between 0 and 1, and it indexes

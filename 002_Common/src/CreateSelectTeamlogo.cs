@@ -1,5 +1,4 @@
 using UnityEngine;
-using SRDebugger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,16 +6,9 @@ using UnityEngine.UI;
 using Common.Settings;
 using Engine;
 using Engine.Utility;
-using Engine.Assets;
-using Engine.Network;
 using Engine.Datas;
-using Engine.Sound;
-using Engine.Serialize;
 using Engine.Stage;
-using Engine.Display;
-using P31RestKit;
 using LinqTools;
-using Gameplay.Service;
 
 /// <summary>
 /// Team emblem page. Logo ids start at 1 and match the "LogoN" toggle names under LogoGroup.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SRDebugger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,13 +7,8 @@ using UnityEngine.EventSystems;
 using Common.Settings;
 using Engine;
 using Engine.Utility;
-using Engine.Assets;
-using Engine.Network;
 using Engine.Datas;
-using Engine.Sound;
 using Engine.Stage;
-using Engine.Display;
-using Gameplay.Common;
 
 /// <summary>
 /// Shared header for the four creation pages. It shows the title and description for whichever page

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Data.Datas;
 using Common.Data;
 using UnityEngine.UI;
 
@@ -18,20 +17,20 @@ public class DgScoreInfoProvider : MonoBehaviour
     {
         // Filled once at start, because the callback only fires on later changes.
         UpdateDgScore();
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.DG_SCORE, UpdateDgScore);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.DG_SCORE, UpdateDgScore);
     }
 
     void OnDestroy()
     {
         // Removed on destroy, so the event never calls into a destroyed label.
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.DG_SCORE, UpdateDgScore);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.DG_SCORE, UpdateDgScore);
     }
 
     private void UpdateDgScore(object[] obj = null)
     {
         if (DgScoreValue != null)
         {
-            DgScoreValue.text = UserData.DgScore.ToString();
+            DgScoreValue.text = Datas.UserData.DgScore.ToString();
         }
     }
 }

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using HOTween = Holoville.HOTween.HOTween;
 using Engine.Utility;
-using Common.Scenes;
-using Common.Managers;
 using Common.Data;
 using HeavyDutyInspector;
 

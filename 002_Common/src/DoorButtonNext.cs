@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Data;
-using Common.Data.Datas;
 
 [RequireComponent(typeof(Button))]
 public class DoorButtonNext : MonoBehaviour
@@ -14,7 +13,7 @@ public class DoorButtonNext : MonoBehaviour
             CheckButtonIsEnable();
         });
 
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, OnLevelUpgrade);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, OnLevelUpgrade);
     }
 
     private void OnLevelUpgrade(object[] obj)
@@ -38,7 +37,7 @@ public class DoorButtonNext : MonoBehaviour
     void OnDisable()
     {
         DoorNewData.CurrentSection.RemoveAllListeners(this);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, OnLevelUpgrade);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, OnLevelUpgrade);
     }
 
     public void OnClick()

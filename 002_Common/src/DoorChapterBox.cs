@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Settings;
-using Gameplay.Service;
-using Game.Templates;
 
 /// <summary>
 /// One chapter card on the story map.
@@ -46,7 +44,7 @@ public class DoorChapterBox : BasePage {
         {
             ChapterNumText.text = (chapterData.ChapterIndex + 1).ToString();
             TitleText.text = setting.Name;
-            DoorImage.ExSetTextureFromBundle(setting.Pic);
+            DoorImage.ExSetTextureFromBundle(setting.Pic, 1);
         }
         // A chapter is locked unless it is open and not held back by the level requirement. A
         // locked card cannot be clicked.
@@ -76,7 +74,7 @@ public class DoorChapterBox : BasePage {
 
     public void OnClick()
     {
-        Engine.Sound.AudioManagerEx.Play(Engine.Sound.AudioID.MovePic2);
+        AudioManagerEx.Play(AudioID.MovePic2);
         StartCoroutine(GoChapter());
     }
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using Common.Settings;
-using Engine.Assets;
 using System.Collections;
 using LinqTools;
-using Gameplay.Service;
-using Game.Templates;
+using System.Linq;
 using System.Collections.Generic;
 
 /// <summary>

@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Datas;
 using HOTween = Holoville.HOTween.HOTween;
 using Engine.Net;
 using DoorStruct = DoorNewData;
-using Common.Scenes;
 using HeavyDutyInspector;
-using Common.Utility;
-using Common.Managers.Command;
-using Common.Command;
 using Engine.Utility;
 using Engine.Resource;
 using Engine.Message;
@@ -132,8 +125,8 @@ public class DoorChooseDoor : BasePage
         if (_sectionData == null || _sectionData.ChapterIndex != sectionData.ChapterIndex)
         {
             var bgName = DoorNewData.CurrentChpater.Settings.Bg;
-            Background.ExSetTextureFromBundle(bgName);
-            BackgroundAni.GetComponent<RawImage>().ExSetTextureFromBundle(bgName);
+            Background.ExSetTextureFromBundle(bgName, 1);
+            BackgroundAni.GetComponent<RawImage>().ExSetTextureFromBundle(bgName, 1);
         }
 
         CompleteIcon.SetActive(sectionData.HasCompleted);
@@ -183,7 +176,7 @@ public class DoorChooseDoor : BasePage
     private IEnumerator RequestNextStep()
     {
         // The step is sent to the server, and the server's reply decides the new step.
-        int oldLevel = UserData.Level;
+        int oldLevel = Datas.UserData.Level;
 
         var req = new RID64Request(_sectionData.ChapterIndex + 1, _sectionData.SectionIndex + 1, _sectionData.Step);
 
@@ -221,13 +214,13 @@ public class DoorChooseDoor : BasePage
     {
         DebugEx.LogWarning("進軍資料:", result);
         //result = {"stamina":0,"step":1,"trigger":[],"basic":{"gold":"0","attack":"1","xp":"1","commandPoint":"0"}}
-        int oldLevel = UserData.Level;
+        int oldLevel = Datas.UserData.Level;
 
         // Waits one frame so the user data, level included, reflects the response before the
         // level-up check.
         yield return null; // NOTE:等待資料庫更新
 
-        bool hasLevelUp = UserData.Level > oldLevel;
+        bool hasLevelUp = Datas.UserData.Level > oldLevel;
 
         int step;
 

@@ -1,12 +1,9 @@
-using Engine.Observer;
 using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 using System.Collections.Generic;
-using Common.Datas;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Scenes;
 
 public class DoorChooseDoorSectionMenu : MonoBehaviour
 {

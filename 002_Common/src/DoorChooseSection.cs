@@ -81,7 +81,7 @@ public class DoorChooseSection : BasePage
 			// ChapterIndex is zero-based, so index 0 shows as "1".
 			ChapterNum.text = (data.ChapterIndex + 1).ToString ();
 			ChapterName.text = data.Settings.Name;
-			ChapterImage.ExSetTextureFromBundle(data.Settings.Pic);
+			ChapterImage.ExSetTextureFromBundle(data.Settings.Pic, 1);
 		}
 
 	    // Collection flag and section menus are refreshed every time, because progress can change

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
-using Common.Datas;
 using Common.Players;
-using Engine.Drawing;
 using Common.Players.Enums;
 
 

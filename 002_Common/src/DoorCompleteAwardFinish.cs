@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Common.Datas;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Players.Enums;
 using Engine.Utility;

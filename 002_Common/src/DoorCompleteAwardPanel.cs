@@ -1,5 +1,3 @@
-using Common.ResultData;
-using Datas;
 using Engine;
 using Engine.Resource;
 using HeavyDutyInspector;

@@ -1,8 +1,6 @@
 using System.Collections;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Stage;
-using Engine.UI;
-using Datas;
 using HeavyDutyInspector;
 using UnityEngine;
 using Engine;

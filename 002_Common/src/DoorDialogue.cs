@@ -1,9 +1,8 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;
 using Common.Settings.Tables;
-using Datas;
 using Engine.Datas;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Common.Settings;
 using Common.Settings.Tables;
-using Common.Struct;
 using Engine.Net;
 using Engine.Resource;
 using HeavyDutyInspector;

@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Datas;
 using Engine.Resource;
 using HeavyDutyInspector;

@@ -2,15 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LinqTools;
+using System.Linq;
 using UnityEngine;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using Common.Players.Enums;
 using Engine.Message;
 using Engine.Net;
-using Engine.Observer;
 using Engine.Resource;
+using Engine.Utility;
 
 /// <summary>
 /// 命運之門統一介面
@@ -317,7 +317,7 @@ public class DoorNewData
 
         public bool LevelLimit
         {
-            get { return UserData.Level < Settings.Level; }
+            get { return Datas.UserData.Level < Settings.Level; }
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Engine.Stage;
-using Engine.UI;
 using HeavyDutyInspector;
 using UnityEngine;
 

@@ -1,11 +1,9 @@
-using Common.Resource;
 using Engine;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Message;
 using UnityEngine;
 using Common.Players;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 /// <summary>
 /// Base for the draw panels: ShowStage shows the cards, waits until OnCancel, then removes the

@@ -5,7 +5,7 @@ using Engine.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Mall;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 public class DrawOneCardPanel : DrawCardPanel
 {

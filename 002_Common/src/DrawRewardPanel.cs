@@ -3,7 +3,7 @@ using Engine;
 using Engine.Stage;
 using Engine.Utility;
 using UnityEngine;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 public class DrawRewardPanel : DrawCardPanel
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Common.Mall;
 using Common.Players;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 public class DrawTenCardPanel : DrawCardPanel
 {

@@ -1,5 +1,5 @@
 using System;
-using Common.Data.Datas;
+using Common.Data;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,7 +34,7 @@ public class EliteAward : MonoBehaviour {
 
     void OnEnable()
     {
-        var awardPage = EliteData.CurrentGroupData.CurrentPageData;
+        var awardPage = Datas.EliteData.CurrentGroupData.CurrentPageData;
         var awards = awardPage.Awards;
         TxTitle.text = awardPage.Name;
         

@@ -1,5 +1,5 @@
 using System.Collections;
-using Common.Data.Datas;
+using Common.Data;
 using Engine.Message;
 using Engine.Net;
 using Engine.Stage;
@@ -197,7 +197,7 @@ public class EliteController : BaseStage
     /// </summary>
     public static IEnumerator RequestTeamInfo(string teamId)
     {
-        var cache = EliteData.TeamDataCache;
+        var cache = Datas.EliteData.TeamDataCache;
         // The server is asked only when the cached team is missing or stale; other failure codes
         // are ignored silently.
         if (cache.IsExpire(teamId))
@@ -221,7 +221,7 @@ public class EliteController : BaseStage
     /// </summary>
     public static IEnumerator ShowTeamInfo(string teamId)
     {
-        var cache = EliteData.TeamDataCache;
+        var cache = Datas.EliteData.TeamDataCache;
         if (cache.IsExpire(teamId))
         {
             yield return CoroutineEx.StartCoroutine(RequestTeamInfo(teamId));

@@ -1,13 +1,10 @@
 using UnityEngine;
 using System;
-using Engine.Logic;
 using Engine.Resource;
 using Engine.Utility;
-using Engine.Events;
-using Engine.Events.Args;
 
 using LinqTools;
-using Common.Action;
+using System.Linq;
 using Common.Data;
 
 using Common.Settings.Tables;

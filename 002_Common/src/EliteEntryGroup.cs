@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
 using UnityEngine.UI;
 

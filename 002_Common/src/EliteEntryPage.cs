@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Common.Data.Datas;
+using Common.Data;
 using Common.Settings;
 using Common.Settings.Tables;
 using Engine.Message;
@@ -52,10 +52,10 @@ public class EliteEntryPage : BasePage {
         EliteTopBar.ShowEliteTitle();
         TxTime.text = string.Empty;
         LeftGroups.ForEach(g=>g.Clear());
-        ScrollVeiw.Initialize();
+        ScrollVeiw.Initialize(ScrollVeiw.pageNum);
         // Registered here and removed in OnDisable, so repeated enables do not stack callbacks.
         ScrollVeiw.AddCallback(OnScrollPage);
-        ChangeGroup(EliteData.CurrentGroupData.GroupIndex);
+        ChangeGroup(Datas.EliteData.CurrentGroupData.GroupIndex);
 
     }
 
@@ -86,13 +86,13 @@ public class EliteEntryPage : BasePage {
         ScrollVeiw.GetComponentsInChildren<EliteEntryTeamGroup>().ForEach(p=>p.Clear());
         // Group 0 is always requested from the server; the reply names the actual group it maps
         // to.
-        if (groupIndex == 0 || EliteData.GroupDatas[groupIndex].IsExpire) //群組 0 或本地端資料過時，向 server 要求
+        if (groupIndex == 0 || Datas.EliteData.GroupDatas[groupIndex].IsExpire) //群組 0 或本地端資料過時，向 server 要求
         {
             StartCoroutine(RequestGroupData(groupIndex));
         }
         else //直接使用本機群組資料
         {
-            EliteData.CurrentGroupData = EliteData.GroupDatas[groupIndex];
+            Datas.EliteData.CurrentGroupData = Datas.EliteData.GroupDatas[groupIndex];
             RefreshScrollViewPage();
             StartUpdateSchedule();
         }
@@ -115,14 +115,14 @@ public class EliteEntryPage : BasePage {
     {
         // The group is read before the wait, so the refresh targets the group shown when the timer
         // started.
-        var groupIndex = EliteData.CurrentGroupData.GroupIndex;
-        yield return CoroutineEx.WaitForFixedSeconds(EliteData.CurrentGroupData.LeftUpdateTime);
+        var groupIndex = Datas.EliteData.CurrentGroupData.GroupIndex;
+        yield return CoroutineEx.WaitForFixedSeconds(Datas.EliteData.CurrentGroupData.LeftUpdateTime);
         StartCoroutine(RequestGroupData(groupIndex));
     }
 
     void OnScrollPage(ScrollViewPageEvent e)
     {
-        var groupData = EliteData.CurrentGroupData;
+        var groupData = Datas.EliteData.CurrentGroupData;
         for (var i = 0; i < e.ScrollItems.Length; i++)
         {
             var pageIndex = e.ScrollItems[i].Index; //值由 ScrollView 設定
@@ -150,8 +150,8 @@ public class EliteEntryPage : BasePage {
                 // The index is taken from the reply, not from the request, which is how group 0
                 // resolves to a real group.
                 groupIndex = serverData["group"][0].IntValue;
-                EliteData.GroupDatas[groupIndex].SetData(serverData);
-                EliteData.CurrentGroupData = EliteData.GroupDatas[groupIndex];
+                Datas.EliteData.GroupDatas[groupIndex].SetData(serverData);
+                Datas.EliteData.CurrentGroupData = Datas.EliteData.GroupDatas[groupIndex];
                 RefreshScrollViewPage();
                 StartUpdateSchedule();
                 break;
@@ -164,14 +164,14 @@ public class EliteEntryPage : BasePage {
 
     void RefreshScrollViewPage()
     {
-        var groupData = EliteData.CurrentGroupData;
+        var groupData = Datas.EliteData.CurrentGroupData;
         TxTime.text = SBSettings.String[55013].Msg;
         for (int i = 0, iMax = LeftGroups.Length; i < iMax; i++)
         {
             // Left tabs map to groups 1..MaxGroupCount; extra tabs are hidden.
             if (i < groupData.MaxGroupCount)
             {
-                var data = EliteData.GroupDatas[i + 1];
+                var data = Datas.EliteData.GroupDatas[i + 1];
                 LeftGroups[i].SetData(data);
                 LeftGroups[i].gameObject.SetActive(true);
             }

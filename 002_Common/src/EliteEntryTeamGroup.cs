@@ -1,18 +1,12 @@
 using System;
-using Common.Data.Datas;
-using Common.Message.Command;
+using static Common.Data.Datas;
 using Common.Players.Enums;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
 
 /// <summary>
 /// Shows one entry group: a title, the participant heads, and once results exist, the top-four

@@ -1,23 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Cyrevio.UI;
-using Common.Data.Datas;
-using Common.Message.Command;
+using Common.Data;
 using Engine.Message;
 using HeavyDutyInspector;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
 using Engine.Net;
 using Common.Settings;
-using Common.Team.Enums;
 using Common.Players.Enums;
-using Common.Variable;
 using DG.Tweening;
-using Common.Game.CSEngine.Enums;
-using Engine.Migrate;
 
 /// <summary>
 /// Season page holding a rank tab and a record tab; the title comes from the current group page.
@@ -73,7 +65,7 @@ public class EliteGameGamePage : BasePage
         if (gameObject.activeSelf == false)
             return;
 
-        TxTitle.text = EliteData.CurrentGroupData.CurrentPageData.Name;
+        TxTitle.text = Datas.EliteData.CurrentGroupData.CurrentPageData.Name;
         RankPage.RefreshUI();
         RecordPage.RefreshUI();
     } 

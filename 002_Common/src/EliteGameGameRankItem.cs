@@ -1,23 +1,12 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
 using HeavyDutyInspector;
-using Newtonsoft.Json;
 using Common.Settings;
-using Common.Variable;
 using DG.Tweening;
-using Common.Team.Enums;
 using Common.Players.Enums;
 using Engine.Message;
 using Engine.Net;
-using Common.Player.Enums;
-using Common.Game.CSEngine.Enums;
-using Common.SEvent.Enums;
-using Common.Message.Command;
-using Common.Task.Enums;
-using Common.Collection.Enums;
 
 /// <summary>
 /// One standings row; it keeps the team id so a tap can open that team's info.

@@ -1,17 +1,12 @@
-using Common.Data.Datas;
-using Common.Message.Command;
+using Common.Data;
 using Common.Players.Enums;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
+using Engine.Utility;
 
 /// <summary>
 /// Season standings: the top three get big heads and the list is filled row by row through
@@ -37,7 +32,7 @@ public class EliteGameGameRankPage : MonoBehaviour
         if (gameObject.activeSelf == false)
             return;
         
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
         _teamDatas = pageData.TeamDatas;
         _rankData = pageData.GameData.RankData;
 

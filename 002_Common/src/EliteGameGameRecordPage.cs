@@ -1,11 +1,9 @@
-using Common.Data.Datas;
-using Common.Message.Command;
+using Common.Data;
 using Engine.Message;
 using HeavyDutyInspector;
 using UnityEngine;
-using Engine.Games.CSEngine;
-using MsgPack;
 using Engine.Net;
+using Engine.Utility;
 
 /// <summary>
 /// Fills a fixed set of result rows from record data keyed by slot index.
@@ -25,7 +23,7 @@ public class EliteGameGameRecordPage : MonoBehaviour
         if (gameObject.activeSelf == false)
             return;
         
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
         SeasonTeamStruct[] teamDatas = pageData.TeamDatas;
         Json recordData = pageData.GameData.RecordData;
 

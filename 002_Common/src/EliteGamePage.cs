@@ -1,6 +1,5 @@
-using Common.Message.Command;
+using Common.Data;
 using Common.Settings;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
@@ -30,7 +29,7 @@ public class EliteGamePage : MonoBehaviour
         PlayoffPage.SetActive(false);
         GamePage.SetActive(false);
 
-        _pageData = EliteData.CurrentGroupData.CurrentPageData;
+        _pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
 
         CheckIfNeedUpdateElseRefreshUI();
     }

@@ -1,12 +1,9 @@
-using Common.Data.Datas;
+using Common.Data;
 using Common.Settings;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
 using UnityEngine;
-using Engine.Games.CSEngine;
-using MsgPack;
 
 /// <summary>
 /// Playoff view: round details on the left and the bracket on the right, both from the current
@@ -24,7 +21,7 @@ public class EliteGamePlayoffPage : BasePage
         if (gameObject.activeSelf == false)
             return;
 
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
 
         RoundPage.RefreshUI();
         PlayoffPage.RefreshUI(pageData.TeamDatas, pageData.GameData.RecordData);

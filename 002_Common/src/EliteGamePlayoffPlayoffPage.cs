@@ -1,16 +1,12 @@
-using Common.Data.Datas;
+using Common.Data;
 using Common.Players.Enums;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
+using Engine.Utility;
 
 /// <summary>
 /// Bracket view that adds a title showing the current page name to the shared playoff record page.
@@ -25,7 +21,7 @@ public class EliteGamePlayoffPlayoffPage : EliteRecordPlayoffPage
         if (gameObject.activeSelf == false)
             return;
 
-        TxTitle.text = string.Format("季後賽{0}", EliteData.CurrentGroupData.CurrentPageData.Name);
+        TxTitle.text = string.Format("季後賽{0}", Datas.EliteData.CurrentGroupData.CurrentPageData.Name);
         base.RefreshUI(teamDatas, record);
     }
 

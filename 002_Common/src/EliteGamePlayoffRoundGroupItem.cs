@@ -1,18 +1,12 @@
 using Cyrevio.UI;
-using Common.Data.Datas;
-using Common.Message.Command;
+using static Common.Data.Datas;
 using Common.Players.Enums;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Games.CSEngine;
-using MsgPack;
 
 /// <summary>
 /// A pair of heads for a single playoff matchup.

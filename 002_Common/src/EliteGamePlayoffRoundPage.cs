@@ -1,18 +1,15 @@
-using MsgPack;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Data.Datas;
+using Common.Data;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
 using Common.Players.Enums;
 using Engine.Net;
-using Common.Message.Command;
 using Engine.Message;
 using HeavyDutyInspector;
 using System;
 using LinqTools;
+using System.Linq;
+using Engine.Utility;
 
 /// <summary>
 /// Playoff rounds: a pager of matchups with the game scores of the selected matchup below it.
@@ -120,7 +117,7 @@ public class EliteGamePlayoffRoundPage : MonoBehaviour
         if (gameObject.activeSelf == false)
             return;
 
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
         _teamDatas = pageData.TeamDatas;
         _recordData = pageData.GameData.RecordData;
 

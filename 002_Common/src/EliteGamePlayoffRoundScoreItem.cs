@@ -1,25 +1,11 @@
-using Common.Variable;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Engine.Games.CSEngine.Enums;
-using Engine.Games.CSEngine;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
-using Common.Message.Command;
 using HeavyDutyInspector;
-using Common.ChairController;
 using UnityEngine.UI;
-using Common.MatchTable;
 using Engine.Net;
 using Engine.Message;
-using Engine.Exceptions;
-using Common.Game.CSEngine.Enums;
-using Common.Variable;
-using MsgPack;
 using Cyrevio.UI;
-using Common.Match.Enums;
-using Newtonsoft.Json;
-using Common.Game.GameData;
 
 /// <summary>
 /// One playoff game score; its number is shown 1-based and a tap replays the game.

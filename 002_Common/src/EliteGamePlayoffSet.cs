@@ -1,8 +1,5 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
-using Common.Team.Enums;
-using Common.Variable;
-using MsgPack;
 
 /// <summary>
 /// Playoff bracket slot that opens team info for its team, or does nothing when no team is set.

@@ -1,14 +1,12 @@
 using System.Collections;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
-using Engine.Games.CSEngine;
-using MsgPack;
 using Engine.Net;
 using Engine.Message;
-using Common.Message.Command;
 using Common.Settings;
+using Engine.Utility;
 
 /// <summary>
 /// Last season's ranking with pages; the data is cached in a static field and shared across

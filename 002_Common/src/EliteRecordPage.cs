@@ -1,18 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Cyrevio.Lobby;
-using Common.Data.Datas;
-using Common.Message.Command;
+using Cyrevio.UI;
+using Common.Data;
 using Common.Settings;
-using Common.Variable;
 using Engine.Message;
 using Engine.Net;
 using HeavyDutyInspector;
 using UnityEngine;
-using Engine.Games.CSEngine;
-using MsgPack;
-using Newtonsoft.Json;
+using Engine.Utility;
 
 /// <summary>
 /// Record tabs for standings, schedule, playoffs and player records, each cached per tab and team,
@@ -55,7 +51,7 @@ public class EliteRecordPage : MonoBehaviour
     {
         EliteTopBar.ShowRecordTitle();
 
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
         _teamDatas = pageData.TeamDatas;
         _recordDatas = pageData.RecordData;
 
@@ -140,7 +136,7 @@ public class EliteRecordPage : MonoBehaviour
     // 要求資料
     private IEnumerator RequestRecordData(EliteData.RecordType type, SeasonTeamStruct team)
     {
-        EliteData.PageStruct pageData = EliteData.CurrentGroupData.CurrentPageData;
+        EliteData.PageStruct pageData = Datas.EliteData.CurrentGroupData.CurrentPageData;
         // A null team means no filter and is sent as an empty id.
         string teamId = team == null ? string.Empty : team.Id;
 
@@ -177,7 +173,7 @@ public class EliteRecordPage : MonoBehaviour
 
                     // The player's team is preselected if it is in the list; otherwise the first
                     // ranked team is chosen.
-                    SeasonTeamStruct me = rankSeasonTeamStructs.FirstOrDefault(t => t.Id == UserData.Id);
+                    SeasonTeamStruct me = rankSeasonTeamStructs.FirstOrDefault(t => t.Id == Datas.UserData.Id);
 
                     if (me != null)
                     {

@@ -2,10 +2,9 @@ using Common.Settings;
 using Common.Settings.Tables;
 using HeavyDutyInspector;
 using LinqTools;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-
-using ArrayEx;
 
 /// <summary>
 /// One row of the compared player statistics: a title with its tip and one value text per compared

@@ -1,6 +1,5 @@
 using Common;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using Common.Settings.Tables;
@@ -9,8 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-
-using ArrayEx;
+using Engine.Utility;
 
 /// <summary>
 /// Compares pitcher or fielder statistics of the shown players, one scroll row per statistic.
@@ -89,10 +87,10 @@ public class EliteRecordPlayerRecordPage : BasePage
 
         var team = _targetTeam;
         // Fetches team info only when the cache entry has expired, then reads the refreshed cache.
-        if (EliteData.TeamDataCache.IsExpire(team.Id)) {
+        if (Datas.EliteData.TeamDataCache.IsExpire(team.Id)) {
             yield return StartCoroutine(EliteController.RequestTeamInfo(team.Id));
         }
-        var teamDatas = EliteData.TeamDataCache.GetTeamData(team.Id);
+        var teamDatas = Datas.EliteData.TeamDataCache.GetTeamData(team.Id);
         if (teamDatas == null) { yield break; }
 
         var playerDatas = _record[(int)_currentType];
@@ -136,9 +134,9 @@ public class EliteRecordPlayerRecordPage : BasePage
         if (index >= _playerIds.Count) { return; }
         string playerId = _playerIds[index];
         if (string.IsNullOrEmpty(playerId)) { return; }
-        var teamDatas = EliteData.TeamDataCache.GetTeamData(_targetTeam.Id);
+        var teamDatas = Datas.EliteData.TeamDataCache.GetTeamData(_targetTeam.Id);
         // The viewed team counts as the user's own when its name equals the user's nickname.
-        bool IsMyTeam = UserData.NickName == FilterButton.CheckedTeam.Name;
+        bool IsMyTeam = Datas.UserData.NickName == FilterButton.CheckedTeam.Name;
         CoroutineEx.StartCoroutine(BigCardPanel.ShowByPId(_playerIds, playerId, teamDatas["roster"][0], IsMyTeam));
     }
 }

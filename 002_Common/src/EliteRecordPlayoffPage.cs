@@ -1,10 +1,8 @@
 using Common.Data;
-using Common.Data.Datas;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-
-using ArrayEx;
+using Engine.Utility;
 
 /// <summary>
 /// Playoff bracket: quarter-final, semi-final and final sets, the champion slot, the effect and a
@@ -59,7 +57,7 @@ public class EliteRecordPlayoffPage : BasePage
                     var resultType = GetSetResult(set);
                     SetPlayoffSetData(PlayoffSets[i], set[0], resultType);
                     SetPlayoffSetData(PlayoffSets[i + 1], set[1], resultType);
-                    if (IsMyTeamWin(set)) { state = teamIndex; }
+                    if (HasMyTeamJoin(set)) { state = teamIndex; }
                 }
                 else if (i >= 8) {
                     Json prevSet0 = null;
@@ -147,7 +145,7 @@ public class EliteRecordPlayoffPage : BasePage
         int awayIndex = awayData[0].IntValue - 1;
         string awayTeamId = _teamDatas[awayIndex].Id;
         bool awayWin = awayData[2].BoolValue;
-        string myTeamId = UserData.Id;
+        string myTeamId = Datas.UserData.Id;
         return (homeTeamId == myTeamId && homeWin) || (awayTeamId == myTeamId && awayWin);
     }
 
@@ -159,7 +157,7 @@ public class EliteRecordPlayoffPage : BasePage
         var awayData = setData[1];
         int awayIndex = awayData[0].IntValue - 1;
         string awayTeamId = _teamDatas[awayIndex].Id;
-        string myTeamId = UserData.Id;
+        string myTeamId = Datas.UserData.Id;
         return homeTeamId == myTeamId || awayTeamId == myTeamId;
     }
 }

@@ -1,8 +1,7 @@
 using Common.Data;
 using HeavyDutyInspector;
 using UnityEngine;
-
-using ArrayEx;
+using Engine.Utility;
 
 public class EliteRecordRankPage : BasePage
 {

@@ -1,5 +1,5 @@
 using UpdateUserData.Event;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 public class EliteTokenBtn : BaseTokenBtn {
     /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Common.Managers;
 using LinqTools;
 using UnityEngine.UI;
-using Common.Items;
-using Common.ResultCode;
 using HeavyDutyInspector;
 using Common.Players;
 

@@ -2,18 +2,15 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using Engine.Message;
-using Common.Extension;
-using Engine.Sound;
 using Common.Players;
 using Common.Players.Enums;
 using System;
-using Engine.Network.RID;
 using Engine.Stage;
 using Engine.Net;
 using Engine.Resource;
+using Engine.Utility;
 
 public class EnhanceController : SelectCardPanel
 {
@@ -224,7 +221,7 @@ public class EnhanceController : SelectCardPanel
         if (EaterCard == null) DebugEx.LogError("EnhanceController : EaterCard is Not Find");
         #endregion
 
-        if (!UserData.hasTutorialStep(Guide.TutorialStep.GOVERNMENT_ENHANCE_EXPLAIN))
+        if (!Datas.UserData.hasTutorialStep(Guide.TutorialStep.GOVERNMENT_ENHANCE_EXPLAIN))
         {
             GuideController.goTeachUI(Guide.TutorialStep.GOVERNMENT_ENHANCE_EXPLAIN, SID.EnhanceController);
         }
@@ -326,7 +323,7 @@ public class EnhanceController : SelectCardPanel
                     string playerId = subParam[0] as string;
                     if (playerId != string.Empty)
                     {
-                        PlayerDB player = PlayerData.GetPlayerByPlayerId(playerId);
+                        PlayerDB player = Datas.PlayerData.GetPlayerByPlayerId(playerId);
                         if (player != null)
                         {
                             SelectEater(player);
@@ -404,12 +401,12 @@ public class EnhanceController : SelectCardPanel
     /// <returns></returns>
     private IList<string> GetEaterList(EnhanceEaterFilter filter)
     {
-        string[] originalList = PlayerData.AllPlayers.Keys;
+        string[] originalList = Datas.PlayerData.AllPlayers.Keys;
         IList<string> _filterList = new List<string>();
 
         for (int i = 0; i < originalList.Length; i++)
         {
-            PlayerDB player = new PlayerDB(originalList[i], PlayerData.AllPlayers[originalList[i]]);
+            PlayerDB player = new PlayerDB(originalList[i], Datas.PlayerData.AllPlayers[originalList[i]]);
             //角色類型為玩家、守備、野武將
             if (player.Type == PlayerType.FIELDER || player.Type == PlayerType.PLAYER || player.Type == PlayerType.DUCK)
             {
@@ -417,12 +414,12 @@ public class EnhanceController : SelectCardPanel
                 {
                     #region 已編組
                     case EnhanceEaterFilter.Team:
-                        if (PlayerData.IsStart(player.PlayerId)) _filterList.Add(player.PlayerId);
+                        if (Datas.PlayerData.IsStart(player.PlayerId)) _filterList.Add(player.PlayerId);
                         break;
                     #endregion
                     #region 未編組
                     case EnhanceEaterFilter.NoTeam:
-                        if (!PlayerData.IsStart(player.PlayerId)) _filterList.Add(player.PlayerId);
+                        if (!Datas.PlayerData.IsStart(player.PlayerId)) _filterList.Add(player.PlayerId);
                         break;
                     #endregion
                     #region 顯示全部
@@ -442,7 +439,7 @@ public class EnhanceController : SelectCardPanel
     /// <returns></returns>
     private IList<string> GetFoodList()
     {
-        string[] originalList = PlayerData.AllPlayers.Keys;
+        string[] originalList = Datas.PlayerData.AllPlayers.Keys;
 
         IList<string> _filterList = new List<string>();
 
@@ -451,8 +448,8 @@ public class EnhanceController : SelectCardPanel
             // The food list leaves out the eater itself and cards in a team. Only FIELDER, PLAYER
             // and EXP cards are kept, so DUCK cards are never offered as material.
             if (EaterCard.PlayerID.Equals(originalList[i])) continue;
-            if (PlayerData.IsStart(originalList[i])) continue;
-            PlayerDB player = new PlayerDB(originalList[i], PlayerData.AllPlayers[originalList[i]]);
+            if (Datas.PlayerData.IsStart(originalList[i])) continue;
+            PlayerDB player = new PlayerDB(originalList[i], Datas.PlayerData.AllPlayers[originalList[i]]);
             if (player.Type != PlayerType.FIELDER && player.Type != PlayerType.PLAYER && player.Type != PlayerType.EXP) continue;
             _filterList.Add(player.PlayerId);
         }
@@ -465,12 +462,12 @@ public class EnhanceController : SelectCardPanel
         switch (_currectStatus)
         {
             case EnhanceStatus.Eater:
-                SelectEater(PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
+                SelectEater(Datas.PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
                 SwitchEnhanceStatus(EnhanceStatus.Food);
                 UpdateSelectList();
                 break;
             case EnhanceStatus.Food:
-                AddFood(PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
+                AddFood(Datas.PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
                 break;
         }
         UpdateEnhanceInfo();
@@ -481,7 +478,7 @@ public class EnhanceController : SelectCardPanel
         switch (_currectStatus)
         {
             case EnhanceStatus.Food:
-                RemoveFood(PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
+                RemoveFood(Datas.PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
                 UpdateEnhanceInfo();
                 break;
         }
@@ -510,7 +507,7 @@ public class EnhanceController : SelectCardPanel
 
     private void AddFood(PlayerDB fooder)
     {
-        if (PlayerData.IsStart(fooder.PlayerId)) return;
+        if (Datas.PlayerData.IsStart(fooder.PlayerId)) return;
         //先檢查是否已經八張
         if (_selectPlayerIDList.Count < _maxEatNumber)
         {
@@ -560,7 +557,7 @@ public class EnhanceController : SelectCardPanel
     protected override void ResetPlayer(MinCard script, string playerID)
     {
         SmallCard tmpC = (SmallCard)script;
-        PlayerDB tmpP = PlayerData.GetPlayerByPlayerId(playerID);
+        PlayerDB tmpP = Datas.PlayerData.GetPlayerByPlayerId(playerID);
         tmpC.ResetCard(tmpP);
         tmpC.SetStarterMask(tmpP.StarterPost);
     }
@@ -639,7 +636,7 @@ public class EnhanceController : SelectCardPanel
         List<string> allOtherList = new List<string>();
         for (int i = 0; i < originalList.Count; i++)
         {
-            PlayerDB player = PlayerData.GetPlayerByPlayerId(originalList[i]);
+            PlayerDB player = Datas.PlayerData.GetPlayerByPlayerId(originalList[i]);
             if (player != null && player.Type == PlayerType.EXP)
             {
                 switch (player.Camp)
@@ -876,7 +873,7 @@ public class EnhanceController : SelectCardPanel
                 {
                     if (i < _autoFoodList.Count)
                     {
-                        PlayerDB fooder = PlayerData.GetPlayerByPlayerId(_autoFoodList[i]);
+                        PlayerDB fooder = Datas.PlayerData.GetPlayerByPlayerId(_autoFoodList[i]);
                         _selectPlayerIDList.Add(fooder.PlayerId);
                         _totalExp += GetFoodExp(fooder);
                         _totalCost += GetFoodCost(fooder);
@@ -943,7 +940,7 @@ public class EnhanceController : SelectCardPanel
         int flag = 0;
         for (int i = 0; i < _selectPlayerIDList.Count; i++)
         {
-            PlayerDB fooder = new PlayerDB(_selectPlayerIDList[i], PlayerData.AllPlayers[_selectPlayerIDList[i]]);
+            PlayerDB fooder = new PlayerDB(_selectPlayerIDList[i], Datas.PlayerData.AllPlayers[_selectPlayerIDList[i]]);
             #region 檢查是否有3星以上的武將參加強化。
             // Star warnings skip EXP-type cards, which are meant to be used up. The Born check
             // below applies to every type.
@@ -1040,14 +1037,14 @@ public class EnhanceController : SelectCardPanel
             for (int i = 0; i < sacrifice.Count; i++)
             {
                 string playerId = sacrifice[i].StringValue;
-                PlayerData.RemovePlayer(playerId);
+                Datas.PlayerData.RemovePlayer(playerId);
             }
             // 強化後等級同步
-            PlayerData.ResetPlayerLevel(eaterPlayerId, req.Result[3].IntValue);
+            Datas.PlayerData.ResetPlayerLevel(eaterPlayerId, req.Result[3].IntValue);
             // 強化後EXP同步
-            PlayerData.ResetPlayerExp(eaterPlayerId, req.Result[1].IntValue);
+            Datas.PlayerData.ResetPlayerExp(eaterPlayerId, req.Result[1].IntValue);
             // 強化之後，角色卡片的屬性和招式也要同步
-            PlayerData.UpdateCardInfo(eaterPlayerId);
+            Datas.PlayerData.UpdateCardInfo(eaterPlayerId);
             // 同步道具
             ResourceManager.AddResourceItemsFromServer(req.Result[2]);
             // 清除費用 

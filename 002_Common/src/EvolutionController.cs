@@ -9,13 +9,8 @@ using Engine.Resource;
 using System;
 using Engine.Net;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Database.Stage;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Resource;
-using Common.Settings.Confgis;
-using Common.Utils;
 using Engine;
 using Guide;
 
@@ -89,7 +84,7 @@ public class EvolutionController : SelectCardPanel
                 int rate = GetEvolutionRate(EaterCard.PlayerInfo, DuckCard.PlayerInfo);
                 if (rate >= 100)
                 {
-                    IdDataElement txt = SBSettings.String[16232];
+                    Common.Settings.Tables.StringTable.Row txt = SBSettings.String[16232];
 
                     MessageData data = new MessageData(MID.MessageYesNo, txt.Msg);
                     data.AddCallback(MessageEventType.ENTER, x =>
@@ -165,7 +160,7 @@ public class EvolutionController : SelectCardPanel
         StageManager.BindStage(SID.EvolutionTop, EvolutionTop);
         // Glove count changes elsewhere reach this screen through this callback; EndStage removes
         // it.
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD_GLOVE, UpdateGoldGlove);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD_GLOVE, UpdateGoldGlove);
         UpdateGoldGlove();
         EvBaseObj.Initial();
         // The stage starts hidden; ShowStage makes it visible.
@@ -192,7 +187,7 @@ public class EvolutionController : SelectCardPanel
     {    
         if (param != null && param[0] != null && param[0].GetType().Equals(typeof(string)))
         {
-            PlayerDB player = PlayerData.GetPlayerByPlayerId((string)param[0]);
+            PlayerDB player = Datas.PlayerData.GetPlayerByPlayerId((string)param[0]);
 
             // Kept even when no player matches, so the top bar's back button still returns to the
             // previous card's screen.
@@ -224,7 +219,7 @@ public class EvolutionController : SelectCardPanel
     public override void EndStage()
     {
         base.EndStage();
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD_GLOVE, UpdateGoldGlove);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD_GLOVE, UpdateGoldGlove);
     }
     public override IEnumerator HideStage()
     {
@@ -239,7 +234,7 @@ public class EvolutionController : SelectCardPanel
     {
         if (GoldGloveNum != null)
         {
-            GoldGloveNum.text = "x " + UserData.GradeupPearl;
+            GoldGloveNum.text = "x " + Datas.UserData.GradeupPearl;
         }
 
         UpdateGoldGloveBtnState();
@@ -251,14 +246,14 @@ public class EvolutionController : SelectCardPanel
 
         // The glove is switched on by default whenever the player owns one and both cards are
         // chosen.
-        IsPrevent = UserData.GradeupPearl > 0;
+        IsPrevent = Datas.UserData.GradeupPearl > 0;
     }
 
     public void UpdateGoldGloveBtnState()
     {
         // The use button shows only with a duck selected and at least one glove owned; otherwise
         // the buy button shows.
-        if (DuckCard.PlayerInfo != null && UserData.GradeupPearl > 0)
+        if (DuckCard.PlayerInfo != null && Datas.UserData.GradeupPearl > 0)
         {
             BuyGoldGloveBtn.gameObject.SetActive(false);
             UseGoldGloveBtn.gameObject.SetActive(true);
@@ -342,7 +337,7 @@ public class EvolutionController : SelectCardPanel
     /// </summary>
     private IList<string> GetEaterList(SelectFilter filter)
     {
-        var playerIds = PlayerData.AllPlayers.Keys;           
+        var playerIds = Datas.PlayerData.AllPlayers.Keys;           
         IList<string> filterdPlayers = new List<string>();
 
         // Same-name mode lists only fielders and pitchers that share a CardId with at least one
@@ -355,7 +350,7 @@ public class EvolutionController : SelectCardPanel
             {
                 // A new PlayerDB is built per ID here; the second pass below uses
                 // GetPlayerByPlayerId.
-                PlayerDB player = new PlayerDB(playerIds[i], PlayerData.AllPlayers[playerIds[i]]);
+                PlayerDB player = new PlayerDB(playerIds[i], Datas.PlayerData.AllPlayers[playerIds[i]]);
 
                 if (player.Type == PlayerType.FIELDER || player.Type == PlayerType.PITCHER)
                 {
@@ -376,7 +371,7 @@ public class EvolutionController : SelectCardPanel
                 {
                     for (var i = 0; i < values.Value.Count; i++)
                     {
-                        PlayerDB player = PlayerData.GetPlayerByPlayerId(values.Value[i]);
+                        PlayerDB player = Datas.PlayerData.GetPlayerByPlayerId(values.Value[i]);
                         // A card is eligible only at the top level of its current grade and below
                         // its quality's grade cap.
                         if (player.Level >= SBSettings.Const.GetMaxBornLevel(player.Born) && player.Born<SBSettings.Const.GetEvolutionMaxBornLv(player.QualityId))
@@ -391,7 +386,7 @@ public class EvolutionController : SelectCardPanel
         {
             for (var i = 0; i < playerIds.Length; i++)
             {
-                PlayerDB player = new PlayerDB(playerIds[i], PlayerData.AllPlayers[playerIds[i]]);
+                PlayerDB player = new PlayerDB(playerIds[i], Datas.PlayerData.AllPlayers[playerIds[i]]);
 
                 if (player.Type == PlayerType.FIELDER || player.Type == PlayerType.PITCHER || player.Type == PlayerType.DUCK)
                 {
@@ -413,7 +408,7 @@ public class EvolutionController : SelectCardPanel
     /// </summary>
     private IList<string> GetDuckList(SelectFilter filter)
     {
-        var playerIds = PlayerData.AllPlayers.Keys;
+        var playerIds = Datas.PlayerData.AllPlayers.Keys;
         IList<string> filterdPlayers = new List<string>();
         for (var i = 0; i < playerIds.Length; i++)
         {
@@ -421,13 +416,13 @@ public class EvolutionController : SelectCardPanel
             {
                 continue;
             }
-            PlayerDB player = new PlayerDB(playerIds[i], PlayerData.AllPlayers[playerIds[i]]);
+            PlayerDB player = new PlayerDB(playerIds[i], Datas.PlayerData.AllPlayers[playerIds[i]]);
 
             if (player.QualityId < EaterCard.PlayerInfo.QualityId)
             {
                 continue;
             }
-            if (PlayerData.IsStart(player.PlayerId))
+            if (Datas.PlayerData.IsStart(player.PlayerId))
             {
                 continue;
             }
@@ -460,12 +455,12 @@ public class EvolutionController : SelectCardPanel
                 // place; the duck list starts on page 0 for every new eater.
                 _lastEaterPage = CurrectPage;
                 _lastFoodPage = 0;
-                SelectEater(PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
+                SelectEater(Datas.PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
                 SwitchEvolutionStatus(EvolutionStatus.Duck);
                 break;
             case EvolutionStatus.Duck:
                 _lastFoodPage = CurrectPage;
-                SelectDuck(PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
+                SelectDuck(Datas.PlayerData.GetPlayerByPlayerId(targetCard.PlayerID));
                 break;
         }
 
@@ -484,7 +479,7 @@ public class EvolutionController : SelectCardPanel
     protected override void ResetPlayer(MinCard script, string playerID)
     {
         SmallCard card = (SmallCard)script;
-        PlayerDB player = PlayerData.GetPlayerByPlayerId(playerID);
+        PlayerDB player = Datas.PlayerData.GetPlayerByPlayerId(playerID);
         card.ResetCard(player);
         card.SetStarterMask(player.StarterPost);
     }
@@ -578,7 +573,7 @@ public class EvolutionController : SelectCardPanel
     protected void SelectDuck(PlayerDB player)
     {
         // Starters cannot be sacrificed; GetDuckList already filters them out.
-        if (PlayerData.IsStart(player.PlayerId))
+        if (Datas.PlayerData.IsStart(player.PlayerId))
         {
             return;
         }
@@ -641,7 +636,7 @@ public class EvolutionController : SelectCardPanel
         // 3 is checked against the level for 4.
         int openLv = SBSettings.Const.GetEvolutionOpenLv(EaterCard.PlayerInfo.Born + 1);
 
-        if (UserData.Level < openLv)
+        if (Datas.UserData.Level < openLv)
         {
             MessageManager.AddMessage(MID.MessageYes, string.Format(SBSettings.String[16041].Msg, openLv, EaterCard.PlayerInfo.Born + 1));
             return;
@@ -665,7 +660,7 @@ public class EvolutionController : SelectCardPanel
         int rate = GetEvolutionRate(EaterCard.PlayerInfo, DuckCard.PlayerInfo);
 
         // 卡片星數3星以上，金手套關閉 + 機率沒跑到100% + 沒有選擇略過轉生二次確認訊息
-        if (EaterCard.Info.Star >= 3 && !IsPrevent && rate < 100 && !LoginData.IsSkipGloveConfirm)
+        if (EaterCard.Info.Star >= 3 && !IsPrevent && rate < 100 && !Datas.LoginData.IsSkipGloveConfirm)
         {
             flag |= (int)Flag.CONFIRM_GLOVE;
         }
@@ -795,8 +790,8 @@ public class EvolutionController : SelectCardPanel
                 // Local data is updated before the server's changed items are applied and the
                 // panels refresh from it.
                 EvolutionSuccess((PlayerDB)EaterCard.PlayerInfo, isPotentialUpgrade);
-                PlayerData.UpdateCardInfo(EaterCard.Info.PlayerId);
-                PlayerData.RemovePlayer(DuckCard.PlayerID);
+                Datas.PlayerData.UpdateCardInfo(EaterCard.Info.PlayerId);
+                Datas.PlayerData.RemovePlayer(DuckCard.PlayerID);
                 CancelDuck();
             }
             else
@@ -809,7 +804,7 @@ public class EvolutionController : SelectCardPanel
                 // another try.
                 if (_isPrevent == false)
                 {
-                    PlayerData.RemovePlayer(DuckCard.PlayerID);
+                    Datas.PlayerData.RemovePlayer(DuckCard.PlayerID);
                     CancelDuck();
                 }
             }
@@ -879,7 +874,7 @@ public class EvolutionController : SelectCardPanel
     /// </summary>
     public void EvolutionSuccess(PlayerDB player, bool isPotentialUpgrade)
     {
-        PlayerData playerData = GameCache.UserData.PlayerData as PlayerData;
+        PlayerData playerData = Datas.PlayerData as PlayerData;
         playerData.ResetPlayerBorn(player.PlayerId, player.Born + 1);
         playerData.ResetPlayerLevel(player.PlayerId, 1);
         playerData.ResetPlayerExp(player.PlayerId, 0);
@@ -897,7 +892,7 @@ public class EvolutionController : SelectCardPanel
 
     public void EvolutionFail(PlayerDB player, int evolutionRate)
     {
-        PlayerData playerData = GameCache.UserData.PlayerData as PlayerData;
+        PlayerData playerData = Datas.PlayerData as PlayerData;
         // Each failure adds GetEvBase(rate) to the eater's stored progress.
         playerData.ResetPlayerEvolutionBase(player.PlayerId, player.EvolutionBase + GetEvBase(evolutionRate));
     }
@@ -958,7 +953,7 @@ public class EvolutionController : SelectCardPanel
         NetLoadMaskObj.Instance.HideMask();
 
         //完成教學之前 轉生->返回 不會有教學.教學結束之後，越過進化教學會跳教學（規格上說在轉生頁面裡面教學，超過後就不會有但未超過會跳教學）
-        if (UserData.hasTutorialStep(TutorialStep.GOVERNMENT_EVOLUTION_EXPLAIN) == false)
+        if (Datas.UserData.hasTutorialStep(TutorialStep.GOVERNMENT_EVOLUTION_EXPLAIN) == false)
         { 
             GuideController.goTeachUI(TutorialStep.GOVERNMENT_EVOLUTION_EXPLAIN, SID.EvolutionController);
         } 

@@ -1,4 +1,5 @@
 using Engine.Resource;
+using Engine.Utility;
 
 /// <summary>
 /// One card in the exploration mini-game: its position index, the resource item it shows and its

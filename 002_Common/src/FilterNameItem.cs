@@ -1,7 +1,6 @@
 using Common.Data;
 using UnityEngine;
 using UnityEngine.UI;
-using ArrayEx;
 
 
 /// <summary>

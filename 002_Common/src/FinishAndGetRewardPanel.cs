@@ -5,8 +5,6 @@ using Engine;
 using UnityEngine.UI;
 using UnityEngine;
 using Engine.Utility;
-using Common.Resource;
-using Engine.Logger;
 /// <summary>
 /// 自定義你的提示視窗內容
 /// </summary>

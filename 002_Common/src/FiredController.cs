@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;
@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Engine.Utility;
 
 //解雇武將
 public class FiredController : SelectCardPanel
@@ -454,10 +455,10 @@ public class FiredController : SelectCardPanel
         // can try again.
         if (req.Result == null)
         {
-            DebugEx.LogError("rid61 is NULL");
+            DebugEx.LogError("rid123 is NULL");
             yield break;
         }
-        DebugEx.Log("收到rid61回傳資料: status:", req.Status, "data:", req.Result.ToString());
+        DebugEx.Log("收到rid123回傳資料: status:", req.Status, "data:", req.Result.ToString());
 
         if (req.Status == 0)
         {

@@ -1,6 +1,6 @@
 using Common.Chip;
 using Common.Chip.Enums;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine.Stage;
 using HeavyDutyInspector;

@@ -5,9 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using HeavyDutyInspector;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Chip;
-using Common.Loader;
 using Common.Players.Enums;
 using Common.Settings;
 using Engine.Stage;
@@ -133,9 +131,9 @@ public class FragmentController : SelectPanel
         StageManager.BindStage(SID.FragmentChangeMsg, FragmentChangeMsg);
 
         //=================addEventListener==========
-        ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_CHIP, OnUpdateGoldUniversalChip);
-        ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.SILVER_CHIP, OnUpdateSilverUniversalChip);
-        ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_GLOVE_CHIP, OnUpdateGoldGloveChip);
+        Datas.ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_CHIP, OnUpdateGoldUniversalChip);
+        Datas.ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.SILVER_CHIP, OnUpdateSilverUniversalChip);
+        Datas.ChipData.ChipEvent.AddCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_GLOVE_CHIP, OnUpdateGoldGloveChip);
         //=================end addEventListener==========
         
         UpdateSilverUniversalChip();
@@ -169,9 +167,9 @@ public class FragmentController : SelectPanel
     {
         base.EndStage();
 
-        ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_CHIP, OnUpdateGoldUniversalChip);
-        ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.SILVER_CHIP, OnUpdateSilverUniversalChip);
-        ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_GLOVE_CHIP, OnUpdateGoldGloveChip);
+        Datas.ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_CHIP, OnUpdateGoldUniversalChip);
+        Datas.ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.SILVER_CHIP, OnUpdateSilverUniversalChip);
+        Datas.ChipData.ChipEvent.RemoveCallback(UpdateChipData.Event.UpdateChipDataType.GOLD_GLOVE_CHIP, OnUpdateGoldGloveChip);
     }
 
     /// <summary>
@@ -195,7 +193,7 @@ public class FragmentController : SelectPanel
 
     private void UpdateGoldUniversalChip()
     {
-        GoldUniversalChipInfo.text = ChipData.GoldCount.ToString();
+        GoldUniversalChipInfo.text = Datas.ChipData.GoldCount.ToString();
     }
 
     private void OnUpdateSilverUniversalChip(object[] param)
@@ -206,7 +204,7 @@ public class FragmentController : SelectPanel
 
     private void UpdateSilverUniversalChip()
     {
-        SilverUniversalChipInfo.text = ChipData.SilverCount.ToString();
+        SilverUniversalChipInfo.text = Datas.ChipData.SilverCount.ToString();
     }
 
     private void OnUpdateGoldGloveChip(object[] param)
@@ -218,10 +216,10 @@ public class FragmentController : SelectPanel
     {
         // Number of golden glove chips needed for one exchange comes from settings constant 55.
         int needCount = SBSettings.Const[55].Value.IntValue;
-        GoldGloveChipInfo.text = string.Format("{0} / {1}", ChipData.GoldGloveCount, needCount);
+        GoldGloveChipInfo.text = string.Format("{0} / {1}", Datas.ChipData.GoldGloveCount, needCount);
         // Exchange button stays disabled until the count reaches the requirement, e.g. 7 / 10
         // keeps it off and 10 / 10 enables it.
-        GoldGloveChangeBtn.EnableButton = ChipData.GoldGloveCount >= needCount ? true : false;
+        GoldGloveChangeBtn.EnableButton = Datas.ChipData.GoldGloveCount >= needCount ? true : false;
     }
 
     /// <summary>
@@ -232,7 +230,7 @@ public class FragmentController : SelectPanel
         ChipObj minCard = obj.GetComponent<ChipObj>();
         if (minCard != null)
         {
-            ChipDB chipInfo = new ChipDB(itemID, ChipData.GetChipCount(itemID));
+            ChipDB chipInfo = new ChipDB(itemID, Datas.ChipData.GetChipCount(itemID));
             minCard.ResetCard(chipInfo);
         }
     }
@@ -383,12 +381,12 @@ public class FragmentController : SelectPanel
     /// </summary>
     IList<int> GetChipList(FragmentFilter filter)
     {
-        string[] allKeys = ChipData.GetChipIDs();
+        string[] allKeys = Datas.ChipData.GetChipIDs();
         IList<int> outputList = new List<int>();
         for (int i = 0; i < allKeys.Length; ++i)
         {
             int chipID = Convert.ToInt32(allKeys[i]);
-            ChipDB chipInfo = new ChipDB(chipID, ChipData.GetChipCount(chipID));
+            ChipDB chipInfo = new ChipDB(chipID, Datas.ChipData.GetChipCount(chipID));
             
             //碎片數量不可能小於0
             if (chipInfo.Chip <= 0 && chipInfo.UniChip <= 0)

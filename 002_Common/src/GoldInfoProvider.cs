@@ -3,7 +3,6 @@ using System.Collections;
 using Common.Chip;
 using UnityEngine.UI;
 using Common.Data;
-using Common.Data.Datas;
 /// <summary>
 /// Gold readout; it refreshes from the server before it first shows a value.
 /// </summary>
@@ -24,21 +23,21 @@ public class GoldInfoProvider : MonoBehaviour
     {
         // Waits for the refresh, so the label shows only fresh gold and the listener is added only
         // after that.
-        yield return StartCoroutine(UserData.RefreshGold());
+        yield return StartCoroutine(Datas.UserData.RefreshGold());
         UpdateGold();
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGold);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGold);
     }
 
     void OnDestroy()
     {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGold);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.GOLD, UpdateGold);
     }
 
     private void UpdateGold(object[] obj = null)
     {
         if (GoldValue != null)
         {
-            int gold = UserData.Gold;
+            int gold = Datas.UserData.Gold;
             // Shorten picks the short currency format over the full number.
             GoldValue.text = Shorten ? gold.ExFormatCurrency() : gold.ToString();
         }

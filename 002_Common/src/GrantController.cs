@@ -1,21 +1,14 @@
 using DG.Tweening;
 using Common.Players;
-using Common.Supporter;
-using Common.Constants;
-using Common.Enums;
 using Common.Settings;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Net;
 using Common.EnhanceItem;
 using Common.EnhanceItem.Enums;
 using Engine.Stage;
-using Engine.Animation;
 using Engine.Net;
 using Engine.Resource;
+using Engine.Utility;
 using Engine.Audio;
-using Engine.Localization;
-using Engine.View;
 using Guide;
 using System;
 using System.Collections;
@@ -331,7 +324,7 @@ public class GrantController : BaseStage
     {
         // Builds a fresh PlayerDB from PlayerData.AllPlayers, which throws KeyNotFoundException
         // for an id not in that table.
-        EaterCard.ResetCard(new PlayerDB(playerId, PlayerData.AllPlayers[playerId]));
+        EaterCard.ResetCard(new PlayerDB(playerId, Datas.PlayerData.AllPlayers[playerId]));
         // The card's grandparent holds the whole card frame, so it is shown and hidden as one
         // unit.
         EaterCard.transform.parent.parent.gameObject.SetActive(true);
@@ -440,7 +433,7 @@ public class GrantController : BaseStage
     /// <summary>
     /// 自動累加該資源類型道具
     /// </summary>
-    public void AutoSelect(int abilityType)
+    public void AutoSelect(int abilityType = 0)
     {
         var player = (PlayerDB)EaterCard.PlayerInfo;
         if (player == null) { return; }
@@ -448,7 +441,7 @@ public class GrantController : BaseStage
         // hand.
         _usedItem.Clear();
         
-        var itemList = UserData.GetEnhanceItemIds();
+        var itemList = Datas.UserData.GetEnhanceItemIds();
         if (itemList == null) { return; }
         
         // Ids are tried from highest to lowest. GetMaxCanAddNumber counts items already queued
@@ -486,7 +479,7 @@ public class GrantController : BaseStage
         var player = (PlayerDB)EaterCard.PlayerInfo;
         if (player == null) { return 0; }
         // The player's own stock of this item sets how many times the loop below can run.
-        var item = new EnhanceItemDB(itemId, UserData.GetEnhanceItemNum(itemId));
+        var item = new EnhanceItemDB(itemId, Datas.UserData.GetEnhanceItemNum(itemId));
         // The starting total is queued gain plus granted gain for the item's ability. Items of
         // this id already queued are counted in it as well.
         int targetEnhance = GetEnhanceValue(item.Ability);
@@ -561,16 +554,16 @@ public class GrantController : BaseStage
             // The effect shows these slots as Tip0 to Tip3.
             var mete = new int[Enum.GetNames(typeof(EnhanceItemAbility)).Length];
             var enhanceItems = ResourceManager.AddResourceItemsFromServer(req.Result);
-            foreach (var enhanceItem in enhanceItems)
+            foreach (EnhanceItemDB enhanceItem in enhanceItems)
             {
                 // The gain is the negated server amount. This assumes the server returns the used
                 // items as negative counts, so negating turns the removal into a positive stat
                 // gain.
-                PlayerData.AddPlayerAbility(eaterPlayerId, enhanceItem.Ability, (-1) * enhanceItem.Mete * enhanceItem.Number);
+                Datas.PlayerData.AddPlayerAbility(eaterPlayerId, enhanceItem.Ability, (-1) * enhanceItem.Mete * enhanceItem.Number);
                 mete[AbiliteEnumToShowingOrder(enhanceItem.Ability)] += (-1)*enhanceItem.Mete * enhanceItem.Number;
             }
             _usedItem.Clear();
-            PlayerData.UpdateCardInfo(eaterPlayerId);
+            Datas.PlayerData.UpdateCardInfo(eaterPlayerId);
             UpdateEnhanceInfo();
             // SELECT_ITEM is sent again so the item stage refreshes counts after the server
             // changed the stock.
@@ -629,9 +622,9 @@ public class GrantController : BaseStage
             ResourceManager.AddResourceItemsFromServer(req.Result);
             // The server takes back every granted gain, so all four enhance values are cleared
             // here rather than changed one by one.
-            PlayerData.ClearPlayerAbility(eaterPlayerId);
+            Datas.PlayerData.ClearPlayerAbility(eaterPlayerId);
             _usedItem.Clear();
-            PlayerData.UpdateCardInfo(eaterPlayerId);
+            Datas.PlayerData.UpdateCardInfo(eaterPlayerId);
             UpdateEnhanceInfo();
             GrantEvent.DispatchCallback(GrantEventType.SELECT_ITEM);
         }
@@ -773,7 +766,7 @@ public class GrantController : BaseStage
         NetLoadMaskObj.Instance.HideMask();
         // The grant explanation tutorial starts only on the first visit, before its step has been
         // recorded.
-        if (!UserData.hasTutorialStep(TutorialStep.GOVERNMENT_GRANT_EXPLAIN))
+        if (!Datas.UserData.hasTutorialStep(TutorialStep.GOVERNMENT_GRANT_EXPLAIN))
             GuideController.goTeachUI(TutorialStep.GOVERNMENT_GRANT_EXPLAIN, SID.GrantController);
     }
 }

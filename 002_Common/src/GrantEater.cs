@@ -4,8 +4,6 @@ using Common.EnhanceItem;
 using Common.EnhanceItem.Enums;
 using Common.Settings;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Supporter;
 using Engine.Stage;
 using System;
 using System.Collections.Generic;
@@ -79,7 +77,7 @@ public class GrantEater : SelectCardPanel
     protected override void ResetPlayer(MinCard script, string playerID)
     {
         var smallCard = (SmallCard)script;
-        var player = PlayerData.GetPlayerByPlayerId(playerID);
+        var player = Datas.PlayerData.GetPlayerByPlayerId(playerID);
         smallCard.ResetCard(player);
         smallCard.SetStarterMask(player.StarterPost);
     }
@@ -98,11 +96,11 @@ public class GrantEater : SelectCardPanel
     }
     private IList<string> GetEaterList()
     {
-        var sourceList = PlayerData.AllPlayers.Keys;
+        var sourceList = Datas.PlayerData.AllPlayers.Keys;
         IList<string> result = new List<string>();
         for (int i = 0; i < sourceList.Length; i++)
         {
-            var player = new PlayerDB(sourceList[i], PlayerData.AllPlayers[sourceList[i]]);
+            var player = new PlayerDB(sourceList[i], Datas.PlayerData.AllPlayers[sourceList[i]]);
             // Fielders count, and so does a type value of 0.
             if (player.Type == PlayerType.FIELDER || (int)player.Type == 0)
             {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;  
 using Common.EnhanceItem.Enums;
 using Common.EnhanceItem;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using HeavyDutyInspector;
 

@@ -21,9 +21,9 @@ public class GrantTop : TopBar
     /// </summary>
     public override void OnSendTopBarBackMessage()
     {
-        // In item or no-selection status, back cancels the chosen eater card instead of closing
-        // the grant screen.
-        if (_grantController.Status == GrantController.GrantStatus.EnhanceItem || _grantController.Status == GrantController.GrantStatus.None)
+        // In item status, or with an eater card picked, back cancels the chosen eater card instead
+        // of closing the grant screen.
+        if (_grantController.Status == GrantController.GrantStatus.EnhanceItem || _grantController.Status == GrantController.GrantStatus.SelectEater)
         {
             _grantController.OnCancelSelectEater();
         }

@@ -6,7 +6,8 @@ using Engine.Net;
 using Guide;
 using Engine.Stage;
 using Engine.Datas;
-using Common.Data.Datas;
+using Engine.Utility;
+using static Common.Data.Datas;
 
 /// <summary>
 /// Picture-based tutorial stage: walks a list of tutorial flags, each with numbered steps, and

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Net;
 using Guide;
 using Engine.Datas;

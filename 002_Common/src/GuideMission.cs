@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Net;
 
 public class GuideMission : MonoBehaviour

@@ -3,10 +3,9 @@ using System.Collections;
 using Engine.Resource;
 using Engine.Net;
 using Engine.Message;
-using Common.Networks;
 using Main;
-using Common.Networks.CustomNetAgent;
 using HeavyDutyInspector;
+using Engine.Utility;
 
 /// <summary>
 /// 溫泉資訊
@@ -53,7 +52,7 @@ public class HotSpringInfo : MonoBehaviour
         AllBuildStatus.HotSpringInfo.AddListener(this, updateInfo);
 
         Common.Data.Datas.UserData.UserEvent.AddCallback(
-            Common.Data.Datas.UpdateUserData.Event.UpdateUserDataType.VIP_MONTH,
+            UpdateUserData.Event.UpdateUserDataType.VIP_MONTH,
             updateVipUI);
     }
 
@@ -187,7 +186,7 @@ public class HotSpringInfo : MonoBehaviour
         AllBuildStatus.HotSpringInfo.RemoveListener(this, updateInfo);
 
         Common.Data.Datas.UserData.UserEvent.RemoveCallback(
-            Common.Data.Datas.UpdateUserData.Event.UpdateUserDataType.VIP_MONTH,
+            UpdateUserData.Event.UpdateUserDataType.VIP_MONTH,
             updateVipUI);
     }
 

@@ -24,4 +24,6 @@ public interface IResourceItem
 	GameObject AddResourceMediumCardObj(GameObject parent);
 
 	GameObject AddResourceBigCardObj(GameObject parent);
+
+	GameObject AddResourceBoardObj(GameObject parent, ResourceItemBoardStruc data);
 }

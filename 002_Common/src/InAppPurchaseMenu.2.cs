@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Engine.IAP;
+using Engine.Utility;
 
 using Common.Settings;
 

@@ -9,17 +9,14 @@ using UnityEngine.UI;
 using Engine;
 using Engine.IAP;
 using Engine.Net;
-using Engine.Json.Request;
 using Engine.Stage;
 using Engine.Resource;
+using Engine.Utility;
 
 using Common;
-using Common.Data.Datas;
-using Common.Database;
+using static Common.Data.Datas;
 using Common.Settings;
-using Common.Settings.SettingInfo;
 
-using Engine.Net.Response;
 
 /// <summary>
 /// 儲值畫面

@@ -1,5 +1,6 @@
 using HeavyDutyInspector;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// Shows the reward effect while a building reward is waiting to be claimed, and tracks the flag

@@ -1,12 +1,9 @@
 using Common.Settings;
-using Common.Model;
 using Engine;
 using Engine.Utility;
 using Common.Data;
-using DataProxy;
 using UnityEngine.UI;
 using Engine.Net;
-using P31RestKit;
 
 /// <summary>
 /// Static help pop-up; all four texts come from the guild definition table each time it opens.

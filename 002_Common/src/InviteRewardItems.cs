@@ -1,12 +1,10 @@
 using System;
-using Common.GlobalLibs;
 using Common.Settings;
 using Engine.Datas;
 using Engine.Utility;
-using Common.ResourceItems;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 /// <summary>
 /// One invite-reward entry: reward icons plus a condition line that depends on whether the reward

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Engine.Utility;
 
 /********************************* SelfDetails Data (自己的資料相關) *********************************/
 /// <summary>

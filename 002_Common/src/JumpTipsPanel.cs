@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Common.Database;
-using Common.ResourceManager;
 using Common.Settings;
 
 using Engine;

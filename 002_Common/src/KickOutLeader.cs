@@ -1,13 +1,9 @@
 using Common.Settings;
-using Common.Model;
 using Engine;
 using Engine.Utility;
 using Common.Data;
-using DataProxy;
 using UnityEngine.UI;
 using Engine.Net;
-using P31RestKit;
-using OrangeFramework;
 
 /// <summary>
 /// Vote to remove a leader who has been offline longer than the configured number of days.

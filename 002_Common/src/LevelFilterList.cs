@@ -1,16 +1,8 @@
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
 using HeavyDutyInspector;
-using Common.Misc;
 
     /// <summary>
     /// Drop-down for filtering the campaign list. It highlights the chosen option.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.Chip;
 using UnityEngine.UI;
-using Common.Data.Datas;
 using Common.Settings;
 using Common.Data;
 
@@ -32,16 +31,16 @@ public class LevelInfoProvider : MonoBehaviour
     {
         UpdateLevel();
         UpdateExp();
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, UpdateLevel);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, UpdateLevel);
         // Experience is redrawn on the FRAME event; UpdateExp reads UserData.Frame as the
         // experience total.
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.FRAME, UpdateExp);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.FRAME, UpdateExp);
     }
 
     void OnDestroy()
     {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, UpdateLevel);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.FRAME, UpdateExp);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.LEVEL, UpdateLevel);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.FRAME, UpdateExp);
     }
 
     #endregion
@@ -52,7 +51,7 @@ public class LevelInfoProvider : MonoBehaviour
     {
         if (Level != null)
         {
-            Level.text = UserData.Level.ToString();
+            Level.text = Datas.UserData.Level.ToString();
         }
     }
 
@@ -66,8 +65,8 @@ public class LevelInfoProvider : MonoBehaviour
             return;
         }
 
-        int frame = UserData.Frame;
-        int level = UserData.Level;
+        int frame = Datas.UserData.Frame;
+        int level = Datas.UserData.Level;
 
         // 計算Exp值
         int totalExp = SBSettings.Level[21].Value(level);

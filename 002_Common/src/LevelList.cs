@@ -1,15 +1,7 @@
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
-using DecayObject;
 using HeavyDutyInspector;
 
     /// <summary>

@@ -2,15 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Managers;
-using Common.Tools.New;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Common.Players.Enums;
 using HeavyDutyInspector;
-using Common.Data.Datas;
-using Common.Misc.New;
-using Common.Managers.New;
+using static Common.Data.Datas;
 using Common.Settings;
 
     /// <summary>

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using Engine.Datas;
 using Engine.Loader;
+using Engine.Utility;
 
 public class LoaderExample : MonoBehaviour
 {

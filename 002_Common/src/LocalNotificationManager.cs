@@ -1,6 +1,7 @@
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
+using Engine.Utility;
 using System;
 
 /// <summary>

@@ -1,9 +1,10 @@
-using Common.Data.Datas;
+using Common.Data;
 using Common.Players;
 using Common.Settings;
 using Engine;
 using Engine.Datas;
 using Engine.Facebook;
+using Facebook;
 using Engine.Loader;
 using Engine.Message;
 using Engine.Net;
@@ -15,6 +16,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Engine.Utility;
 
 /// <summary>
 /// Login stage: picks the server, logs in as guest, with Facebook or with a saved account, then

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine;
 using Engine.Utility;

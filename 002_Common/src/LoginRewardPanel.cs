@@ -8,7 +8,7 @@ using Engine.Audio;
 using Engine.Datas;
 using Engine.Resource;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 /// <summary>
 /// Login-reward calendar stage: shows one week of seven day slots at a time, plus today's reward
@@ -190,7 +190,7 @@ public class LoginRewardPanel : BaseStage
         yield return CoroutineEx.StartCoroutine(
             DatasManager.Load(req, StorageType.WeakSave));
         
-        Adviser.texture = req.MainData;
+        Adviser.texture = (Texture)req.MainData;
     }
     
     private void UpdateSingleRewardItem(GameObject obj, int day)
@@ -211,7 +211,7 @@ public class LoginRewardPanel : BaseStage
 
         // Days before today are claimed; today is claimed once CanGetReward is false, and then
         // tomorrow is highlighted instead.
-        if (day < Common.Data.Datas.LoginRewardData.Day)
+        if (day <= Common.Data.Datas.LoginRewardData.Day)
         {
             loginRewardData.Received = true;
         }

@@ -1,5 +1,6 @@
 using HeavyDutyInspector;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// Shows the mail reward effect when MailInfo index 0 is true.

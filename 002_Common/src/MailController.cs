@@ -1,5 +1,3 @@
-using Common.ResultData;
-using CustomLitJson;
 using Engine;
 using Engine.Datas;
 using Engine.Net;

@@ -1,6 +1,6 @@
-using Common.ResultData;
 using Engine;
 using Engine.Net;
+using Engine.Utility;
 using HeavyDutyInspector;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,8 +51,8 @@ public class MailPageReward : BasePage
     {
         // rid94
         yield return RequestRewards().StartCoroutine();
-        // Listening starts only after the request ends; Dispatch has already fired by then, so
-        // this first fetch does not redraw the page.
+        // Listening starts only after the request ends; Dispatch has already fired by then, and
+        // AddListener draws the page at once with the fetched list.
         MailController.RewardData.AddListener(this, RefreshUI);
     }
 

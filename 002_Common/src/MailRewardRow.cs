@@ -83,7 +83,7 @@ public class MailRewardRow : MonoBehaviour
             var normalReward = req.Result["normal"];
             if(normalReward != null)
             {
-                var normalItems = normalReward.ExAddResourceItemsFromServer(true);
+                var normalItems = SBResource.ExAddResourceItemsFromServer(normalReward, true);
                 DebugEx.Log("取得一般獎勵:", normalItems.ExJoin(","));
             }
             // 道具獎勵

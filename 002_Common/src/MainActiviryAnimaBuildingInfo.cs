@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Common.Battle;
 
 /// <summary>
 /// 主頁面活動建物提示(有的才會跑動畫)

@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Engine.Utility;
 using Engine.Stage;
-using Common.Messages;
 using Engine.Message;
-using Common.Networks.CustomNetAgent;
-using Common.Battle;
 using Main;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Engine.Stage;
-using Engine.Unity;
 using Engine.Resource;
 using Engine.Audio;
 using Engine.Utility;

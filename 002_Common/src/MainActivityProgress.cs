@@ -6,13 +6,11 @@ using Common.Settings.Tables;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Common.Event;
-using Common.Data.Datas;
-using Common.Networks.CustomNetAgent;
+using static Common.Data.Datas;
 using Engine.Net;
-using Engine.Unity;
-using Engine.Event;
-using Common.RPCManager;
 using Engine.Audio;
+using Engine.Utility;
+using Main;
 
 public class MainActivityProgress : MonoBehaviour
 {

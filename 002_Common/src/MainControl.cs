@@ -17,6 +17,7 @@ using UnityEngine.UI;
 using Common.Data;
 using Common.Settings;
 using HeavyDutyInspector;
+using Engine.Utility;
 
 /// <summary>
 /// Game-wide root component; Awake publishes it as Instance and keeps it alive across scene loads,

@@ -6,6 +6,8 @@ using Common.Data;
 using Common.Settings;
 using UnityEngine.UI;
 using Engine.Stage;
+using Engine.Utility;
+using Facebook;
 
 /// <summary>
 /// Main menu hub stage; it picks which sub-screen to show on entry and restore, and runs the login
@@ -206,7 +208,7 @@ public class MainMenuController : BaseStage
             var guideDialogPrefab = (GameObject)Resources.Load("Guide/Prefabs/GuideDialog", typeof(GameObject));
             // Added under the parent so it is not hidden when this stage is deactivated.
             var guideDialog = ((GameObject)gameObject.transform.parent.gameObject.ExAddChild(guideDialogPrefab)).GetComponent<GuideDialog>();
-            guideDialog.showPanel(enabledSkip: true);
+            guideDialog.showPanel(true, yesNo: true);
             guideDialog.setAssistantText(SBSettings.String[30001].Msg);
         }
     }

@@ -4,8 +4,7 @@ using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Common.Data.Datas;
-using Common.PlayerData.Users;
+using Engine.Utility;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using HeavyDutyInspector;
 using Engine.Stage;
-using Common.Data.Datas;
 using System.Collections;
 using Common.Settings;
 using Engine.Message;
@@ -108,7 +107,7 @@ public class MainMenuTop : TopBar
             else
             {
                 _mainMenuController.PVPPagePanel.LeaveStage();
-                Engine.Utility.CoroutineEx.StartCoroutine(MainMenuController.Show());
+                CoroutineEx.StartCoroutine(MainMenuController.Show());
             }
             return;
         }
@@ -116,11 +115,11 @@ public class MainMenuTop : TopBar
         {
             if (_mainMenuController.WarController.BackTo != null)
             {
-                Engine.Utility.CoroutineEx.StartCoroutine(_mainMenuController.WarController.BackTo());
+                CoroutineEx.StartCoroutine(_mainMenuController.WarController.BackTo());
             }
             else
             {
-                Engine.Utility.CoroutineEx.StartCoroutine(MainMenuController.Show());
+                CoroutineEx.StartCoroutine(MainMenuController.Show());
             }
         }
     }
@@ -129,7 +128,7 @@ public class MainMenuTop : TopBar
     public override void OnSendTopBarHomeMessage()
     {
         // Serial: the previous scene is cleared before the main menu is shown.
-        Engine.Utility.CoroutineEx.StartSerialRoutines(
+        CoroutineEx.StartSerialRoutines(
             MainMenuController.ClearLastScene(), MainMenuController.Show());
     }
 

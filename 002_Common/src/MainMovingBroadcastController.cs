@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 using System.Collections.Generic;
+using Engine.Utility;
 
 [RequireComponent(typeof(Mask))]
 public class MainMovingBroadcastController : MonoBehaviour
@@ -47,8 +48,8 @@ public class MainMovingBroadcastController : MonoBehaviour
 
     private void rpcRegister()
     {
-        Engine.RPCManager.RPCManager.Register(Common.RPCReceiveProtocol.card_broad, broadcastCard);
-        Engine.RPCManager.RPCManager.Register(Common.RPCReceiveProtocol.sys_msg, broadcastSys);
+        Engine.RPCManager.RPCManager.Register(RPCReceiveProtocol.card_broad, broadcastCard);
+        Engine.RPCManager.RPCManager.Register(RPCReceiveProtocol.sys_msg, broadcastSys);
 
         // Every callback registered here must be removed in rpcUnRegister, or the handlers keep
         // firing after this object is destroyed.
@@ -73,8 +74,8 @@ public class MainMovingBroadcastController : MonoBehaviour
 
     private void rpcUnRegister()
     {
-        Engine.RPCManager.RPCManager.Unregister(Common.RPCReceiveProtocol.card_broad, broadcastCard);
-        Engine.RPCManager.RPCManager.Unregister(Common.RPCReceiveProtocol.sys_msg, broadcastSys);
+        Engine.RPCManager.RPCManager.Unregister(RPCReceiveProtocol.card_broad, broadcastCard);
+        Engine.RPCManager.RPCManager.Unregister(RPCReceiveProtocol.sys_msg, broadcastSys);
 
         AllBuildStatus.BuildsInfos.RemoveCallback(UpdateBuildStatusType.SEASON_BROADCAST, this.receiveSeasonBroadCast);
     }

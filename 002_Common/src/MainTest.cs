@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Common.Data.Datas;
 
 /// <summary>
 /// Coroutine scratch class. Start runs three requests whose delays in seconds equal their IDs, so

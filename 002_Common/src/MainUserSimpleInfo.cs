@@ -3,10 +3,8 @@
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
-using Common.Offers;
-using Common.Skilles;
 using Common.Players;
 using Common.Players.Enums;
 

@@ -1,11 +1,7 @@
 using UnityEngine;
-using Engine.Logic;
 using Engine.Resource;
 using Engine.Utility;
-using Common.Action;
-using Common.Hint;
 
-using Common.UI.Factory;
 using Common.Data;
 
 /********************************* SelfDetails Data (自己的資料相關) *********************************/

@@ -1,22 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
-using DecayObject;
 using HeavyDutyInspector;
-using Common.Misc;
-using Common.Misc.New;
 
     /// <summary>
     /// Campaign map. Child objects named Point0, Point1 and so on are the anchors for each

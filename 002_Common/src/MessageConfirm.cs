@@ -1,9 +1,7 @@
 using Common.Data;
-using Common.Data.Datas;
 using Engine.Message;
 using Engine.Net;
 using Engine.Resource;
-using Engine.Sound;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,7 +47,7 @@ public class MessageConfirm : SBMessageObj
 
     public virtual void OnSkipConfirm(Toggle toggle)
     {
-        LoginData.IsSkipConfirm = toggle.isOn;
+        Datas.LoginData.IsSkipConfirm = toggle.isOn;
     }
 
     public override void OnEnter()
@@ -63,7 +61,7 @@ public class MessageConfirm : SBMessageObj
     public override void OnCancel()
     {
         // Cancelling also turns the skip flag off, so the next purchase asks again.
-        LoginData.IsSkipConfirm = false;
+        Datas.LoginData.IsSkipConfirm = false;
         MessageManager.ClearMessage();
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Common.Players.Enums;
 using Common.Players;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 /// <summary>
 /// Mid-size icon showing portrait, stars and total power. It refreshes itself when the player data

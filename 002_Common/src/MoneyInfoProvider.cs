@@ -2,7 +2,6 @@ using UnityEngine;
 using Common.Chip;
 using UnityEngine.UI;
 using Common.Data;
-using Common.Data.Datas;
 /// <summary>
 /// Silver readout, refreshed on the MONEY event.
 /// </summary>
@@ -22,19 +21,19 @@ public class MoneyInfoProvider : MonoBehaviour
     void Start()
     {
         UpdateMoney();
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.MONEY, UpdateMoney);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.MONEY, UpdateMoney);
     }
 
     void OnDestroy()
     {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.MONEY, UpdateMoney);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.MONEY, UpdateMoney);
     }
 
     private void UpdateMoney(object[] obj = null)
     {
         if (MoneyValue != null)
         {
-            int money = UserData.Money;
+            int money = Datas.UserData.Money;
             // Shorten picks the short currency format over the full number.
             MoneyValue.text = Shorten ? money.ExFormatCurrency() : money.ToString();
         }

@@ -12,6 +12,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Engine.Net;
+using Engine.Utility;
 
 public class NetExample : MonoBehaviour
 {

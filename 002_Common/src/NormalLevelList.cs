@@ -1,13 +1,8 @@
-using Common.Common.Settings;
-using Common.Data.Datas;
-using Common.Managers;
-using DecayObject;
+using static Common.Data.Datas;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Settings;
-using Common.Misc;
-using Common.Misc.New;
 
     /// <summary>
     /// List entry for a normal campaign: background, numbered title, soul count and level limit.

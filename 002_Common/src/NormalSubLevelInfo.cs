@@ -1,20 +1,11 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
-using DecayObject;
 using HeavyDutyInspector;
 using Engine.Datas;
-using Common.Misc;
-using Common.Misc.New;
+using Engine.Utility;
 
     /// <summary>
     /// Shows the soul slots of a cleared checkpoint: whether each soul is owned, and the condition

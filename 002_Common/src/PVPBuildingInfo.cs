@@ -1,7 +1,7 @@
-using Common.Data.Datas;
 using Common.Data;
 using Engine.Net;
 using UnityEngine;
+using Engine.Utility;
 
 public class PVPBuildingInfo : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class PVPBuildingInfo : MonoBehaviour
     {
         // Offline there is no ranklist data to read.
         if (!NetManager.IsConnectToServer()) return;
-        PVPReceive.gameObject.SetActive(PvpData.YesterdayRanklist.HasReward.Value);
+        PVPReceive.gameObject.SetActive(Datas.PvpData.YesterdayRanklist.HasReward.Value);
     }
 
     private void updateInfo(Json obj)
@@ -42,7 +42,7 @@ public class PVPBuildingInfo : MonoBehaviour
             AllBuildStatus.PVPUpdate = false;
 
             // Index 0 is the reward flag and index 1 is the PVP time.
-            PvpData.YesterdayRanklist.HasReward.Value = obj[0].BoolValue;
+            Datas.PvpData.YesterdayRanklist.HasReward.Value = obj[0].BoolValue;
             AllBuildStatus.PVPTime = obj[1].IntValue;
             UpdateRewardIcon();
         }

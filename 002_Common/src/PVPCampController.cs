@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Players.Enums;
-using SBCommonLib;
 
 public class PVPCampController : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using Assets.PVP.Scripts;
 using Cyrevio.UI;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Players;
 using Common.Players.Enums;
 using Engine.Net;
@@ -60,7 +59,7 @@ public class PVPController : MonoBehaviour
 
     private PVPPersonalStruct OwnStruct
     {
-        get { return PvpData.OwnStruct; }
+        get { return Datas.PvpData.OwnStruct; }
     }
     
     public IEnumerator IntoPVPStage()
@@ -86,7 +85,7 @@ public class PVPController : MonoBehaviour
             yield break;
         // The list is only fetched again when there is none yet or PvpData says it needs
         // refreshing.
-        if (PvpData.HasPlayerList && !PvpData.ShouldUpdateListing())
+        if (Datas.PvpData.HasPlayerList && !Datas.PvpData.ShouldUpdateListing())
         {
             yield break;
         }
@@ -108,9 +107,9 @@ public class PVPController : MonoBehaviour
                     req.Result.ToString());
 
 
-        PvpData.PVPListingFromServer(req.Result);
+        Datas.PvpData.PVPListingFromServer(req.Result);
         // Re-sorts for the current page so the three visible slots match the new data.
-        PvpData.SortListingItem(PvpData.PageIdx);
+        Datas.PvpData.SortListingItem(Datas.PvpData.PageIdx);
     }
 
     //下一組列表
@@ -119,13 +118,13 @@ public class PVPController : MonoBehaviour
 		AudioManagerEx.Play(AudioID.Click1);
         // When the list is used up, a new fetch replaces paging. The UI is not redrawn here after
         // that fetch.
-        if (PvpData.ShouldUpdateListing())
+        if (Datas.PvpData.ShouldUpdateListing())
         {
             CoroutineEx.StartCoroutine(GetPVPListingData());
             return;
         }
 
-        PvpData.ChangePageListing();
+        Datas.PvpData.ChangePageListing();
         UpdatePlayerListUI();
     }
     
@@ -135,12 +134,12 @@ public class PVPController : MonoBehaviour
         // Three opponent slots per page; playerItem must hold at least 3 items.
         for (int i = 0; i < 3; i++)
         {
-            PVPPlayerInfoStructNew tempStruct = PvpData.GetShowListIndor(i);
+            PVPPlayerInfoStructNew tempStruct = Datas.PvpData.GetShowListIndor(i);
             playerItem[i].UpdateUI(tempStruct, i);
         }
 
         // With no opponents, all three action buttons are hidden.
-        bool IsVisible = (PvpData.PlayerListData.Count == 0) ? false : true;
+        bool IsVisible = (Datas.PvpData.PlayerListData.Count == 0) ? false : true;
 
         SPBtn.gameObject.SetActive(IsVisible);
         NormalBtn.gameObject.SetActive(IsVisible);
@@ -167,7 +166,7 @@ public class PVPController : MonoBehaviour
     private void UpdatePersonalUI()
     {
         txCombo.text = OwnStruct.ComboWin.ToString();
-        txTotalAbility.text = PlayerData.GetTotalPlayerDataByTeamID(PlayerData.CurrectTeamNum).TotalAbility.ToString();
+        txTotalAbility.text = Datas.PlayerData.GetTotalPlayerDataByTeamID(Datas.PlayerData.CurrectTeamNum).TotalAbility.ToString();
         txScore.text = Common.Settings.SBSettings.String[2012].Msg.ExCombineString(OwnStruct.ScoreByDay.ToString());
         txWinProbability.text = Common.Settings.SBSettings.String[2013].Msg.ExCombineString(OwnStruct.Win.ToString(), OwnStruct.Failed.ToString(), OwnStruct.WinProbability);
         // Full-power attack needs at least 3 morale, the same limit Fight checks.
@@ -202,7 +201,7 @@ public class PVPController : MonoBehaviour
     {
 		AudioManagerEx.Play(AudioID.Click1);
         // At least 10 seals are needed before any attack request is sent.
-        if (UserData.Seal < 10)
+        if (Datas.UserData.Seal < 10)
         {
             CommonMessage.NotEnoughSeal();
             return;
@@ -212,7 +211,7 @@ public class PVPController : MonoBehaviour
         {
             DebugEx.LogWarning("開戰失敗! 資料不存在，重新更新");
             // The selected slot is empty, so the page is moved on to show valid opponents.
-            PvpData.ChangePageListing();
+            Datas.PvpData.ChangePageListing();
             UpdatePlayerListUI();
             return;
         }
@@ -275,7 +274,7 @@ public class PVPController : MonoBehaviour
 
             // Stored before the list update, because ProgressNextBattleListing reads IsWin from
             // it.
-            PvpData.ResultData = new PVPResultStruct(req.Status, req.Result, id, itemIndex);
+            Datas.PvpData.ResultData = new PVPResultStruct(req.Status, req.Result, id, itemIndex);
 
             if (iType == Attack_SP)
             {
@@ -287,7 +286,7 @@ public class PVPController : MonoBehaviour
             }
 
             // Battle data must be set before BattleStage.ShowSimple.
-            BattleDatas.SetData(req.Result["game"]);
+            Datas.BattleDatas.SetData(req.Result["game"]);
 
             yield return CoroutineEx.StartCoroutine(ProgressNextBattleListing());
             DebugEx.Log("=====================開始戰鬥=================");
@@ -297,7 +296,7 @@ public class PVPController : MonoBehaviour
             UpdatePersonalUI();
             // The OR keeps a pending reward flag set; a battle without a 20_combo reward never
             // clears it.
-            PvpData.RewardListData.HasReward.Value = req.Result["20_combo"] != null || PvpData.RewardListData.HasReward.Value;
+            Datas.PvpData.RewardListData.HasReward.Value = req.Result["20_combo"] != null || Datas.PvpData.RewardListData.HasReward.Value;
 			
 			if (req.Result["combo"] != null)
 			{	
@@ -322,7 +321,7 @@ public class PVPController : MonoBehaviour
             // A repeat attack inside 5 minutes: the target is marked defeated and the list moves
             // on.
             case 13://與時間有關
-                PvpData.AddDefeatMember(AID);
+                Datas.PvpData.AddDefeatMember(AID);
                 UpdateListClick();
                 UpdatePlayerListUI();
                 CommonMessage.createOkUI("5分鐘內重複侵略", null);
@@ -349,50 +348,50 @@ public class PVPController : MonoBehaviour
     //去除已被打過的人，讓使用者看到下一個未被侵略的
     private IEnumerator ProgressNextBattleListing()
     {
-        if (PvpData.ShouldUpdateListing())
+        if (Datas.PvpData.ShouldUpdateListing())
         {
             DebugEx.Log("====RID57 清單不足, 再度取得清單====");
             yield return CoroutineEx.StartCoroutine(GetPVPListingData());
         }
         else
         {
-            if (PvpData.ResultData.IsWin)
+            if (Datas.PvpData.ResultData.IsWin)
             {
                 // A won opponent is removed from the cached list, unless the list was just fetched
                 // again.
-                PvpData.FilterList(CurrItem().Index);
+                Datas.PvpData.FilterList(CurrItem().Index);
             }
         }
 
         //換頁
-        if (PvpData.ResultData.IsWin)
+        if (Datas.PvpData.ResultData.IsWin)
         {
             // Page count rounds up: for example 7 players / 3 = 2.33, so 3 pages. Past the last
             // page it wraps to page 1.
-            int nTotal = Convert.ToInt16(Math.Ceiling(PvpData.PlayerListData.Count / (float)3));
-            if (PvpData.PageIdx + 1 > nTotal)
+            int nTotal = Convert.ToInt16(Math.Ceiling(Datas.PvpData.PlayerListData.Count / (float)3));
+            if (Datas.PvpData.PageIdx + 1 > nTotal)
             {
-                PvpData.SetPageIdx(1);
+                Datas.PvpData.SetPageIdx(1);
             }
 
-            PvpData.SortListingItem(PvpData.PageIdx);
+            Datas.PvpData.SortListingItem(Datas.PvpData.PageIdx);
 
         }
 
-        PvpData.UpdateOwnStructValue();
+        Datas.PvpData.UpdateOwnStructValue();
     }
 
     //微設定UI
     public void AfterBattle()
     {
-        PVPResultStruct TempResult = PvpData.ResultData;
+        PVPResultStruct TempResult = Datas.PvpData.ResultData;
 
         DebugEx.Log("戰鬥結束 AID:", TempResult.AID,
               "IsWin:", TempResult.IsWin,
               "分數:", OwnStruct.ScoreByDay,
               "連勝:", OwnStruct.ComboWin,
               "士氣:", OwnStruct.Morale,
-              "戰令:", UserData.Seal.ToString());
+              "戰令:", Datas.UserData.Seal.ToString());
 
 
         if (TempResult.IsWin)
@@ -407,7 +406,7 @@ public class PVPController : MonoBehaviour
     /// </summary>
     public IEnumerator SwitchFocusItem()
     {
-        int buttonIndex = PvpData.ResultData.ItemIndex;
+        int buttonIndex = Datas.PvpData.ResultData.ItemIndex;
         playerItem[buttonIndex].ItemButton.IsOn = true;
         yield break;
     }
@@ -415,13 +414,13 @@ public class PVPController : MonoBehaviour
     //展示一般獎勵
     private IEnumerator ShowNormalReward()
     {
-        if (PvpData.ResultData.Get != null)
+        if (Datas.PvpData.ResultData.Get != null)
         {
             // Resources are added before the reward panel is shown; the combo panel comes only
             // after it closes.
-            SBResource.ExAddResourceItems(PvpData.ResultData.Get, true);
+            SBResource.ExAddResourceItems(Datas.PvpData.ResultData.Get, true);
 
-            yield return CoroutineEx.StartCoroutine(DrawRewardPanel.Show(PvpData.ResultData.Get));
+            yield return CoroutineEx.StartCoroutine(DrawRewardPanel.Show(Datas.PvpData.ResultData.Get));
         }
 		
 		ShowComboWinReward();
@@ -430,7 +429,7 @@ public class PVPController : MonoBehaviour
     //轉頁跳出 Combo獎勵介面
     public void ShowComboWinReward()
     {
-        if (PvpData.ResultData.GetComboReward == null)
+        if (Datas.PvpData.ResultData.GetComboReward == null)
             return;
 		
 		PageController.ShowPVPReward(true);
@@ -453,8 +452,8 @@ public class PVPController : MonoBehaviour
     void AddRewardListener()
     {
         // Listeners are keyed by this object so OnDisable can remove only its own.
-        PvpData.YesterdayRanklist.HasReward.AddListener(this, v => RewardTip_Rank.SetActive(v));
-        PvpData.RewardListData.HasReward.AddListener(this, v => RewardTip_RewardList.SetActive(v));
+        Datas.PvpData.YesterdayRanklist.HasReward.AddListener(this, v => RewardTip_Rank.SetActive(v));
+        Datas.PvpData.RewardListData.HasReward.AddListener(this, v => RewardTip_RewardList.SetActive(v));
     }
     
     void OnDisable()
@@ -462,8 +461,8 @@ public class PVPController : MonoBehaviour
         // Offline, the listeners are not removed here and stay registered.
         if(!NetManager.IsConnectToServer())
             return;
-        PvpData.YesterdayRanklist.HasReward.RemoveAllListeners(this);
-        PvpData.RewardListData.HasReward.RemoveAllListeners(this);
+        Datas.PvpData.YesterdayRanklist.HasReward.RemoveAllListeners(this);
+        Datas.PvpData.RewardListData.HasReward.RemoveAllListeners(this);
     }
     #endregion
 }

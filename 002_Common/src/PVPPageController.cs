@@ -1,10 +1,7 @@
 using Common.Data;
-using Common.Data.Datas;
 using Common.Settings;
 using Engine.Stage;
-using Engine.UI;
 using Guide;
-using Input;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -198,7 +195,7 @@ public class PVPPageController : BaseStage
     {
 
         _backTo = null;
-        if (!UserData.hasTutorialStep(TutorialStep.PVP_EXPLAIN))
+        if (!Datas.UserData.hasTutorialStep(TutorialStep.PVP_EXPLAIN))
         {
             GuideController.goTeachUI(TutorialStep.PVP_EXPLAIN, SID.PVPPageController);
         }

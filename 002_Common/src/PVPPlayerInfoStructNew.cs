@@ -1,3 +1,4 @@
+using Engine.Utility;
 public class PVPPlayerInfoStructNew
 {
     public PVPPlayerInfoStructNew(){}

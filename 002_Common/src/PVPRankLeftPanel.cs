@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Data.SeasonData;
 using Cyrevio.UI;
 using Common.Settings;
-using Common.Data.Datas;
 using Engine.Net;
 using Common.Data;
-using Common.Data.PVPData;
+using static Common.Data.PVPData;
 using HeavyDutyInspector;
 
 public class PVPRankLeftPanel : MonoBehaviour
@@ -45,7 +43,7 @@ public class PVPRankLeftPanel : MonoBehaviour
     private void ClearRowsData()
     {
         // Me
-        MeRankingRow.SetData(0, UserData.NickName, 0);
+        MeRankingRow.SetData(0, Datas.UserData.NickName, 0);
         foreach (SeasonRankingRow row in RankingRows)
         {
             row.ClearData();

@@ -7,11 +7,8 @@ using UnityEngine.UI;
 using Engine.Resource;
 using Engine.Settings;
 using Common.Settings.Tables;
-using CustomHelper;
 using Common.Data;
-using Common.Data.Datas;
 using Engine.Net;
-using Common.Data.PVPData;
 using HeavyDutyInspector;
 
 public class PVPRankRightPanel : MonoBehaviour

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Cyrevio.UI;
-using Common.Data.Datas;
-using Common.Data.PVPData;
+using Common.Data;
+using static Common.Data.PVPData;
 using HeavyDutyInspector;
 
 public class PVPRankTabButton : MonoBehaviour

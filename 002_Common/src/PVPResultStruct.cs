@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Data.Datas;
 using Engine.Resource;
 using Engine.Utility;
 using System;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Data.Datas;
-using LitJson;
 using Engine.Resource;
-using Attr;
+using Engine.Utility;
 using Common.Settings;
 using Engine.Net;
 using Common;

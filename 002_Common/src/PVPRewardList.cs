@@ -1,12 +1,12 @@
 using UnityEngine;
 using System.Collections;
-using Common.Data.Datas;
 using Common.Settings;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Common.Data;
 using Common.Settings.Tables;
 using Engine.Resource;
+using Engine.Settings;
 using Engine.Net;
 using HeavyDutyInspector;
 
@@ -72,8 +72,8 @@ public class PVPRewardList : MonoBehaviour {
         }
         // Server result is the count of wins already claimed; AchieveTimes is read from
         // RewardListData here.
-        PvpData.RewardListData.SetAlreadyGotTimes((int)req_144.Result);
-        UpdateUI(PvpData.RewardListData.AchieveTimes, PvpData.RewardListData.AlreadyGotTimes);
+        Datas.PvpData.RewardListData.SetAlreadyGotTimes((int)req_144.Result);
+        UpdateUI(Datas.PvpData.RewardListData.AchieveTimes, Datas.PvpData.RewardListData.AlreadyGotTimes);
     }
 
 
@@ -147,11 +147,11 @@ public class PVPRewardList : MonoBehaviour {
                     // Only the next row after the last claimed one gets the claim frame, and only
                     // if its count is already met.
                     if ( _itemStart + i == _itemAlreadyGot + 1
-                        && PvpData.RewardListData.AchieveTimes >= SBSettings.PVP20Reward[_itemAlreadyGot + 1].Times)
+                        && Datas.PvpData.RewardListData.AchieveTimes >= SBSettings.PVP20Reward[_itemAlreadyGot + 1].Times)
                     {// 如果目前為 已領獎項目往後推一項 且達成次數 大於等於 該數項數字 可領取獎項
                         ShowRewardEffect(i);    //出現領獎動畫
                     }
-                    else if (PvpData.RewardListData.AchieveTimes >= node.Times)
+                    else if (Datas.PvpData.RewardListData.AchieveTimes >= node.Times)
                     {                   // 判斷是否已經到達次數
                         item.MaskGroup.SetActive(false);    //關閉遮罩
                     }
@@ -173,7 +173,7 @@ public class PVPRewardList : MonoBehaviour {
         // start; if none is reached, the value from the last update stays.
         for (int i = lenth; i >= _itemStart; i--)
         {
-            if (PvpData.RewardListData.AchieveTimes >= SBSettings.PVP20Reward[i].Times)
+            if (Datas.PvpData.RewardListData.AchieveTimes >= SBSettings.PVP20Reward[i].Times)
             {//連勝領獎表物件中哪個pvp20Reward物件中的times 小於等於 達成連勝
                 _itemAllCanGet = i;
                 break;
@@ -199,7 +199,7 @@ public class PVPRewardList : MonoBehaviour {
                 // wins gives 0.4 of the gap from barFill[3] to barFill[4]. Times are read back as
                 // text, so a slot still showing "?" would fail to parse.
                 float dot = (RewardListItem[temp].IsOpen() && temp >= 1 && temp < barFill.Length)?
-                    (float.Parse(PvpData.RewardListData.AchieveTimes.ToString()) - float.Parse(RewardListItem[temp-1].GetTimes() )) / (float.Parse(RewardListItem[temp].GetTimes()) - float.Parse(RewardListItem[temp-1].GetTimes())) * (barFill[temp + 1] - barFill[temp]) : 0;
+                    (float.Parse(Datas.PvpData.RewardListData.AchieveTimes.ToString()) - float.Parse(RewardListItem[temp-1].GetTimes() )) / (float.Parse(RewardListItem[temp].GetTimes()) - float.Parse(RewardListItem[temp-1].GetTimes())) * (barFill[temp + 1] - barFill[temp]) : 0;
                 RateBar.fillAmount = barFill[temp] + dot;    //  取得Bar 所有填滿的位置                
             }
         }
@@ -227,17 +227,17 @@ public class PVPRewardList : MonoBehaviour {
         // HasReward drives other listeners besides this button, so it is set on every branch.
         if (_itemAlreadyGot == lenth)   //全部領完了
         {
-            PvpData.RewardListData.HasReward.Value = false;
+            Datas.PvpData.RewardListData.HasReward.Value = false;
             GetReward.interactable = false;
         }
-        else if (_itemAlreadyGot < lenth && SBSettings.PVP20Reward[_itemAlreadyGot + 1].Times <= PvpData.RewardListData.AchieveTimes)
+        else if (_itemAlreadyGot < lenth && SBSettings.PVP20Reward[_itemAlreadyGot + 1].Times <= Datas.PvpData.RewardListData.AchieveTimes)
         {
-            PvpData.RewardListData.HasReward.Value = true; 
+            Datas.PvpData.RewardListData.HasReward.Value = true; 
             GetReward.interactable = true;
         }
         else
         {
-            PvpData.RewardListData.HasReward.Value = false;
+            Datas.PvpData.RewardListData.HasReward.Value = false;
             GetReward.interactable = false;
         }
     }

@@ -1,6 +1,5 @@
 using Cyrevio.UI;
 using Common.Data;
-using Common.Data.Datas;
 using Common.Players;
 using Engine.Net;
 using Engine.Resource;

@@ -2,8 +2,7 @@ using System.Collections;
 using Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.JSON;
-using Common.ResourceItems;
+using Engine.Utility;
 using Common.Players;
 
 /// <summary>

@@ -1,10 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.JSON;
-using Common.ResourceItems;
+using Engine.Utility;
 using Common.Settings;
 using Common.Players.Enums;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using Engine.Net;
+using Engine.Utility;
 
 public class RID11Request : BaseRequest
 {

@@ -12,6 +12,20 @@ public class RID122Request : BaseRequest
 		Item = item;
 	}
 
+	/// <summary>
+	/// The statuses of request 122's reply.
+	/// </summary>
+	public static class RID122_STATUS
+	{
+		public const int Success = 0;
+		public const int InputError = 11;
+		public const int NoCard = 12;
+		public const int ItemNotEnough = 13;
+		public const int MaxEnhance = 14;
+		public const int FertilizerCantGrant = 15;
+		public const int GrantError = 16;
+	}
+
 	[JsonIgnore]
 	public override int Rid
 	{

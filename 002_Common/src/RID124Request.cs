@@ -13,6 +13,18 @@ public class RID124Request : BaseRequest
 		Retrieve = retrieve;
 	}
 
+	/// <summary>
+	/// The statuses of request 124's reply.
+	/// </summary>
+	public static class RID124_STATUS
+	{
+		public const int Success = 0;
+		public const int NoResponse = 11;
+		public const int NoBounce = 12;
+		public const int MoneyNotEnough = 13;
+		public const int BounceFailed = 14;
+	}
+
 	[JsonIgnore]
 	public override int Rid
 	{

@@ -1,3 +1,4 @@
+using Engine.Utility;
 public class RID374Result
 {
     /// <summary>

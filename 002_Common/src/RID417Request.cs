@@ -1,6 +1,5 @@
 using Engine.Net;
 
-using LitJson;
 
 
 

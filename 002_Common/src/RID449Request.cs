@@ -1,8 +1,5 @@
-using Cyrevio.UI;
 using Engine.Datas;
 using Engine.Net;
-using Ext;
-using JetBrains.Annotations;
 
 /// <summary>
 /// 西洋棋 -> TeamDataModel.cs

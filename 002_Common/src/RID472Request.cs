@@ -1,8 +1,8 @@
 using Engine.Net;
 
-using LitJson;
 
 using System.Collections.Generic;
+using Engine.Utility;
 
 
 /// <summary>

@@ -1,7 +1,7 @@
 using Engine.Net;
 
-using LitJson;
 using System.Collections.Generic;
+using Engine.Utility;
 
 /// <summary>
 /// 聊天-請求對戰

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Datas;
 using Engine;
 using Engine.Net;
 using Engine.Utility;
@@ -12,7 +11,7 @@ public class RID62Request : BaseRequest
         get { return 62; }
     }
 
-    public override Engine.Json GetDebugData()
+    public override Json GetDebugData()
     {
         Json data = new Json();
         data["status"] = 0;

@@ -22,7 +22,7 @@ public class RID63Request : BaseRequest
         Chapter = chapter;
     }
 
-    public override Engine.Json GetDebugData()
+    public override Json GetDebugData()
     {
         Json data = new Json();
         data["status"] = 0;

@@ -1,4 +1,5 @@
 using Engine.Net;
+using Engine.Utility;
 
 /// <summary>
 /// Request 70; the value 1 is sent only when team data is wanted, otherwise no value is sent.

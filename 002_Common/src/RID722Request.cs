@@ -1,6 +1,6 @@
 using Engine.Net;
+using Engine.Utility;
 
-using LitJson;
 
 public class RID722Request : BaseRequest
 {

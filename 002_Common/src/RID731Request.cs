@@ -1,6 +1,6 @@
 using Engine.Net;
+using Engine.Utility;
 
-using LitJson;
 
 /// <summary>
 /// 購物車-租借碉堡

@@ -1,4 +1,5 @@
 using Engine.Net;
+using Engine.Utility;
 
 /// <summary>
 /// Request 73 sends the game id on its own; replays are fetched by it.

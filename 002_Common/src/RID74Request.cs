@@ -1,5 +1,4 @@
 using Engine.Net;
-using Common.Networks;
 
 /// <summary>
 /// Request 74 sends "l_id" and "a_id", built from the season id and the player id.

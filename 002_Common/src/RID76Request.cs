@@ -1,5 +1,4 @@
 using Engine.Net;
-using Common.Networks;
 
 /// <summary>
 /// Request 76: "t" is 1 for today and 2 otherwise; "p" is the page and "a" the all flag.

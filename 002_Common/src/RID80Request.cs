@@ -1,4 +1,5 @@
 using Engine.Net;
+using Engine.Utility;
 
 /// <summary>
 /// Request 80 sends the reward index on its own.

@@ -1,5 +1,6 @@
 using Engine.Net;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// Asks for the mail reward list, with no request fields.

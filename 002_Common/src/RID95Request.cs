@@ -1,5 +1,6 @@
 using Engine.Net;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// Request 95, sending one mail id as the field "id".

@@ -1,7 +1,6 @@
 using Engine;
+using Engine.Net;
 using Engine.Utility;
-using LITJson;
-using SBGameScene.RankListObject;
 
 /// <summary>
 /// 排名控制器
@@ -118,7 +117,7 @@ public partial class RanklistController : BaseStage
         this.gameObject.transform.ExSetHighestOrder();
         if (!Common.Data.Datas.UserData.hasTutorialStep(Guide.TutorialStep.RANKLIST_EXPLAIN))
         {
-            Guide.GuideController.goTeachUI(Guide.TutorialStep.RANKLIST_EXPLAIN, SID.RanklistController);
+            GuideController.goTeachUI(Guide.TutorialStep.RANKLIST_EXPLAIN, SID.RanklistController);
         }
 
         // A null param is a fresh open; anything else is the battle result from GoBattle, which
@@ -208,7 +207,7 @@ public partial class RanklistController : BaseStage
 			SetRankListInfo();
 			break;
 		default:
-			Common.Message.CommonMessage.createOkUI(
+			CommonMessage.createOkUI(
 				Common.Settings.SBSettings.String[16190].Msg,
 				null);
 			// Blanks the rows so the previous page's data is not left on screen after an error.
@@ -393,7 +392,7 @@ public partial class RanklistController : BaseStage
 			}
 
 			DebugEx.Log("RID321Request ERROR:", error);
-            Common.Message.CommonMessage.createOkUI(
+            CommonMessage.createOkUI(
 				Common.Settings.SBSettings.String[16190].Msg,
 				null);
 			break;
@@ -455,7 +454,7 @@ public partial class RanklistController : BaseStage
         // This is a client-side check only; the server can still refuse with status 12.
         if (Common.Data.Datas.UserData.Seal - SEAL_PER_ATTACK < 0)
         {
-            Common.Message.CommonMessage.NotEnoughSeal();
+            CommonMessage.NotEnoughSeal();
             return;
         }
         CoroutineEx.StartCoroutine(GoBattle(nowAid(team)));
@@ -493,15 +492,15 @@ public partial class RanklistController : BaseStage
 			switch (req.Status)
 			{
 			case 12:	//行动值不足
-                Common.Message.CommonMessage.NotEnoughSeal();
+                CommonMessage.NotEnoughSeal();
 				break;
 			case 13:	//该玩家行动值低于你，请攻击行动值更低的玩家。
-				Common.Message.CommonMessage.createOkUI(
+				CommonMessage.createOkUI(
 					Common.Settings.SBSettings.String[16128].Msg,
 					null);
 				break;
 			default:
-				Common.Message.CommonMessage.createOkUI(
+				CommonMessage.createOkUI(
 					Common.Settings.SBSettings.String[16190].Msg,
 					null);
 				break;

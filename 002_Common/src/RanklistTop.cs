@@ -43,6 +43,6 @@ public class RanklistTop : TopBar
 	public override void OnSendTopBarTeachMessage()
 	{
         // The tutorial can be replayed from here, even after its step is recorded.
-        Guide.GuideController.goTeachUI(Guide.TutorialStep.RANKLIST_EXPLAIN, SID.RanklistController);
+        GuideController.goTeachUI(Guide.TutorialStep.RANKLIST_EXPLAIN, SID.RanklistController);
 	}
 }

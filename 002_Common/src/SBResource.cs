@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Engine.Resource;
 using Common.Settings;
 using Common.EnhanceItem;
-using Alvoro;
 using Engine.Utility;
 
 /// <summary>

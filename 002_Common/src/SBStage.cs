@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.GlobalLibs;
 using LinqTools;
 using Common;
 

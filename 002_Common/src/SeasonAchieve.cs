@@ -1,9 +1,6 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.SeasonData;
 using Common.Settings;
 using Engine;
-using Engine.Json;
 using Engine.Message;
 using Engine.Net;
 using Engine.Utility;
@@ -48,7 +45,7 @@ public class SeasonAchieve : BasePage
 
     public void SetRowData(int index, GameObject go)
     {
-        var data = _currentType == Type.Medal ? SeasonData.Achieve.GetMedalItem(index) : SeasonData.Achieve.GetRecordItem(index);
+        var data = _currentType == Type.Medal ? Datas.SeasonData.Achieve.GetMedalItem(index) : Datas.SeasonData.Achieve.GetRecordItem(index);
         // The icon index comes from the data, so it must be within AchieveIconSource.
         go.GetComponent<SeasonAchieveAward>().SetData(data, AchieveIconSource[data.Icon]);
     }
@@ -75,7 +72,7 @@ public class SeasonAchieve : BasePage
     {
         MedalFlag.SetActive(_currentType == Type.Medal);
         RecordFlag.SetActive(_currentType == Type.Record);
-        var award = _currentType == Type.Medal ? SeasonData.Achieve.HasMedalReward : SeasonData.Achieve.HasRecordReward;
+        var award = _currentType == Type.Medal ? Datas.SeasonData.Achieve.HasMedalReward : Datas.SeasonData.Achieve.HasRecordReward;
         // Only the listener for the current tab is added; OnDisable removes both, so swapping tabs
         // means disabling first.
         award.AddListener(this, (v) =>
@@ -110,7 +107,7 @@ public class SeasonAchieve : BasePage
         }
         else
         {
-            SeasonData.Base.SetData(req.Result);
+            Datas.SeasonData.Base.SetData(req.Result);
             var items = SBResource.ExAddResourceItemsFromServer(req.Result["reward"], true);
             DebugEx.Log("獎勵:", items.ExJoin(","));
             RefreshUI();
@@ -124,7 +121,7 @@ public class SeasonAchieve : BasePage
 
     void OnDisable()
     {
-        SeasonData.Achieve.HasMedalReward.RemoveAllListeners(this);
-        SeasonData.Achieve.HasRecordReward.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.HasMedalReward.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.HasRecordReward.RemoveAllListeners(this);
     }
 }

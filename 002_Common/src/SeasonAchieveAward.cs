@@ -1,9 +1,7 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.SeasonData;
+using static Common.Data.SeasonData;
 using Common.Settings;
 using Engine;
-using Engine.Json;
 using Engine.Message;
 using Engine.Net;
 using Engine.Utility;
@@ -70,7 +68,7 @@ public class SeasonAchieveAward : BasePage
         {
             throw new System.NotImplementedException("RID80發生錯誤未處理");
         }
-        SeasonData.Base.SetData(req.Result);
+        Datas.SeasonData.Base.SetData(req.Result);
         var items = SBResource.ExAddResourceItemsFromServer(req.Result["reward"], true);
         DebugEx.Log("獎勵:", items.ExJoin(","));
         RefreshUI();

@@ -3,6 +3,7 @@ using UnityEngine;
 using HeavyDutyInspector;
 using Common.Data;
 using Common;
+using Engine.Utility;
 
 /// <summary>
 /// Shows the season status icon and the claim marker on the city building.

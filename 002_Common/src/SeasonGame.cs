@@ -1,9 +1,7 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.SeasonData;
+using static Common.Data.SeasonData;
 using Common.Settings;
 using Engine;
-using Engine.Json;
 using Engine.Message;
 using Engine.Net;
 using Engine.Utility;
@@ -83,7 +81,7 @@ public class SeasonGame : BasePage
             _currentPage.SetActive(false);
             // InGame goes back to the battle page; any other step, such as playoffs, goes to the
             // bracket.
-            if (SeasonData.Game.Status.Value.Step == GameData.StatusStep.InGame)
+            if (Datas.SeasonData.Game.Status.Value.Step == GameData.StatusStep.InGame)
             {
                 _currentPage = BattlePage;
             }
@@ -112,7 +110,7 @@ public class SeasonGame : BasePage
             // Forces the local step to Sign after collecting, so the sign-up page shows without
             // asking the server.
             json["step"] = (Json)(int)GameData.StatusStep.Sign;
-            SeasonData.Game.SetData(json);
+            Datas.SeasonData.Game.SetData(json);
             RefreshPage();
             // The upgrade page is shown on top of the sign-up page.
             UpgradePage.SetActive(hasUpgradeExp);
@@ -123,7 +121,7 @@ public class SeasonGame : BasePage
     {
         // A positive wait time means the cached data is still fresh, so no request is sent; 0
         // means it is due.
-        if (SeasonData.Base.NextUpdateTime > 0)
+        if (Datas.SeasonData.Base.NextUpdateTime > 0)
         {
             yield break;
         }
@@ -138,17 +136,17 @@ public class SeasonGame : BasePage
         {
             throw new System.NotImplementedException("RID81發生錯誤未處理");
         }
-        SeasonData.Base.SetData(req.Result);
+        Datas.SeasonData.Base.SetData(req.Result);
         SeasonEntryCountInfo.ShowEffect = true;
     }
 
     IEnumerator RequestGameData()
     {
-        if (SeasonData.Game.NextUpdateTime > 0)
+        if (Datas.SeasonData.Game.NextUpdateTime > 0)
         {
             yield break;
         }
-        var req = new RID70Request(SeasonData.Game.NeedRequestTeamData);
+        var req = new RID70Request(Datas.SeasonData.Game.NeedRequestTeamData);
         yield return NetManager.Send(req);
         if (req.Result == null)
         {
@@ -159,7 +157,7 @@ public class SeasonGame : BasePage
         {
             throw new System.NotImplementedException("RID70發生錯誤未處理");
         }
-        SeasonData.Game.SetData(req.Result);
+        Datas.SeasonData.Game.SetData(req.Result);
     }
 
     IEnumerator RequestSignIn()
@@ -174,15 +172,15 @@ public class SeasonGame : BasePage
             case 0:
                 var lists = new UpdateBuildStatusType[] { UpdateBuildStatusType.SEASON_BROADCAST, UpdateBuildStatusType.SEASON };
                 CoroutineEx.StartCoroutine(AllBuildStatus.RequestListsBuildsInfos(lists));
-                SeasonData.Base.EntryCount.Value = req.Result["count"].IntValue;
+                Datas.SeasonData.Base.EntryCount.Value = req.Result["count"].IntValue;
                 AllBuildStatus.SeasonSignUpStatus = SeasonBuildingInfo.SeasonStatusInGame;
                 if (req.Result.ContainsKey("pay"))
                 {
                     Engine.Resource.ResourceManager.AddResourceItemsFromServer(req.Result["pay"]);
                 }
                 // Archives the last season's record before the new game data replaces it.
-                SeasonData.MoveSeasonRecordToPrev();
-                SeasonData.Game.SetData(req.Result);
+                Datas.SeasonData.MoveSeasonRecordToPrev();
+                Datas.SeasonData.Game.SetData(req.Result);
                 RefreshPage();
                 GuideMission.checkGuideMisstion(Guide.TutorialStep.MISSION_SEASON, true);
                 break;
@@ -203,15 +201,15 @@ public class SeasonGame : BasePage
     {
         while (true)
         {
-            DebugEx.Log("下次更新時間:", SeasonData.Base.NextUpdateTime, SeasonData.Game.NextUpdateTime);
+            DebugEx.Log("下次更新時間:", Datas.SeasonData.Base.NextUpdateTime, Datas.SeasonData.Game.NextUpdateTime);
             // Waits until the sooner of the two refresh times, then reloads only whichever has
             // reached 0.
-            yield return CoroutineEx.WaitForFixedSeconds(Mathf.Min(SeasonData.Base.NextUpdateTime, SeasonData.Game.NextUpdateTime));
-            if (SeasonData.Base.NextUpdateTime == 0)
+            yield return CoroutineEx.WaitForFixedSeconds(Mathf.Min(Datas.SeasonData.Base.NextUpdateTime, Datas.SeasonData.Game.NextUpdateTime));
+            if (Datas.SeasonData.Base.NextUpdateTime == 0)
             {
                 yield return StartCoroutine(RequestBaseData());
             }
-            if (SeasonData.Game.NextUpdateTime == 0)
+            if (Datas.SeasonData.Game.NextUpdateTime == 0)
             {
                 yield return CoroutineEx.StartSerialRoutines(
                 RequestGameData()
@@ -226,7 +224,7 @@ public class SeasonGame : BasePage
     void RefreshPage()
     {
         BasePage nextPage = null;
-        switch (SeasonData.Game.Status.Value.Step)
+        switch (Datas.SeasonData.Game.Status.Value.Step)
         {
             case GameData.StatusStep.None:
                 //Do nothing
@@ -246,7 +244,7 @@ public class SeasonGame : BasePage
             case GameData.StatusStep.Playoffs:
                 // In playoffs, a non-null Fighting means a match is running, so the VS page is
                 // shown instead of the bracket.
-                if ((SeasonData.Game.Status.Value as GameData.Step5Data).Fighting == null)
+                if ((Datas.SeasonData.Game.Status.Value as GameData.Step5Data).Fighting == null)
                 {
                     nextPage = PlayoffPage;
                 }

@@ -1,5 +1,5 @@
-using Common.Data.Datas;
-using Common.Data.SeasonData;
+using static Common.Data.Datas;
+using static Common.Data.SeasonData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,12 +1,8 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.SeasonData;
-using Common.Data.SeasonData.GameData;
-using Common.Models.UpdateModels;
+using static Common.Data.SeasonData.GameData;
 using Common.Players;
 using Common.Settings;
 using Engine.Settings;
-using Facebook.MiniJSON;
 using HeavyDutyInspector;
 using System;
 using UnityEngine;
@@ -94,7 +90,7 @@ public class SeasonGameBattlePage : BasePage
     private void OnEnable()
     {
         // Handles only the in-game step. Any other status leaves the screen as it was.
-        SeasonData.Game.Status.AddListener(this, (StatusData s) =>
+        Datas.SeasonData.Game.Status.AddListener(this, (StatusData s) =>
         {
             switch (s.Step)
             {
@@ -204,6 +200,6 @@ public class SeasonGameBattlePage : BasePage
     {
         // Drops this page's listeners so a hidden page stops updating. OnEnable adds them again.
         _time.RemoveAllListeners(this);
-        SeasonData.Game.Status.RemoveAllListeners(this);
+        Datas.SeasonData.Game.Status.RemoveAllListeners(this);
     }
 }

@@ -1,12 +1,7 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.Datas.Settings;
-using Common.Models;
-using Common.Models.ResponseModels;
 using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
-using Common.Models.UpdateModels;
 
 /// <summary>
 /// Shows the gold, silver and bronze medal counts and the three reward flags. Each one follows its
@@ -38,19 +33,19 @@ public class SeasonGameInfoPage : BasePage
     private void OnEnable()
     {
         // Each count is written as "x N". For example, 3 gold medals shows "x 3".
-        SeasonData.Achieve.GoldMedalCount
+        Datas.SeasonData.Achieve.GoldMedalCount
             .AddListener(this, (int v) =>
             {
                 TxGoldMedal.text = "x {1}".ExCombineString(v);
             });
 
-        SeasonData.Achieve.SilverMedalCount
+        Datas.SeasonData.Achieve.SilverMedalCount
             .AddListener(this, (int v) =>
             {
                 TxSilverMedal.text = "x {1}".ExCombineString(v);
             });
 
-        SeasonData.Achieve.BronzeMedalCount
+        Datas.SeasonData.Achieve.BronzeMedalCount
             .AddListener(this, (int v) =>
             {
                 TxBronzeMedal.text = "x {1}".ExCombineString(v);
@@ -58,17 +53,17 @@ public class SeasonGameInfoPage : BasePage
 
         // Every reward flag's visibility follows its bool directly: true shows it and false hides
         // it.
-        SeasonData.YestodayRanklist.HasReward
+        Datas.SeasonData.YestodayRanklist.HasReward
             .AddListener(this, (bool v) => {
                 RankingRewardFlag.SetActive(v);
             });
 
-        SeasonData.Achieve.HasMedalReward
+        Datas.SeasonData.Achieve.HasMedalReward
             .AddListener(this, (bool v) => {
                 MedalRewardFlag.SetActive(v);
             });
 
-        SeasonData.Achieve.HasRecordReward
+        Datas.SeasonData.Achieve.HasRecordReward
             .AddListener(this, (bool v) => {
                 RecordRewardFlag.SetActive(v);
             });
@@ -79,11 +74,11 @@ public class SeasonGameInfoPage : BasePage
     /// </summary>
     private void OnDisable()
     {
-        SeasonData.Achieve.GoldMedalCount.RemoveAllListeners(this);
-        SeasonData.Achieve.SilverMedalCount.RemoveAllListeners(this);
-        SeasonData.Achieve.BronzeMedalCount.RemoveAllListeners(this);
-        SeasonData.YestodayRanklist.HasReward.RemoveAllListeners(this);
-        SeasonData.Achieve.HasMedalReward.RemoveAllListeners(this);
-        SeasonData.Achieve.HasRecordReward.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.GoldMedalCount.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.SilverMedalCount.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.BronzeMedalCount.RemoveAllListeners(this);
+        Datas.SeasonData.YestodayRanklist.HasReward.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.HasMedalReward.RemoveAllListeners(this);
+        Datas.SeasonData.Achieve.HasRecordReward.RemoveAllListeners(this);
     }
 }

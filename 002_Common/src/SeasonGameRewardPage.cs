@@ -9,8 +9,6 @@ using Engine.Resource;
 using Common;
 using Common.Data;
 using Common.Settings;
-using Common.Data.SeasonData.RecordData;
-using Common.Networks;
 using Common.Settings.Tables;
 
 /// <summary>

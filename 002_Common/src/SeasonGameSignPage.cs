@@ -1,5 +1,4 @@
-using Common.Data.Datas;
-using Common.Data.SeasonData;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Settings;
 using Engine.Settings;

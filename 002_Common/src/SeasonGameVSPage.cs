@@ -1,6 +1,5 @@
-using Common.Data.Datas;
-using Common.Data.SeasonData;
-using Common.Data.SeasonData.GameData;
+using static Common.Data.Datas;
+using static Common.Data.SeasonData.GameData;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;

@@ -1,7 +1,6 @@
 using Common.Players;
 using Common.Players.Enums;
 using Engine;
-using SupportingClass;
 using UnityEngine;
 using UI = UnityEngine.UI;
 

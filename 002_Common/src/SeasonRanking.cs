@@ -1,5 +1,4 @@
-using Common.Data.SeasonData;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Items;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;

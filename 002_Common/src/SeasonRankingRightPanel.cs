@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Engine.Utility ;
 using Common.Data ;
-using Common.Data.SeasonData ;
+using static Common.Data.SeasonData ;
 
 public class SeasonRankingRightPanel : MonoBehaviour
 {
@@ -95,7 +95,7 @@ public class SeasonRankingRightPanel : MonoBehaviour
 			yield break ;
 		}
 
-		var items = req.Result.ExAddResourceItemsFromServer(true) ;
+		var items = SBResource.ExAddResourceItemsFromServer(req.Result, true) ;
 		DebugEx.Log("排行榜獎勵:", items.ExJoin(",")) ;
 		// Clearing HasReward after a successful claim disables the button and hides the tab flag
 		// through their listeners.

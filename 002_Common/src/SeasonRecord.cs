@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine ;
 using Common.Data ;
+using static Common.Data.SeasonData ;
 
 public class SeasonRecord : BasePage
 {

@@ -1,5 +1,6 @@
 using UnityEngine ;
 using Common.Data ;
+using static Common.Data.SeasonData ;
 
 public class SeasonRecordPlayoffPage : BasePage
 {

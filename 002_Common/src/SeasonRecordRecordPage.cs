@@ -10,7 +10,8 @@ using Common.Data;
 using Common.Players;
 using Common.Settings;
 using Common.Settings.Tables;
-using Common.Data.SeasonData.RecordData;
+using static Common.Data.SeasonData.RecordData;
+using Engine.Utility;
 
 /// <summary>
 /// Shows one season record table: player names across the top and one row per stat, switching

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 using HeavyDutyInspector;
 using Common.Data;
-using Common.Data.SeasonData.RecordData;
+using static Common.Data.SeasonData.RecordData;
 
 /// <summary>
 /// One award winner line; it keeps the team id so that a tap can open that team.

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using HeavyDutyInspector;
 using Common;
 using Common.Data;
-using Common.Data.SeasonData.RecordData;
+using static Common.Data.SeasonData.RecordData;
 
 /// <summary>
 /// Lists the eight season awards: the first four under the pitcher content, the last four under the

@@ -6,7 +6,7 @@ using HeavyDutyInspector;
 using Common;
 using Common.Data;
 using Common.Settings;
-using Common.Data.SeasonData.RecordData;
+using static Common.Data.SeasonData.RecordData;
 
 /// <summary>
 /// One schedule row: the game type, both teams, the score, and whether the game was won.

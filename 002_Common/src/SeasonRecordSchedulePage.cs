@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using HeavyDutyInspector;
 using Common;
 using Common.Data;
-using Common.Data.SeasonData.RecordData;
+using static Common.Data.SeasonData.RecordData;
 
 /// <summary>
 /// Schedule list; the row count follows the game array, and rows are filled on demand.

@@ -1,13 +1,8 @@
 using System;
 
-using Engine.Extensions;
 using Engine.Utility;
 using Engine.Datas;
 
-using AiUnit;
-using Common.Enums;
-using Common.Utils;
-using Common.Templates;
 
 
 

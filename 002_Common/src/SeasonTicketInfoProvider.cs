@@ -1,7 +1,7 @@
 using UnityEngine;
 using Common.Chip;
 using UnityEngine.UI;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using DG.Tweening;
 
 /// <summary>

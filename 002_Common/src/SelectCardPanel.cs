@@ -5,12 +5,9 @@ using System.Collections;
 using HeavyDutyInspector;
 using CardEditor.Method;
 using Engine.Stage;
-using SD;
 using Common.Data;
 using Common.Settings;
-using SDDB;
 using Common;
-using SDLog;
 using System;
 
 /// <summary>
@@ -463,7 +460,7 @@ public abstract class SelectCardPanel : BaseStage
     /// <param name="subSort"></param>
     /// <param name="currentSubSortIdx"></param>
     /// <returns></returns>
-    protected virtual IList<string> SubSortList(IList<string> playerList, IList<SortData> subSort, int currentSubSortIdx)
+    protected virtual IList<string> SubSortList(IList<string> playerList, IList<SortData> subSort, int currentSubSortIdx = 0)
     {
         // idx_1 and idx_2 mark the start and end of a run of neighbours with equal keys; -1 means
         // unset.

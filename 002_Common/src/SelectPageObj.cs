@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SD;
 
 public class SelectPageObj : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using HeavyDutyInspector;
 using Engine.Stage;
-using SD;
 
 /// <summary>
 /// 選擇物件(藥水等等...)直接以這個物件為基底做出選擇免服務器的簡單介面

@@ -1,9 +1,7 @@
 using Engine;
-using OrangeFramework;
 using Common.Settings;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Data.CorpsData;
 using HeavyDutyInspector;
 
 /// <summary>
@@ -80,7 +78,7 @@ public class SelfDonateMsg : BaseObj<DonatePersonalStruct>
 
         SetTextContent(UI_Proportion, StringExtension.ExCombineString(SBSettings.CorpsDefinition[416].StrName, new object[] { Info.Percent }));
         // The name is chosen by day, starting at definition 420.
-        SetTextContent(UI_DonateName, SBSettings.CorpsDefinition[420 + Info.Day].StrName );
+        SetTextContent(UI_DonateName, SBSettings.CorpsDefinition[420 + (int)Info.Day].StrName );
         SetTextContent(UI_TotalDonate, StringExtension.ExCombineString(SBSettings.CorpsDefinition[419].StrName, new object[] { totalDonate }));
     }
 }

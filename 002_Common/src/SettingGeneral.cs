@@ -1,10 +1,11 @@
 using Cyrevio.UI;
-using Common.Data.Datas.LoginSystem;
 using Common.Settings;
 using Engine;
 using Engine.Facebook;
+using Facebook;
 using Engine.Message;
 using Engine.Net;
+using Engine.Utility;
 using HeavyDutyInspector;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
-using Cyrevio.UI;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine;
 using Engine.Facebook;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.Chip;
 using UnityEngine.UI;
-using Common.Data.Datas;
 using Common.Settings;
 using Common.Data;
 
@@ -32,19 +31,19 @@ public class StaminaInfoProvider : MonoBehaviour
     {
         UpdateStamina();
         UpdateStaminaDuration();
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, UpdateStamina);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, UpdateStaminaDuration);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, UpdateStamina);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, UpdateStaminaDuration);
     }
 
     void OnDestroy()
     {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, UpdateStamina);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, UpdateStaminaDuration);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, UpdateStamina);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, UpdateStaminaDuration);
     }
 
     private void UpdateStamina(object[] obj= null)
     {
-        int stamina = UserData.Stamina;
+        int stamina = Datas.UserData.Stamina;
         if (Level != null)
         {
             Level.text = stamina.ToString();
@@ -54,7 +53,7 @@ public class StaminaInfoProvider : MonoBehaviour
         if (ExpBar != null && Engine.Settings.SettingsManager.IsLoaded)
         {
             // Row 22 gives the stamina cap at the player's level; e.g. 30 of 60 fills to 0.5.
-            int currentExp = SBSettings.Level[22].Value(UserData.Level);
+            int currentExp = SBSettings.Level[22].Value(Datas.UserData.Level);
             ExpBar.fillAmount = (float)stamina / currentExp;
         } 
     }
@@ -63,7 +62,7 @@ public class StaminaInfoProvider : MonoBehaviour
     {
         if (Exp != null)
         {
-            int duration = UserData.StaminaDuration;
+            int duration = Datas.UserData.StaminaDuration;
             // Blank when no refill time is left; otherwise shown as MM:SS.
             var min = duration>0? duration.ExFormatTimeMMSS():string.Empty;
             Exp.text = min.ToString();

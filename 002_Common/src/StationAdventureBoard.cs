@@ -2,19 +2,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 using Engine;
-using Engine.Other;
 using Common;
 using Common.Settings;
 using Common.Data;
-using Common.MyAlbum;
-using Common.Utility;
-using Common.Widget;
 using Engine.Resource;
 using Engine.Stage;
 using Engine.Net;
-using Dino;
 using System.Collections;
 using System.Collections.Generic;
+using Engine.Utility;
 
 /// <summary>
 /// Board of 18 cards for the station exploration; card objects live in ArrCard and per-card state

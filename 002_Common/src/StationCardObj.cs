@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using Common.Data.Datas;
+using Common.Data;
 using Common.Players.Enums;
 using Engine.Stage;
 using UnityEngine;
@@ -61,7 +61,7 @@ public class StationCardObj : MonoBehaviour
         // Called before the pair check, so the board check runs even when no flips remain.
         _stationController._stationAdventureBoard.CheckFinishFailAnima();
 
-        if (StationData.Pair == 0)
+        if (Datas.StationData.Pair == 0)
         {
             DebugEx.Log("翻牌次數已結束 ");
             return;

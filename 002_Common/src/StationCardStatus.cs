@@ -1,15 +1,10 @@
 using Common.Data;
-using Common.Data.Datas;
-using Common.Data.Input;
 using Common.Players;
 using Common.Players.Enums;
 using DG.Tweening;
 using Engine;
-using Engine.Sound;
-using SupportingClass;
 using UnityEngine;
 using UI = UnityEngine.UI;
-using Select = Common.Players.Enums.PlayerCardPosition;
 
 #region SeasonCardStatus
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Engine.Resource;
+using Engine.Utility;
 
 /// <summary>
 /// Holds the exploration card mini-game state for one run: the current step, matched pair counts,
@@ -15,7 +16,8 @@ public class StationData : IGameDatas
         EXPLORE_START,
         EXPLORE_ING,
         EXPLORE_END_SHOW_REWARD,
-        EXPLORE_END_SHOW_ALL_CARD
+        EXPLORE_END_SHOW_ALL_CARD,
+        EXPLORE_PRE_TIME_OVER
     }
 
     private List<ExploreCardStruct> _progressList = new List<ExploreCardStruct>();

@@ -1,6 +1,6 @@
 using System;
 using Common;
-using Common.Filter;
+using Common.Data;
 using Common.Settings;
 using UnityEngine;
 using Engine.Net;
@@ -8,7 +8,6 @@ using Engine.Resource;
 using Engine.Stage;
 using Engine.Utility;
 using UnityEngine.UI;
-using Engine.Other;
 using Engine;
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using HeavyDutyInspector;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine.Message;
 using Engine.Utility;

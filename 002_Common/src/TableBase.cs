@@ -1,3 +1,4 @@
+using Engine.Utility;
 public abstract class TableBase<RowClass> : TableRowBase where RowClass : TableRowBase, new()
 {
 	protected RowClass _row = new RowClass();

@@ -1,4 +1,4 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players.Enums;
 using Common.Settings;
 using Engine.Message;
@@ -9,6 +9,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TeamEditor.Event;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// 編輯球隊主StageController
@@ -269,13 +270,11 @@ public class TeamEditorController : BaseStage
             case UncompleteType.BOTH:
                 md = new MessageData(MID.MessageYesNo, string.Format(SBSettings.String[16229].Msg, noFielders, noPitchers));
                 break;
-            // PITCHER means pitchers are missing, yet this case formats the fielder text and
-            // FIELDER formats the pitcher text.
             case UncompleteType.PITCHER:
-                md = new MessageData(MID.MessageYesNo, string.Format(SBSettings.String[16228].Msg, noFielders));
+                md = new MessageData(MID.MessageYesNo, string.Format(SBSettings.String[16228].Msg, noPitchers));
                 break;
             case UncompleteType.FIELDER:
-                md = new MessageData(MID.MessageYesNo, string.Format(SBSettings.String[16228].Msg, noPitchers));
+                md = new MessageData(MID.MessageYesNo, string.Format(SBSettings.String[16228].Msg, noFielders));
                 break;
             case UncompleteType.COMPLETE:
             default:

@@ -1,8 +1,9 @@
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Settings;
 using Engine.Stage;
 using System.Collections.Generic;
 using UnityEngine;
+using Engine.Utility;
 
 /// <summary>
 /// 編輯隊伍 - 內野/外野

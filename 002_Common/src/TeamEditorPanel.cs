@@ -7,17 +7,13 @@ using System;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 #if UNITY_EDITOR || SHOW_DEBUG
-using UnityEngine.Profiling;
 #endif
 using Common.Settings;
-using Common.Data.Datas;
-using Common.Scene.Lobby;
-using Common.Values;
-using Common.OurTables;
+using static Common.Data.Datas;
 using Engine.Stage;
-using Common.Command;
 using Common.Players;
 using CardEditor.Method;
+using Engine.Utility;
 
 public class TeamEditorPanel : BaseStage
 {

@@ -3,15 +3,11 @@ using TeamEditor.Event;
 using HeavyDutyInspector;
 using UnityEngine.UI;
 #if UNITY_EDITOR || SHOW_DEBUG
-using UnityEngine.Profiling;
 #endif
 using Common.Settings;
-using Common.Data.Datas;
-using Common.Scene.Lobby;
-using Common.Values;
-using Common.OurTables;
+using static Common.Data.Datas;
 using Engine.Stage;
-using Common.Command;
+using Engine.Utility;
 
 public class TeamEditorPitcher : TeamEditorPanel
 {

@@ -5,14 +5,13 @@ using UnityEngine.UI;
 using Engine;
 using Engine.Stage;
 using Engine.Message;
-using SRemoteConsole;
-using Common.Controls;
-using Common.Data.Datas;
-using Common.Data.Datas.Views;
+using static Common.Data.Datas;
+using CardEditor.Method;
 using Common.Players;
 using Common.Players.Enums;
 using Common.Settings;
 using TeamEditor.Event;
+using Engine.Utility;
 
 /// <summary>
 /// Team page of the editor: shows one team's fielders or pitchers and, for fielders, its batting

@@ -1,8 +1,5 @@
 using UnityEngine;
 using HeavyDutyInspector;
-using Assets.Scripts.Common.Settings;
-using Assets.Scripts.OutGame.Sell;
-using Assets.Tip.Scripts.Data;
 
 /// <summary>
 /// Tip

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Tip.Scripts.Events;
 using Common.Settings;
+using Engine.Utility;
 
 /// <summary>
 /// 獨立tip模組,所有Tip顯示都使用此呼叫方法
@@ -55,9 +56,8 @@ public class TipManager
         }
         else
         {
-            // Compares the name string against the enum value itself, which is never equal, so
-            // every call with an existing tip recreates it.
-            if (!tip.name.Equals(id))
+            // A tip of another kind is replaced; one of the same kind is reused.
+            if (!tip.name.Equals(id.ToString()))
             {
                 CreateTip(id.ToString(), target);
             }

@@ -7,15 +7,7 @@ using UnityEngine;
 using Engine.Stage;
 using Engine.Utility;
 
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Game.Ability;
-using Assets.Scripts.Common.Mission;
-using Assets.Scripts.OutGame.Sell;
 using System;
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.OutGame.MenuScene;
-using Assets.Tip.Scripts.Datas;
 
 /// <summary>
 /// Holds one item per TopBarObj type, built from AddObjs, and forwards stage lifecycle calls to

@@ -1,23 +1,18 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Settings;
+using static Common.Data.Datas;
 
 using Engine.Utility;
 
-using Assets.Scripts.Common.Mission;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.Common.Settings;
-using Assets.Tip.Scripts.Datas;
 
 using HeavyDutyInspector;
-using Assets.Tip.Scripts.Settings;
 /// <summary>
 /// Shows the held score and a gain hint when the score changes.
 /// </summary>
 public class TopBarCollectObj : BaseTopBarObj
 {
-    public override TopBarObj Type { get { return TopBarObj.TopBarGoldObj; } }
+    public override TopBarObj Type { get { return TopBarObj.TopBarCollectObj; } }
 
     [HeavyDutyInspector.Comment("持有集賢令")]
     public Text DgScoreValue;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Settings;
 
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Settings;
-using Assets.Tip.Scripts.Datas;
 
 using Engine.Settings;
 

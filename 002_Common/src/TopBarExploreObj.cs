@@ -1,21 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Settings;
+using static Common.Data.Datas;
 
 using Engine.Utility;
 
-using Assets.Tip.Scripts.Datas;
 
-using Assets.Scripts.Common.Mission;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.OutGame.Sell;
-using Assets.Scripts.Common.Settings;
 
-using Engine.Sound;
 using Assets.Tip.Scripts.Events;
 using HeavyDutyInspector;
-using Assets.Tip.Scripts.Settings;
 
 /// <summary>
 /// Shows exploration points as "current/max".

@@ -1,15 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Engine.Utility;
+using Common.Settings;
+using static Common.Data.Datas;
 
-using Assets.Tip.Scripts.Datas;
 
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Game.Ability;
-using Assets.Scripts.Common.Mission;
-using Assets.Scripts.Common.Settings;
-using Assets.Scripts.OutGame.Sell;
-using Engine.Sound;
 using Assets.Tip.Scripts.Events;
 using HeavyDutyInspector;
 

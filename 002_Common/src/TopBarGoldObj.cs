@@ -2,17 +2,12 @@ using System.Collections;
 
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Settings;
+using static Common.Data.Datas;
 
 using Engine.Utility;
 
-using Assets.Scripts.Common.Settings;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.OutGame.Menu.Event;
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.OutGame.Sell;
 using HeavyDutyInspector;
-using Assets.Tip.Scripts.Data;
 
 /// <summary>
 /// Gold count; it refreshes gold from the server each time it is enabled.

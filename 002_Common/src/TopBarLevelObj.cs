@@ -1,14 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common.Settings;
+using static Common.Data.Datas;
 
 using Engine.Settings;
 using Engine.Utility;
 
-using Assets.Scripts.Common.Settings;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.Clear.Sound;
 
 using HeavyDutyInspector;
 

@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Common.Data.Datas;
 
-using Assets.Scripts.Common.Game.Skill;
-using Assets.Scripts.Common.Data.Datas;
-using Assets.Scripts.Common.Data.UserData;
-using Assets.Scripts.Common.Mission;
-using Assets.Scripts.Common.Settings;
 
 using HeavyDutyInspector;
 

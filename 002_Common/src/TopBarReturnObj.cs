@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class TopBarReturnObj : BaseTopBarObj
 {
-    public override TopBarObj Type { get { return TopBarObj.TopBarGoldObj; } }
+    public override TopBarObj Type { get { return TopBarObj.TopBarReturnObj; } }
 
     // 回傳給TopBar的方法
     public void OnSendTopBarBack()

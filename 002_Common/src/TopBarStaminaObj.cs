@@ -1,46 +1,10 @@
-using Common.Query;
 using Common.Settings;
 using Common.Data;
-using Common.Data.Datas;
-using Common.Char.Base;
-using Common.Char.Creator;
-using Common.Scene.Command;
-using Common.Spawn;
-using Common.Soul;
-using Common.Char.Base.UWC;
-using Common.Char;
-using Common.Char.Renderer;
 using DG.Tweening;
-using StateMachineEx;
 using Common.Players;
-using Common.Resource;
-using Common.Scene.Command.Machines;
 using System;
-using Camera;
-using Common.Shops;
 using Common.Players.Enums;
-using Common.Drama.Enums;
-using Common.Touch;
-using Common.Char.Base.Enums;
-using Common.Char.Base.UWC.Commands;
-using Engine.Soul;
-using Common.Gotcha;
-using Common.Char.Renderer.Commands;
-using Common.Char.Base.UWC.Datas;
-using Common.Char.Enums;
-using Common.Char.Base.UWC.Renderer;
-using Common.Scene;
-using Common.Char.Renderer.Enums;
-using Common.Struct;
-using Common.Combat.Enums;
-using Common.Callback;
-using Common.Scene.Manager;
 using Engine;
-using Common.Motions;
-using Common.Utility;
-using Common.Combat.Stage;
-using Common.Sound;
-using Engine.Character.Base.Enums;
 
 /// <summary>
 /// Top bar entry for stamina: fills the shared energy bar from user data and keeps the refill tip
@@ -69,14 +33,14 @@ public class TopBarStaminaObj : TopBarEnergyObj {
     public override void Initial() {
         _strID = 2106;
         _itemID = 3;
-        _totalTime = UserData.StaminaTotalDuration;
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, OnUpdateStamina);
-        UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, OnUpdateStaminaDuration);
+        _totalTime = Datas.UserData.StaminaTotalDuration;
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, OnUpdateStamina);
+        Datas.UserData.UserEvent.AddCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, OnUpdateStaminaDuration);
     }
 
     public override void Delect() {
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, OnUpdateStamina);
-        UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, OnUpdateStaminaDuration);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA, OnUpdateStamina);
+        Datas.UserData.UserEvent.RemoveCallback(UpdateUserData.Event.UpdateUserDataType.STAMINA_EXTRA_TIME, OnUpdateStaminaDuration);
     }
 
     public override void ResetObj() {
@@ -93,10 +57,10 @@ public class TopBarStaminaObj : TopBarEnergyObj {
     /// call without arguments only redraws the count and bar.
     /// </summary>
     public void OnUpdateStamina(object[] param = null) {
-        var currentCount = UserData.Stamina;
+        var currentCount = Datas.UserData.Stamina;
         // The cap depends on the player level, so it is re-read on every update instead of being
         // cached.
-        var maxCount = SBSettings.Level[22].Value(UserData.Level);
+        var maxCount = SBSettings.Level[22].Value(Datas.UserData.Level);
         SetEnergyNum(currentCount, maxCount);
         SetEnergyBar(currentCount, maxCount);
         if (param != null)
@@ -132,9 +96,9 @@ public class TopBarStaminaObj : TopBarEnergyObj {
     /// The total time is re-read only in tip mode, because only the visible tip needs it.
     /// </summary>
     public void OnUpdateStaminaDuration(object[] param = null) {
-        _duration = UserData.StaminaDuration;
+        _duration = Datas.UserData.StaminaDuration;
         if (updateTipMode) {
-            _totalTime = UserData.StaminaTotalDuration;
+            _totalTime = Datas.UserData.StaminaTotalDuration;
             TipManager.updateTip(TipStr);
         }
     }

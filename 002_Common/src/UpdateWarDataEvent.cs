@@ -10,7 +10,9 @@ public enum UpdateWarDataType {
     CLOSE_BUILDING,
     RESTORE_BUILDING,
     SOUL,
-    TIME_OUT
+    TIME_OUT,
+    CAPTIVE_UPDATE,
+    RESTORE_SP_PART_BUILDING
 }
 public class UpdateWarDataEvent : BaseEvent<UpdateWarDataType> {
 }

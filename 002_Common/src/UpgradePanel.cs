@@ -7,6 +7,7 @@ using System.Collections;
 
 using Engine.Stage;
 using Engine.Resource;
+using Engine.Utility;
 using Common.Data;
 
 /// <summary>

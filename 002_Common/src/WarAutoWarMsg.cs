@@ -5,15 +5,11 @@ using UnityEngine;
 
 using Engine;
 using Engine.Net;
+using Engine.Message;
 using Engine.Utility;
-using Engine.Global;
-using Engine.Audio.SoundEffect;
-using Engine.Animation;
-using Engine.Pattern;
 
-using Common.Global;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 
 /// <summary>

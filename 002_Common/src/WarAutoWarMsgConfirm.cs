@@ -3,10 +3,7 @@ using UnityEngine;
 using Engine;
 using Engine.Net;
 using Engine.Utility;
-using Engine.Global;
-using Engine.Audio.SoundEffect;
 
-using Common.Global;
 using Common.Settings;
 
 

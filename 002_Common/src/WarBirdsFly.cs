@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Engine.Audio.SoundEffect;
-using Engine.Animation;
-using Common.Global;
 
 public class WarBirdsFly : MonoBehaviour {
 	

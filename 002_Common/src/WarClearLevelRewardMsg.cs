@@ -6,15 +6,10 @@ using UnityEngine;
 using Engine;
 using Engine.Net;
 using Engine.Utility;
-using Engine.Global;
-using Engine.Audio.SoundEffect;
-using Engine.Animation;
-using Engine.Pattern;
 using Engine.Resource;
 
-using Common.Global;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 
 //清除爭戰區獎勵訊息
 public class WarClearLevelRewardMsg : BaseStage

@@ -6,7 +6,6 @@ using Common.Data;
 using Engine.Stage;
 using Engine.Datas;
 using Engine.Net;
-using Engine.Core;
 using Engine.Audio;
 using Engine.Message;
 using Common.Settings;

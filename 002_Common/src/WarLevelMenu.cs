@@ -10,7 +10,6 @@ using Common.Settings;
 using Common.Data;
 using Common.Players;
 using UnityEngine.UI;
-using Tip;
 
 public class WarLevelMenu : BaseStage {
 	private WarController _warController;

@@ -1,10 +1,7 @@
-using Common.Utility;
 using Common.Settings;
 using System.Collections.Generic;
-using Common.Scene.Command;
-using Engine.Scene;
-using Common.Struct;
-using Common.Data.Datas;
+using Engine.Utility;
+using static Common.Data.Datas;
 
 /// <summary>
 /// One stage of the campaign: static values come from the stage settings, while progress, souls,

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using Battle.Command;
-using Common.Sets;
 using DG.Tweening;
 using Engine;
 using Engine.Net;
@@ -11,10 +9,7 @@ using UnityEngine.UI;
 using Common.Settings;
 using Common.Settings.Tables;
 using Common.Data;
-using Common.Audio;
-using Common.Data.Datas;
 using Debug = UnityEngine.Debug;
-using Common.Utils;
 using System.Collections.Generic;
 using HeavyDutyInspector;
 using Common.Players;
@@ -139,10 +134,10 @@ public class WarMap : BaseStage
         }
 
         // These subscriptions stay until EndStage; hiding the stage does not remove them.
-        WarData.WarEvent.AddCallback(UpdateWarDataType.LEVEL_INFO, InitialWarInfo);
-        WarData.WarEvent.AddCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
-        WarData.WarEvent.AddCallback(UpdateWarDataType.CAPTIVE_UPDATE, UpdateCaptive);
-        WarData.WarEvent.AddCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.LEVEL_INFO, InitialWarInfo);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.CAPTIVE_UPDATE, UpdateCaptive);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
 
         // The stage starts hidden and only ShowStage activates it.
         gameObject.SetActive(false);
@@ -204,10 +199,10 @@ public class WarMap : BaseStage
 
     public override void EndStage()
     {
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.LEVEL_INFO, InitialWarInfo);
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.CAPTIVE_UPDATE, UpdateCaptive);
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.LEVEL_INFO, InitialWarInfo);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.CAPTIVE_UPDATE, UpdateCaptive);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
     }
 
     public override IEnumerator HideStage()
@@ -224,7 +219,7 @@ public class WarMap : BaseStage
 
         if (Content != null)
         {
-            WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+            WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
 
             var obj = Resources.Load("War/Prefab/Map/MapSource_" + level.ParentLevelId, typeof(GameObject)) as GameObject;
             if (obj == null)
@@ -286,7 +281,7 @@ public class WarMap : BaseStage
 
     private void InitialWarInfo(object[] param = null)
     {
-        WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+        WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
         DebugEx.Log("WarMap 更新關卡資訊:", level.ID);
 
         if (level.IsActivities)
@@ -311,7 +306,7 @@ public class WarMap : BaseStage
     {
         if (param != null)
         {
-            WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+            WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
             // param[0] must be a boxed int level ID; events for other levels are ignored.
             if (level != null && (int)param[0] == level.ID)
             {
@@ -324,7 +319,7 @@ public class WarMap : BaseStage
     {
         if (param != null)
         {
-            WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+            WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
             if (level != null && (int)param[0] == level.ID)
             {
                 // Closes every building on the map and removes the attack flag so the finished
@@ -382,7 +377,7 @@ public class WarMap : BaseStage
 
     public void AddBuilding(int subLevelIndex, bool isShowEffect)
     {
-        WarSubLevelStruct subLevel = WarData.GetSubLevelData(_warController.CurrentLevel,
+        WarSubLevelStruct subLevel = Datas.WarData.GetSubLevelData(_warController.CurrentLevel,
                                      subLevelIndex);
         _mapObj.AddBuilding(subLevel, isShowEffect);
     }
@@ -391,7 +386,7 @@ public class WarMap : BaseStage
     {
         const float moveTime = 0.5f;
 
-        WarLevelStruct levelData = WarData.GetLevelData(_warController.CurrentLevel);
+        WarLevelStruct levelData = Datas.WarData.GetLevelData(_warController.CurrentLevel);
 
         // Special part indices come after all sub-levels and are 1-based, e.g. 12 sub-levels and
         // index 14 give slot 1.

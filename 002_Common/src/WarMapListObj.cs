@@ -1,9 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Common.Utils;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using HeavyDutyInspector;
 
 /// <summary>

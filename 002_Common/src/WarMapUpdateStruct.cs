@@ -1,5 +1,5 @@
-using Common.Data.Datas;
-using Common.Resource;
+using static Common.Data.Datas;
+using Engine.Utility;
 
 /// <summary>
 /// Snapshot taken before a battle result is applied: old count and souls for undo, plus the new

@@ -2,27 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using Engine;
 using Engine.Message;
-using Engine.Render;
 using Engine.Stage;
-using Engine.Tools;
 using Engine.Net;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using UnityEngine;
-using UnityEngine.Sprites;
 using UnityEngine.UI;
-using Common.Managers;
 using Common.Settings;
 using Common.Players;
-using Common.Tools.New;
-using Common.Common.Players.Enums;
-using Common.Common.Datas;
-using Common.Common.Settings;
-using Common.Common.Managers;
 using HeavyDutyInspector;
-using Common.Misc;
-using Common.Misc.New;
-using Common.Players.EquipSkills;
-using Common.ExtensionMethod;
 
     /// <summary>
     /// Surrender screen shown after a win, with Place 1 and a capture button.

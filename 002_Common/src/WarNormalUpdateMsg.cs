@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Engine.Global;
 using Engine.Utility;
 
 /// <summary>

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Common.Resource;
-using Common.Utility.Extension;
-using Common.Query;
 using Common.Players;
-using Common.Combat.Stage;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Utility;
 using System.Linq;
 

@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
-using Common.Sets;
-using Common.Themes;
-using Common.UI;
-using Common.Utils;
 using Engine;
 using Engine.Net;
 using Engine.Stage;
@@ -14,7 +10,6 @@ using UnityEngine.UI;
 using Common.Players;
 using Common.Settings;
 using Common.Settings.Tables;
-using Common.Data.Datas;
 using HeavyDutyInspector;
 using Object = UnityEngine.Object;
 
@@ -51,8 +46,8 @@ public class WarSubLevelInfoPanel : BaseStage
             return;
         }
 
-        WarData.WarEvent.AddCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
-        WarData.WarEvent.AddCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
+        Datas.WarData.WarEvent.AddCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
     }
 
     /// <summary>
@@ -70,8 +65,8 @@ public class WarSubLevelInfoPanel : BaseStage
 
     public override void EndStage()
     {
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
-        WarData.WarEvent.RemoveCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.REMAIN_TIME, UpdateRemainTime);
+        Datas.WarData.WarEvent.RemoveCallback(UpdateWarDataType.TIME_OUT, OnTimeOut);
     }
 
     public override IEnumerator HideStage()
@@ -85,7 +80,7 @@ public class WarSubLevelInfoPanel : BaseStage
     /// </summary>
     public void InitialCommonInfoPanel()
     {
-        WarSubLevelStruct subLevelData = WarData.GetSubLevelData(_warController.CurrentLevel,
+        WarSubLevelStruct subLevelData = Datas.WarData.GetSubLevelData(_warController.CurrentLevel,
             _warController.CurrentSubLevel);
         commonSubLevelInfo.ResetCard(subLevelData);
     }
@@ -95,8 +90,8 @@ public class WarSubLevelInfoPanel : BaseStage
     /// </summary>
     public void InitialInfoPanel(object[] param = null)
     {
-        WarLevelStruct levelData = WarData.GetLevelData(_warController.CurrentLevel);
-        WarSubLevelStruct subLevelData = WarData.GetSubLevelData(_warController.CurrentLevel,
+        WarLevelStruct levelData = Datas.WarData.GetLevelData(_warController.CurrentLevel);
+        WarSubLevelStruct subLevelData = Datas.WarData.GetSubLevelData(_warController.CurrentLevel,
             _warController.CurrentSubLevel);
 
         if (levelData.IsActivities)
@@ -128,7 +123,7 @@ public class WarSubLevelInfoPanel : BaseStage
         };
         if (param != null)
         {
-            WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+            WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
             if (level != null && (int)param[0] == level.ID)
             {
                 _activitiesSubLevelPanel.UpdateRemainTime(level.Time);
@@ -140,7 +135,7 @@ public class WarSubLevelInfoPanel : BaseStage
     {
         if (param != null)
         {
-            WarLevelStruct level = WarData.GetLevelData(_warController.CurrentLevel);
+            WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
             if (level != null && (int)param[0] == level.ID)
             {
                 // Only disables the button; whether it is shown is still set by InitialInfoPanel.

@@ -1,6 +1,5 @@
-using Common.Resource;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Engine.Utility;
 
 /// <summary>

@@ -5,18 +5,14 @@ using System.Collections.Generic;
 using Engine;
 using Engine.Net;
 using Engine.Utility;
-using Engine.Global;
-using Engine.Audio.SoundEffect;
 using Engine.Message;
 using Engine.Resource;
 
-using Common.Global;
 using Common.Settings;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using Common.Players;
 
 
-using UIValue = Common.Global.UIGlobal.WarValue;					//UI數值
 
 
 /// <summary>

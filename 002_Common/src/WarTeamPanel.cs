@@ -5,8 +5,7 @@ using UnityEngine.UI;
 using Common.Settings;
 using Common.Settings.Tables;
 using Common.Players;
-using Common.Utils;
-using Common.Data.Datas;
+using static Common.Data.Datas;
 using System.Collections.Generic;
 using HeavyDutyInspector;
 

@@ -1,4 +1,3 @@
-using Common.UI;
 using Engine;
 using Engine.Stage;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 
 using Engine;
-using Engine.Global;
 using Engine.Utility;
 
 /// <summary>

@@ -41,6 +41,19 @@ namespace Facebook
 			get { return false; }
 		}
 
+		/// <summary>
+		/// Empty: nobody is signed in.
+		/// </summary>
+		public static string UserId
+		{
+			get { return ""; }
+		}
+
+		public static string AccessToken
+		{
+			get { return ""; }
+		}
+
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			IsInitialized = true;

@@ -31,8 +31,13 @@ namespace HeavyDutyInspector
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public class CommentAttribute : Attribute
 	{
+		public CommentType type;
+		public int order;
+
 		public CommentAttribute(string comment, CommentType messageType = CommentType.None, int order = 0)
 		{
+			type = messageType;
+			this.order = order;
 		}
 	}
 
@@ -51,12 +56,16 @@ namespace HeavyDutyInspector
 		{
 		}
 	}
+}
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-	public class SetPropertyAttribute : Attribute
+/// <summary>
+/// Sets a field through its property when the inspector changes it; the scripts name it without
+/// a namespace.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+public class SetPropertyAttribute : Attribute
+{
+	public SetPropertyAttribute(string name)
 	{
-		public SetPropertyAttribute(string name)
-		{
-		}
 	}
 }

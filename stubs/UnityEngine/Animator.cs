@@ -8,11 +8,17 @@ namespace UnityEngine
 		public int nameHash;
 		public float normalizedTime;
 		public float length;
+
+		public bool IsName(string name)
+		{
+			return nameHash == Animator.StringToHash(name);
+		}
 	}
 
 	public class Animator : Behaviour
 	{
 		private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+		private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
 		private string _trigger;
 		private int _triggerFrame;
 		private int _stateHash;
@@ -25,12 +31,14 @@ namespace UnityEngine
 
 		public float speed { get; set; }
 
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
 		public static int StringToHash(string name)
 		{
 			return name.GetHashCode();
 		}
 
-		public void Play(string stateName, int layer, float normalizedTime)
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
 			_stateHash = StringToHash(stateName);
 			_enteredFrame = Time.frameCount;
@@ -57,6 +65,17 @@ namespace UnityEngine
 		public void SetBool(string name, bool value)
 		{
 			_bools[name] = value;
+		}
+
+		public void SetInteger(string name, int value)
+		{
+			_ints[name] = value;
+		}
+
+		public int GetInteger(string name)
+		{
+			int value;
+			return _ints.TryGetValue(name, out value) ? value : 0;
 		}
 
 		public bool GetBool(string name)
@@ -111,5 +130,9 @@ namespace UnityEngine
 		{
 			return _playing == name && Time.frameCount == _playFrame;
 		}
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
 	}
 }

@@ -38,5 +38,9 @@ namespace UnityEngine
 		public AddComponentMenu(string menuName)
 		{
 		}
+
+		public AddComponentMenu(string menuName, int order)
+		{
+		}
 	}
 }

@@ -49,6 +49,13 @@ namespace UnityEngine
 			return position;
 		}
 
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(position, new Vector3(0, 0, 1));
+		}
+
+		public float orthographicSize { get; set; }
+
 		public int pixelWidth
 		{
 			get { return Screen.width; }
@@ -70,6 +77,17 @@ namespace UnityEngine
 
 	public sealed class CanvasRenderer : Component
 	{
+		private float _alpha = 1f;
+
+		public void SetAlpha(float alpha)
+		{
+			_alpha = alpha;
+		}
+
+		public float GetAlpha()
+		{
+			return _alpha;
+		}
 	}
 
 	/// <summary>

@@ -14,5 +14,7 @@ namespace UnityEngine
 		public bool interactable { get; set; }
 
 		public bool blocksRaycasts { get; set; }
+
+		public bool ignoreParentGroups { get; set; }
 	}
 }

@@ -6,6 +6,13 @@ namespace UnityEngine
 {
 	public class YieldInstruction
 	{
+		/// <summary>
+		/// Whether a routine that yielded this still waits; the plain ones wait one frame.
+		/// </summary>
+		internal virtual bool KeepWaiting
+		{
+			get { return false; }
+		}
 	}
 
 	public class WaitForSeconds : YieldInstruction
@@ -74,7 +81,7 @@ namespace UnityEngine
 				{
 					return Time.time >= _resumeAt;
 				}
-				return Time.frameCount > _frame;
+				return Time.frameCount > _frame && !(_wait is YieldInstruction && ((YieldInstruction)_wait).KeepWaiting);
 			}
 		}
 

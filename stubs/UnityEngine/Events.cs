@@ -7,6 +7,8 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0>(T0 arg0);
 
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
 	public class UnityEvent
 	{
 		private readonly List<UnityAction> _listeners = new List<UnityAction>();
@@ -59,6 +61,29 @@ namespace UnityEngine.Events
 			foreach (UnityAction<T0> call in _listeners.ToArray())
 			{
 				call(arg0);
+			}
+		}
+	}
+
+	public class UnityEvent<T0, T1>
+	{
+		private readonly List<UnityAction<T0, T1>> _listeners = new List<UnityAction<T0, T1>>();
+
+		public void AddListener(UnityAction<T0, T1> call)
+		{
+			_listeners.Add(call);
+		}
+
+		public void RemoveListener(UnityAction<T0, T1> call)
+		{
+			_listeners.Remove(call);
+		}
+
+		public void Invoke(T0 arg0, T1 arg1)
+		{
+			foreach (UnityAction<T0, T1> call in _listeners.ToArray())
+			{
+				call(arg0, arg1);
 			}
 		}
 	}

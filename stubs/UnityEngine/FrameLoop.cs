@@ -1,4 +1,4 @@
-// Stand-in for the engine's player loop: each frame runs Start once, then Update, then steps the coroutines.
+// Stand-in for the engine's player loop: each frame runs Start once, then Update, then steps the coroutines, lays out dirty layout groups and destroys what was destroyed during the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,6 +76,7 @@ namespace UnityEngine
 				}
 			}
 			_coroutines.RemoveAll(c => c.done);
+			UI.LayoutGroup.RebuildDirty();
 			foreach (Object obj in _destroyed.ToArray())
 			{
 				Object.DestroyImmediate(obj);

@@ -6,6 +6,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver,
+	}
+
 	public enum HideFlags
 	{
 		None = 0,
@@ -33,6 +39,22 @@ namespace UnityEngine
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;
 			GameObject copy = go.Clone(null);
 			return original is GameObject ? copy : (Object)copy.GetComponent(original.GetType());
+		}
+
+		/// <summary>
+		/// The first live component of the type on any object.
+		/// </summary>
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (GameObject go in GameObject.all)
+			{
+				T found = go.GetComponent<T>();
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -108,6 +130,11 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		private static readonly List<GameObject> _all = new List<GameObject>();
+
+		internal static GameObject[] all
+		{
+			get { return _all.ToArray(); }
+		}
 		private readonly List<Component> _components = new List<Component>();
 
 		public GameObject() : this("New Game Object")
@@ -144,9 +171,60 @@ namespace UnityEngine
 			get { return this; }
 		}
 
+		/// <summary>
+		/// Turning an object on or off calls OnEnable or OnDisable on the behaviours it and its
+		/// children run.
+		/// </summary>
 		public void SetActive(bool value)
 		{
+			bool wasActive = activeInHierarchy;
 			activeSelf = value;
+			if (wasActive != activeInHierarchy)
+			{
+				foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
+				{
+					if (behaviour.enabled)
+					{
+						behaviour.RunMessage(value ? "OnEnable" : "OnDisable");
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Calls the named method on every behaviour of this object that has one.
+		/// </summary>
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
+			{
+				behaviour.RunMessage(methodName);
+			}
+		}
+
+		/// <summary>
+		/// Calls the named method, with the value when it takes one, on every behaviour of this
+		/// object and of each of its parents.
+		/// </summary>
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				foreach (MonoBehaviour behaviour in t.gameObject.GetComponents<MonoBehaviour>())
+				{
+					behaviour.RunMessage(methodName, value);
+				}
+			}
+		}
+
+		public Animation animation
+		{
+			get { return GetComponent<Animation>(); }
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return GetComponentsInChildren<T>(false);
 		}
 
 		/// <summary>
@@ -256,12 +334,32 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			T found = GetComponent<T>();
-			for (int i = 0; found == null && i < transform.childCount; i++)
+			T[] found = GetComponentsInChildren<T>(false);
+			return found.Length == 0 ? default(T) : found[0];
+		}
+
+		/// <summary>
+		/// This object's components and its children's, depth first; inactive children only when
+		/// asked for.
+		/// </summary>
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> found = new List<T>();
+			if (includeInactive || activeInHierarchy)
 			{
-				found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
+				found.AddRange(GetComponents<T>());
+				foreach (Transform child in transform)
+				{
+					found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+				}
 			}
-			return found;
+			return found.ToArray();
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			T found = GetComponent<T>();
+			return found != null || transform.parent == null ? found : transform.parent.gameObject.GetComponentInParent<T>();
 		}
 
 		internal override void OnDestroyed()
@@ -308,6 +406,41 @@ namespace UnityEngine
 			return gameObject.GetComponentInChildren<T>();
 		}
 
+		public T[] GetComponentsInChildren<T>()
+		{
+			return gameObject.GetComponentsInChildren<T>(false);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return gameObject.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return gameObject.GetComponentInParent<T>();
+		}
+
+		public Animation animation
+		{
+			get { return gameObject.animation; }
+		}
+
+		public Camera camera
+		{
+			get { return GetComponent<Camera>(); }
+		}
+
+		public void SendMessageUpwards(string methodName)
+		{
+			gameObject.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			gameObject.SendMessageUpwards(methodName, value, options);
+		}
+
 		internal virtual void OnAdded()
 		{
 		}
@@ -327,7 +460,17 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return _enabled; }
-			set { _enabled = value; }
+			set
+			{
+				if (_enabled != value)
+				{
+					_enabled = value;
+					if (gameObject != null && gameObject.activeInHierarchy && this is MonoBehaviour)
+					{
+						((MonoBehaviour)this).RunMessage(value ? "OnEnable" : "OnDisable");
+					}
+				}
+			}
 		}
 
 		public bool isActiveAndEnabled
@@ -344,10 +487,19 @@ namespace UnityEngine
 		{
 			FrameLoop.Add(this);
 			RunMessage("Awake");
+			if (isActiveAndEnabled)
+			{
+				RunMessage("OnEnable");
+			}
 		}
 
 		internal override void OnDestroyed()
 		{
+			if (isActiveAndEnabled)
+			{
+				RunMessage("OnDisable");
+			}
+			RunMessage("OnDestroy");
 			base.OnDestroyed();
 			StopAllCoroutines();
 		}
@@ -358,14 +510,22 @@ namespace UnityEngine
 		/// </summary>
 		internal void RunMessage(string methodName)
 		{
+			RunMessage(methodName, null);
+		}
+
+		/// <summary>
+		/// A method that takes one parameter is given the value.
+		/// </summary>
+		internal void RunMessage(string methodName, object value)
+		{
 			for (Type type = GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
 			{
-				MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo method = Array.Find(type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == methodName && m.GetParameters().Length <= 1);
 				if (method != null)
 				{
 					try
 					{
-						IEnumerator routine = method.Invoke(this, null) as IEnumerator;
+						IEnumerator routine = method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
 						if (routine != null)
 						{
 							StartCoroutine(routine);

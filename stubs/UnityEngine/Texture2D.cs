@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine's Screen, Rect, Texture and Texture2D: nothing is rendered, so a texture stays a blank placeholder.
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -15,6 +16,7 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
+		public static int sleepTimeout;
 	}
 
 	public struct Rect
@@ -30,6 +32,25 @@ namespace UnityEngine
 			this.y = y;
 			this.width = width;
 			this.height = height;
+		}
+
+		public float yMax
+		{
+			get { return y + height; }
+		}
+
+		public float xMax
+		{
+			get { return x + width; }
+		}
+
+		/// <summary>
+		/// Whether the two rectangles share some area; negative sizes count as their mirror.
+		/// </summary>
+		public bool Overlaps(Rect other, bool allowInverse)
+		{
+			return Math.Min(x, xMax) < Math.Max(other.x, other.xMax) && Math.Max(x, xMax) > Math.Min(other.x, other.xMax)
+				&& Math.Min(y, yMax) < Math.Max(other.y, other.yMax) && Math.Max(y, yMax) > Math.Min(other.y, other.yMax);
 		}
 	}
 

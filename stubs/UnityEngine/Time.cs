@@ -17,5 +17,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 
 		public static int frameCount { get; internal set; }
+
+		public static float timeScale { get; set; }
 	}
 }

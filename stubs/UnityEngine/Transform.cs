@@ -35,6 +35,8 @@ namespace UnityEngine
 
 		public Vector3 localScale { get; set; }
 
+		public Quaternion rotation { get; set; }
+
 		/// <summary>
 		/// The position in the world: the local positions up the hierarchy added together.
 		/// </summary>
@@ -42,6 +44,20 @@ namespace UnityEngine
 		{
 			get { return _parent == null ? localPosition : _parent.position + localPosition; }
 			set { localPosition = _parent == null ? value : value - _parent.position; }
+		}
+
+		/// <summary>
+		/// A local point in the world: moved by the positions up the hierarchy (no rotation or
+		/// scale here).
+		/// </summary>
+		public Vector3 TransformPoint(float x, float y, float z)
+		{
+			return position + new Vector3(x, y, z);
+		}
+
+		public Vector3 InverseTransformPoint(float x, float y, float z)
+		{
+			return new Vector3(x, y, z) - position;
 		}
 
 		public void SetParent(Transform parent)
@@ -138,12 +154,57 @@ namespace UnityEngine
 
 		public Vector2 pivot { get; set; }
 
+		public enum Edge
+		{
+			Left,
+			Right,
+			Top,
+			Bottom,
+		}
+
 		public Vector2 sizeDelta { get; set; }
+
+		/// <summary>
+		/// Pins the rect to one edge of its parent at the inset, with the size along that axis.
+		/// </summary>
+		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+		{
+			int axis = edge == Edge.Left || edge == Edge.Right ? 0 : 1;
+			bool end = edge == Edge.Right || edge == Edge.Top;
+			Vector2 min = anchorMin;
+			Vector2 max = anchorMax;
+			Vector2 position = anchoredPosition;
+			Vector2 delta = sizeDelta;
+			if (axis == 0)
+			{
+				min.x = max.x = end ? 1 : 0;
+				position.x = end ? -inset - size * (1 - pivot.x) : inset + size * pivot.x;
+				delta.x = size;
+			}
+			else
+			{
+				min.y = max.y = end ? 1 : 0;
+				position.y = end ? -inset - size * (1 - pivot.y) : inset + size * pivot.y;
+				delta.y = size;
+			}
+			anchorMin = min;
+			anchorMax = max;
+			anchoredPosition = position;
+			sizeDelta = delta;
+		}
 
 		public Vector2 anchoredPosition
 		{
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		/// <summary>
+		/// The rectangle in local space, around the pivot, of sizeDelta's size.
+		/// </summary>
+		public Rect rect
+		{
+			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
 		}
 	}
 }

@@ -3,8 +3,63 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IBeginDragHandler : IEventSystemHandler
+	{
+		void OnBeginDrag(PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler : IEventSystemHandler
+	{
+		void OnEndDrag(PointerEventData eventData);
+	}
+
+	public class BaseEventData
+	{
+	}
+
+	/// <summary>
+	/// A touch or click: how far it moved since the last event.
+	/// </summary>
+	public class PointerEventData : BaseEventData
+	{
+		public Vector2 delta { get; set; }
+	}
+
 	public class UIBehaviour : MonoBehaviour
 	{
+		protected virtual void Awake()
+		{
+		}
+
+		protected virtual void OnEnable()
+		{
+		}
+
+		protected virtual void Start()
+		{
+		}
+
+		protected virtual void OnDisable()
+		{
+		}
+
+		protected virtual void OnDestroy()
+		{
+		}
 	}
 
 	public class EventSystem : UIBehaviour
@@ -42,6 +97,24 @@ namespace UnityEngine.UI
 		{
 			get { return transform as RectTransform; }
 		}
+
+		/// <summary>
+		/// Null draws with the default material.
+		/// </summary>
+		public virtual Material material { get; set; }
+
+		public CanvasRenderer canvasRenderer
+		{
+			get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); }
+		}
+
+		/// <summary>
+		/// Nothing is drawn, so the fade is done at once.
+		/// </summary>
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+		{
+			canvasRenderer.SetAlpha(alpha);
+		}
 	}
 
 	public class MaskableGraphic : Graphic
@@ -58,9 +131,19 @@ namespace UnityEngine.UI
 			Filled = 3,
 		}
 
+		public Image()
+		{
+			fillAmount = 1f;
+			fillCenter = true;
+		}
+
 		public Sprite sprite { get; set; }
 
 		public Type type { get; set; }
+
+		public float fillAmount { get; set; }
+
+		public bool fillCenter { get; set; }
 
 		/// <summary>
 		/// Sizes the image to its sprite's texture.
@@ -98,12 +181,35 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		public Selectable()
+		protected enum SelectionState
 		{
-			interactable = true;
+			Normal,
+			Highlighted,
+			Pressed,
+			Disabled,
 		}
 
-		public bool interactable { get; set; }
+		private bool _interactable = true;
+
+		/// <summary>
+		/// A change moves the selectable to its Normal or Disabled state.
+		/// </summary>
+		public bool interactable
+		{
+			get { return _interactable; }
+			set
+			{
+				if (_interactable != value)
+				{
+					_interactable = value;
+					DoStateTransition(value ? SelectionState.Normal : SelectionState.Disabled, false);
+				}
+			}
+		}
+
+		protected virtual void DoStateTransition(SelectionState state, bool instant)
+		{
+		}
 
 		public Graphic targetGraphic { get; set; }
 
@@ -111,6 +217,10 @@ namespace UnityEngine.UI
 		{
 			get { return targetGraphic as Image; }
 			set { targetGraphic = value; }
+		}
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
 		}
 	}
 
@@ -127,10 +237,50 @@ namespace UnityEngine.UI
 			get { return _onClick; }
 			set { _onClick = value; }
 		}
+
+		/// <summary>
+		/// A click on an interactable button raises onClick.
+		/// </summary>
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (isActiveAndEnabled && interactable)
+			{
+				onClick.Invoke();
+			}
+		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly System.Collections.Generic.List<Toggle> toggles = new System.Collections.Generic.List<Toggle>();
+
+		public bool allowSwitchOff { get; set; }
+
+		/// <summary>
+		/// One toggle of the group turned on turns the others off.
+		/// </summary>
+		internal void NotifyToggleOn(Toggle toggle)
+		{
+			foreach (Toggle other in toggles.ToArray())
+			{
+				if (other != toggle)
+				{
+					other.isOn = false;
+				}
+			}
+		}
 	}
 
 	public class Toggle : Selectable
 	{
+		public enum ToggleTransition
+		{
+			None,
+			Fade,
+		}
+
+		public ToggleTransition toggleTransition { get; set; }
+
 		public class ToggleEvent : UnityEvent<bool>
 		{
 		}
@@ -142,9 +292,32 @@ namespace UnityEngine.UI
 			onValueChanged = new ToggleEvent();
 		}
 
+		private ToggleGroup _group;
+
 		public Graphic graphic { get; set; }
 
 		public ToggleEvent onValueChanged { get; set; }
+
+		public ToggleGroup group
+		{
+			get { return _group; }
+			set
+			{
+				if (_group != null)
+				{
+					_group.toggles.Remove(this);
+				}
+				_group = value;
+				if (_group != null)
+				{
+					_group.toggles.Add(this);
+					if (_isOn)
+					{
+						_group.NotifyToggleOn(this);
+					}
+				}
+			}
+		}
 
 		public bool isOn
 		{
@@ -154,6 +327,10 @@ namespace UnityEngine.UI
 				if (_isOn != value)
 				{
 					_isOn = value;
+					if (value && _group != null)
+					{
+						_group.NotifyToggleOn(this);
+					}
 					onValueChanged.Invoke(value);
 				}
 			}
@@ -235,6 +412,36 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
+		public class ScrollRectEvent : UnityEvent<Vector2>
+		{
+		}
+
+		private Vector2 _normalizedPosition;
+
+		public ScrollRect()
+		{
+			onValueChanged = new ScrollRectEvent();
+		}
+
+		public ScrollRectEvent onValueChanged { get; set; }
+
+		/// <summary>
+		/// Where the view stands in its content, 0 to 1 on each axis; a change raises
+		/// onValueChanged.
+		/// </summary>
+		public Vector2 normalizedPosition
+		{
+			get { return _normalizedPosition; }
+			set
+			{
+				if (_normalizedPosition != value)
+				{
+					_normalizedPosition = value;
+					onValueChanged.Invoke(value);
+				}
+			}
+		}
+
 		public enum MovementType
 		{
 			Unrestricted = 0,
@@ -255,6 +462,8 @@ namespace UnityEngine.UI
 		public Scrollbar horizontalScrollbar { get; set; }
 
 		public Scrollbar verticalScrollbar { get; set; }
+
+		public Vector2 velocity { get; set; }
 	}
 
 	public class Mask : UIBehaviour

@@ -24,6 +24,11 @@ namespace UnityEngine
 			get { return new Vector2(1, 1); }
 		}
 
+		public static Vector2 up
+		{
+			get { return new Vector2(0, 1); }
+		}
+
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x + b.x, a.y + b.y);
@@ -107,6 +112,11 @@ namespace UnityEngine
 			get { return new Vector3(1, 1, 1); }
 		}
 
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			return a + (b - a) * Mathf.Clamp01(t);
+		}
+
 		public static Vector3 operator +(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -175,6 +185,51 @@ namespace UnityEngine
 			return value < min ? min : value > max ? max : value;
 		}
 
+		public static int Clamp(int value, int min, int max)
+		{
+			return value < min ? min : value > max ? max : value;
+		}
+
+		public static int Max(int a, int b)
+		{
+			return Math.Max(a, b);
+		}
+
+		public static int Max(params int[] values)
+		{
+			int max = values[0];
+			foreach (int value in values)
+			{
+				max = Math.Max(max, value);
+			}
+			return max;
+		}
+
+		public static float Max(float a, float b)
+		{
+			return Math.Max(a, b);
+		}
+
+		public static int Min(int a, int b)
+		{
+			return Math.Min(a, b);
+		}
+
+		public static float Min(float a, float b)
+		{
+			return Math.Min(a, b);
+		}
+
+		public static int FloorToInt(float f)
+		{
+			return (int)Math.Floor(f);
+		}
+
+		public static int CeilToInt(float f)
+		{
+			return (int)Math.Ceiling(f);
+		}
+
 		public static float Clamp01(float value)
 		{
 			return Clamp(value, 0, 1);
@@ -184,5 +239,36 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Clamp01(t);
 		}
+	}
+
+	/// <summary>
+	/// A rotation: here only the Euler angles it was made from.
+	/// </summary>
+	public struct Quaternion
+	{
+		public Vector3 eulerAngles;
+
+		public static Quaternion identity
+		{
+			get { return new Quaternion(); }
+		}
+
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			return new Quaternion { eulerAngles = new Vector3(x, y, z) };
+		}
+	}
+
+	public struct Ray
+	{
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			this.direction = direction;
+		}
+
+		public Vector3 origin { get; private set; }
+
+		public Vector3 direction { get; private set; }
 	}
 }

@@ -1,4 +1,5 @@
 using Engine.Net;
+using Engine.Utility;
 namespace Main
 {
     public class RID214Request : BaseRequest

@@ -1,5 +1,5 @@
-using Common.Speech;
 using Engine.Net;
+using Engine.Utility;
 namespace Main
 {
     public class RID216Request : BaseRequest

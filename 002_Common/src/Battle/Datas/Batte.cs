@@ -7,16 +7,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 using Engine.Stage;
-using Engine.Assets;
 using Engine.Resource;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Networks;
-using Common.Networks.API.Book;
 using Common.Settings;
-using Common.Data.Datas;
-using Common.Resource;
+using static Common.Data.Datas;
 using Battle.Datas;
+using Engine.Utility;
 
 namespace Battle.Datas
 {

@@ -3,7 +3,7 @@ using DG.Tweening;
 
 namespace CardEditor.Method
 {
-    public class CardEditorMethod
+    public static class CardEditorMethod
     {
         /// <summary>
         /// 兩張卡置換
@@ -83,7 +83,7 @@ namespace CardEditor.Method
             return false;
         }
 
-        public static bool SelectCard(Transform card)
+        public static bool SelectCard(this Transform card)
         {
             if (null != card)
             {
@@ -99,7 +99,7 @@ namespace CardEditor.Method
             return false;            
         }
 
-        public static bool CancelSelectCard(Transform card)
+        public static bool CancelSelectCard(this Transform card)
         {
             if (null != card)
             {
@@ -120,7 +120,7 @@ namespace CardEditor.Method
         /// </summary>
         /// <returns>The card component.</returns>
         /// <param name="parent">Parent.</param>
-        public static MinCard GetCardComponent(Transform parent)
+        public static MinCard GetCardComponent(this Transform parent)
         {
             // This method needs a non-null parent; a null parent throws here instead of returning
             // null.
@@ -147,7 +147,7 @@ namespace CardEditor.Method
         /// </summary>
         /// <param name="card">Card.</param>
         /// <param name="showMask">遮罩可視</param>
-        public static bool MaskCard(Transform card, bool showMask)
+        public static bool MaskCard(this Transform card, bool showMask)
         {
             if (null != card)
             {

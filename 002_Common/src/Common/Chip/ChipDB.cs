@@ -1,13 +1,11 @@
 using UnityEngine;
 using System;
-using Common.Data.Datas;
-using Common.Battle;
+using static Common.Data.Datas;
 using Common.Settings;
 using Common.Chip.Enums;
 using Common.Players;
 using Common.Players.Enums;
-using Common.Skill;
-using Common.MapUnits;
+using Engine.Utility;
 
 namespace Common.Chip
 {

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using Common.Data.Messages;
-using Common.Scenes;
-using Common.View.Components;
-using Common.View.UI;
 using UnityEngine;
 using System.Collections;
 using System;
-using Json = SimpleJson.JsonIterator;
+using Engine.Utility;
 using LinqTools;
+using System.Linq;
 
 namespace Common.Data
 {

@@ -1,6 +1,6 @@
-using Common.Datas;
 using System;
 using System.Collections.Generic;
+using Engine.Utility;
 
 namespace Common.Data
 {
@@ -43,6 +43,17 @@ namespace Common.Data
         public IList<string> CardIDs
         {
             get { return _cardIDs; }
+        }
+
+        /// <summary>
+        /// Takes the collection the server sends: the ids of the cards the user has owned.
+        /// </summary>
+        public void SetData(Json collection)
+        {
+            foreach (Json id in collection)
+            {
+                AddCardId(id.StringValue);
+            }
         }
 
         public void AddCardId(string id)

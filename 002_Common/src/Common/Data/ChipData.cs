@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Common.Scenes;
-using Common.View.Components;
 using UnityEngine;
-using Json = SimpleJson.JsonIterator;
+using Engine.Utility;
 
 namespace Common.Data
 {

@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Structs;
 using Common.Settings;
-using Json = SimpleJson.JsonIterator;
-using Param = SimpleJsonImplementation.Param;
+using Engine.Utility;
 
 namespace Common.Data
 {
@@ -20,6 +18,7 @@ namespace Common.Data
             MEMBER_YES = 0,
             MEMBER_NOT_YET = 1,
             MEMBER_PROGRESS = 2,
+            MEMBER_FINISHED = 3,
         }
 
         private bool _bDoesJoin;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Engine.Events;
-using Engine.Events.Args;
 
 namespace Common.Data
 {

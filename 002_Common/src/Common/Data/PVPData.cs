@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Engine.Events;
-using Engine.Events.Args;
 using LinqTools;
 using Engine.Utility;
 using Common;
@@ -176,6 +174,22 @@ namespace Common.Data
             
             DefeatList[DefeatList.Count] = AID;
             DebugEx.LogWarning("增加已經清略的名單 AddDefeatList :", AID);
+        }
+
+        /// <summary>
+        /// Whether the id is in the defeat list the server sent (or that was added since).
+        /// </summary>
+        private bool HasDefeat(string AID)
+        {
+            if (DefeatList == null)
+                return false;
+
+            foreach (Json d in DefeatList)
+            {
+                if (d.StringValue == AID)
+                    return true;
+            }
+            return false;
         }
 
         public int PageIdx { get; private set; }

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using DataSets;
 using Common.EnhanceItem.Enums;
 using Common.Players;
 using System.Collections.Generic;
+using Engine.Utility;
 
 /// <summary>
 /// 玩家球員資料

@@ -1,11 +1,12 @@
 using System;
 using LinqTools;
+using System.Linq;
 using UnityEngine;
 
-using Common.Json;
 using Common.Settings;
 using Common.Settings.Tables;
 using Common.Players;
+using Engine.Utility;
 
 namespace Common.Data
 {
@@ -1245,7 +1246,7 @@ namespace Common.Data
         }
 
 
-        internal static TeamBaseData[] GetTeams(Common.Json.Json teamsData)
+        internal static TeamBaseData[] GetTeams(Json teamsData)
         {
             var list = new System.Collections.Generic.List<TeamBaseData>();
             // Each row holds id, name, captain, logo, exp and level, in that order. Teams are

@@ -1,11 +1,10 @@
 using Common.Settings;
-using Common.Game.UI;
 using Engine.Net;
 using Engine.Resource;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Game.UI.Guide;
+using Engine.Utility;
 
 namespace Common.Data
 {
@@ -701,6 +700,7 @@ namespace Common.Data
             {
                 DebugEx.LogError("要扣的Gold超過了擁有的金額[ ", spend, " ]");
                 Gold = 0;
+                return;
             }
             Gold -= spend;
         }
@@ -714,6 +714,7 @@ namespace Common.Data
             {
                 DebugEx.LogError("要扣的Money超過了擁有的金額[ ", spend, " ]");
                 Money = 0;
+                return;
             }
             Money -= spend;
         }

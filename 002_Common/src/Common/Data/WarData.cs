@@ -1,9 +1,9 @@
-using Common.Game.UI;
 using Common.Settings;
 using Engine.Net;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Engine.Utility;
 
 namespace Common.Data
 {

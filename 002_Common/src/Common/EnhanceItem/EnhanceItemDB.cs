@@ -4,6 +4,7 @@ using Common;
 using Common.EnhanceItem.Enums;
 using Common.Settings;
 using Common.Data;
+using Engine.Utility;
 
 namespace Common.EnhanceItem
 {

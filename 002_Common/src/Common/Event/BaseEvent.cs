@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LinqTools;
+using System.Linq;
 
 namespace Common.Event
 {

@@ -1,6 +1,5 @@
 using Common.Settings;
 using UnityEngine;
-using Common.Utility;
 
 namespace Common.Mall
 {

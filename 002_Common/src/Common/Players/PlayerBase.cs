@@ -3,10 +3,10 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
-using Engine.Tables;
 using Engine.Datas;
 using Settings = Common.Settings.SBSettings;
 using Common.Players.Enums;
+using Engine.Utility;
 
 namespace Common.Players
 {
@@ -33,7 +33,7 @@ namespace Common.Players
         {
             // A row that is not found is logged but not rejected, so every property that reads
             // SettingsData will then fail.
-            SettingsData = Settings.Players.GetNewRowData(configID);
+            SettingsData = Settings.SBSettings.Players.GetNewRowData(configID);
             if (SettingsData == null)
             {
                 DebugEx.LogError("Player Error : 出現未知的球員編號 <", configID, ">");
@@ -77,7 +77,7 @@ namespace Common.Players
         /// </summary>
         public string Name
         {
-            get { return Settings.StringPlayers[SettingsData.NameId].Name; }
+            get { return Settings.SBSettings.StringPlayers[SettingsData.NameId].Name; }
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace Common.Players
         /// </summary>
         public bool IsRelease
         {
-            get { return Settings.Players[SettingsData.Id].Release; }
+            get { return Settings.SBSettings.Players[SettingsData.Id].Release; }
         }
 
         #endregion

@@ -1,13 +1,12 @@
 using Engine;
 using Engine.Datas;
-using Engine.Tables;
-using Settings = Common.Settings.SBSettings;
 using Common.Players.Enums;
-using Common.Enums;
 using Common.Data;
+using Engine.Utility;
 
 namespace Common.Players
 {
+    using Settings = Common.Settings.SBSettings;
     public class PlayerDB : PlayerBase
     {
         Json _db;

@@ -6,7 +6,8 @@ using Common.Settings.Tables;
 
 using Engine;
 using Engine.Loader;
-using Engine.Net.Json;
+using UnityEngine;
+using Engine.Utility;
 using Engine.Settings;
 
 namespace Common.Settings

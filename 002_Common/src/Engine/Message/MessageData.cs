@@ -11,7 +11,7 @@ namespace Engine.Message
 
         protected IDictionary<MessageEventType, Action<object[]>> _callbackMap;
 
-        public MessageData(MID id, object[] content = null)
+        public MessageData(MID id, params object[] content)
         {
             ID = id;
             Content = content;

@@ -16,7 +16,7 @@ namespace Engine.Net
 	/// </summary>
 	public class NetMaskData {
 
-		public NetMaskData( NetMaskType maskType, object[] param = null ) {
+		public NetMaskData( NetMaskType maskType, params object[] param ) {
 			MaskType = maskType;
 			Param = param;
 		}

@@ -255,7 +255,7 @@ namespace Engine.Stage
         /// </summary>
         /// <param name="sid"></param>
         /// <returns></returns>
-        public static IEnumerator AddStageAsync(SID sid, object[] param = null)
+        public static IEnumerator AddStageAsync(SID sid, params object[] param)
         {
             return AddStage(null, sid, param, true);
         }
@@ -265,7 +265,7 @@ namespace Engine.Stage
         /// </summary>
         /// <param name="sid"></param>
         /// <returns></returns>
-        public static IEnumerator AddStage(SID sid, object[] param = null)
+        public static IEnumerator AddStage(SID sid, params object[] param)
         {
             return AddStage(null, sid, param, false);
         }

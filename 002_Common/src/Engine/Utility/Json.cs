@@ -24,6 +24,17 @@ namespace Engine.Utility
 		}
 
 		/// <summary>
+		/// A value as Parse(object) builds it: a string stays a string.
+		/// </summary>
+		public Json(object value)
+		{
+			Json json = Parse(value) ?? new Json();
+			_value = json._value;
+			_array = json._array;
+			_object = json._object;
+		}
+
+		/// <summary>
 		/// Parses JSON text; throws on text that is not JSON.
 		/// </summary>
 		public static Json Parse(string text)
@@ -149,6 +160,14 @@ namespace Engine.Utility
 			get { return _object == null ? new string[0] : new List<string>(_object.Keys).ToArray(); }
 		}
 
+		/// <summary>
+		/// An object's values, or an array's items, in order.
+		/// </summary>
+		public Json[] Values
+		{
+			get { return new List<Json>((IEnumerable<Json>)this).ToArray(); }
+		}
+
 		public bool ContainsKey(string key)
 		{
 			return _object != null && _object.ContainsKey(key);
@@ -157,6 +176,39 @@ namespace Engine.Utility
 		public bool ContainsKey(int key)
 		{
 			return ContainsKey(key.ToString());
+		}
+
+		/// <summary>
+		/// Takes a key out of an object; an int takes that item out of an array.
+		/// </summary>
+		public void Remove(string key)
+		{
+			if (_object != null)
+			{
+				_object.Remove(key);
+			}
+		}
+
+		public void Remove(int key)
+		{
+			if (_array != null)
+			{
+				if (key >= 0 && key < _array.Count)
+				{
+					_array.RemoveAt(key);
+				}
+				return;
+			}
+			Remove(key.ToString());
+		}
+
+		/// <summary>
+		/// Adds an item at the end, making the value an array.
+		/// </summary>
+		public void AddItem(Json item)
+		{
+			IsArray = true;
+			_array.Add(item);
 		}
 
 		/// <summary>
@@ -305,6 +357,16 @@ namespace Engine.Utility
 			return Parse(value);
 		}
 
+		public static implicit operator Json(double value)
+		{
+			return Parse(value);
+		}
+
+		public static implicit operator Json(List<object> value)
+		{
+			return Parse((object)value);
+		}
+
 		public static implicit operator Json(bool value)
 		{
 			return Parse(value);
@@ -320,9 +382,27 @@ namespace Engine.Utility
 			return Parse((object)value);
 		}
 
-		public static explicit operator int(Json json)
+		public static implicit operator Json(object[] value)
 		{
-			return json.IntValue;
+			return Parse((object)value);
+		}
+
+		public static implicit operator Json(int[] value)
+		{
+			return Parse((object)value);
+		}
+
+		public static implicit operator Json(string[] value)
+		{
+			return Parse((object)value);
+		}
+
+		/// <summary>
+		/// Null reads as 0, as a missing key does.
+		/// </summary>
+		public static implicit operator int(Json json)
+		{
+			return json == null ? 0 : json.IntValue;
 		}
 
 		public static explicit operator float(Json json)
@@ -330,9 +410,12 @@ namespace Engine.Utility
 			return json.FloatValue;
 		}
 
-		public static explicit operator bool(Json json)
+		/// <summary>
+		/// Null reads as false, so a missing key tests false.
+		/// </summary>
+		public static implicit operator bool(Json json)
 		{
-			return json.BoolValue;
+			return json != null && json.BoolValue;
 		}
 
 		public static explicit operator string(Json json)

@@ -1,7 +1,5 @@
-using Common.Enums;
 using Common.Event;
 using Engine.Datas;
-using Engine.UI;
 
 namespace UpdateChipData.Event
 {

@@ -1,5 +1,5 @@
 using Common.Settings.Tables;
-using Engine.Net.Json;
+using Engine.Utility;
 using UnityEngine;
 
 namespace Common.Settings.Tables

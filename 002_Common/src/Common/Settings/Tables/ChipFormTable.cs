@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common.Settings.Tables;
-using Engine.Net.Json;
+using Engine.Utility;
 using UnityEngine;
 
 namespace Common.Settings.Tables

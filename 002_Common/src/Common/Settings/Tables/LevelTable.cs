@@ -1,4 +1,5 @@
 using UnityEngine;
+using Engine.Utility;
 
 namespace Common.Settings.Tables
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Engine.Utility;
 
 namespace Common.Settings.Tables
 {

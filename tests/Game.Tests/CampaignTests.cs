@@ -1,0 +1,502 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Common.Data;
+using Common.Settings;
+using Engine.Message;
+using Engine.Net;
+using Engine.Stage;
+using Engine.Utility;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The campaign's screens as the player runs them: their requests go to a local server, and
+	/// the tests read what came back into the game's data.
+	/// </summary>
+	public class CampaignTests : IDisposable
+	{
+		private const string STAGES = "CampaignTestsCanvas";
+
+		/// <summary>
+		/// The window a message prefab would hold.
+		/// </summary>
+		private class Window : BaseMessage
+		{
+		}
+
+		/// <summary>
+		/// A stage prefab's stage: it keeps what it was shown with.
+		/// </summary>
+		private class Panel : BaseStage
+		{
+			public object[] Shown;
+
+			public override IEnumerator ShowStage(SID fromSid, object[] param)
+			{
+				Shown = param;
+				yield break;
+			}
+		}
+
+		private readonly LocalServer _server = new LocalServer();
+		private readonly Dictionary<int, string> _replies = new Dictionary<int, string>();
+		private readonly List<Json> _sent = new List<Json>();
+		private readonly GameObject _root = new GameObject(STAGES);
+		private readonly GameObject _messages = new GameObject("CampaignTestsMessages");
+		private readonly List<GameObject> _made = new List<GameObject>();
+
+		public CampaignTests()
+		{
+			PlayerPrefs.DeleteAll();
+			SBSettings.ExInitialize();
+			SBSettings.String.SetData(Json.Parse("{\"5600\":{\"id\":5600,\"msg\":\"code used\"},\"5608\":{\"id\":5608,\"msg\":\"friends\"},\"5604\":{\"id\":5604,\"msg\":\"no such serial\"},\"5606\":{\"id\":5606,\"msg\":\"no such code\"},"
+				+ "\"5607\":{\"id\":5607,\"msg\":\"invited\"},\"19001\":{\"id\":19001,\"msg\":\"no stronghold\"},\"54002\":{\"id\":54002,\"msg\":\"explore\"}}"));
+			Datas.ExInitialize();
+			SBResource.ExInitialize();
+			StageManager.Initialize(new Dictionary<SID, string>
+			{
+				{ SID.BattleReduceResultPanel, "Prefab/Stage" },
+				{ SID.ActivityController, "Prefab/Stage" },
+			}, new Dictionary<SID, string>(), STAGES, SID.MainMenuController);
+			GameObject window = Make("MessageYes");
+			window.AddComponent<Window>();
+			Resources.Place("Message/Prefab/MessageYes", window);
+			MessageManager.Initialize(_messages);
+
+			_server.Answer = Answer;
+			NetManager.Initialize(_server.Url + "includes/tools/mobile_gateway.php", NetMode.Version1);
+			LoginRequest login = LoginRequest.Login("player", "pw", "7", GamePlatform.Google);
+			Run(Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
+			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
+			_sent.Clear();
+		}
+
+		public void Dispose()
+		{
+			NetManager.Logout();
+			AllBuildStatus.StopAllRequest();
+			MailController.RewardData.Value.Clear();
+			DoorNewData.CleanData();
+			MessageManager.ClearMessage();
+			Resources.Place("Message/Prefab/MessageYes", null);
+			Resources.Place("Prefab/Stage/BattleReduceResultPanel", null);
+			Resources.Place("Prefab/Stage/ActivityController", null);
+			SettingPanel.QuickBattle = false;
+			PlayerPrefs.DeleteAll();
+			Datas.ExClear();
+			foreach (GameObject made in _made)
+			{
+				UnityEngine.Object.DestroyImmediate(made);
+			}
+			UnityEngine.Object.DestroyImmediate(_messages);
+			UnityEngine.Object.DestroyImmediate(_root);
+			_server.Dispose();
+		}
+
+		/// <summary>
+		/// Answers each command of a post from _replies by its rid ({"status":..,"data":..}), and
+		/// the login with a session.
+		/// </summary>
+		private KeyValuePair<int, string> Answer(LocalServer.Hit hit)
+		{
+			Json cmds = Json.Parse(hit.Form("cmd"))["cmds"];
+			List<string> results = new List<string>();
+			lock (_replies)
+			{
+				foreach (Json cmd in cmds)
+				{
+					int rid = cmd["rid"].IntValue;
+					_sent.Add(cmd);
+					string reply = rid == 0
+						? "{\"status\":0,\"data\":{\"ssid\":\"S1\",\"session\":\"abc\",\"newbie\":0}}"
+						: _replies.ContainsKey(rid) ? _replies[rid] : "{\"status\":0,\"data\":{}}";
+					results.Add("{\"rid\":" + rid + "," + reply.Substring(1));
+				}
+			}
+			return LocalServer.Reply(200, "{\"status\":0,\"cmds\":[" + string.Join(",", results) + "]}");
+		}
+
+		private void Reply(int rid, int status, string data)
+		{
+			lock (_replies)
+			{
+				_replies[rid] = "{\"status\":" + status + ",\"data\":" + data + "}";
+			}
+		}
+
+		/// <summary>
+		/// The data of each command sent with the rid, in order.
+		/// </summary>
+		private List<string> Sent(int rid)
+		{
+			lock (_replies)
+			{
+				return _sent.FindAll(c => c["rid"].IntValue == rid).ConvertAll(c => c["data"] == null ? "" : Json.Stringify(c["data"], true));
+			}
+		}
+
+		/// <summary>
+		/// The text of the message window on screen, or null.
+		/// </summary>
+		private string Message()
+		{
+			Window window = _messages.GetComponentInChildren<Window>();
+			return window == null ? null : (string)window.Data.Content[0];
+		}
+
+		private GameObject Make(string name)
+		{
+			GameObject made = new GameObject(name);
+			_made.Add(made);
+			return made;
+		}
+
+		private T Part<T>(string name) where T : Component
+		{
+			return Make(name).AddComponent<T>();
+		}
+
+		private static IEnumerator Wait(object wait)
+		{
+			yield return wait;
+		}
+
+		private static IEnumerator Then(IEnumerator routine, Action after)
+		{
+			yield return routine;
+			after();
+		}
+
+		private static void Run(IEnumerator routine)
+		{
+			bool done = false;
+			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
+			Assert.True(FrameLoop.RunUntil(() => done, 5));
+		}
+
+		private static void Settle(Func<bool> until)
+		{
+			Assert.True(FrameLoop.RunUntil(until, 5));
+		}
+
+		/// <summary>
+		/// The player, at level 10.
+		/// </summary>
+		private static void GiveUser()
+		{
+			Datas.UserData.Level = 10;
+		}
+
+		/// <summary>
+		/// Region 1 with strongholds 1 to 3 (parts 11 to 13); the player has reached it.
+		/// </summary>
+		private void GiveRegion()
+		{
+			SBSettings.Stage.SetData(Json.Parse("{\"1\":{\"id\":1,\"name\":1,\"limit_lv\":1,\"part_1\":11,\"part_2\":12,\"part_3\":13}}"));
+			SBSettings.StagePart.SetData(Json.Parse("{\"11\":{\"id\":11,\"type\":1,\"count\":0},\"12\":{\"id\":12,\"type\":1,\"count\":0},"
+				+ "\"13\":{\"id\":13,\"type\":1,\"count\":0}}"));
+			Datas.WarData.SetData(Json.Parse("{\"list\":{\"1\":[1,0,0,-1]}}"));
+		}
+
+		[Fact]
+		public void WarMapSendsATeamToTheChosenStrongholdAndAWinOpensTheNextOne()
+		{
+			GiveRegion();
+			WarController war = Part<WarController>("WarController");
+			GameObject prefab = Make("BattleReduceResultPanel");
+			prefab.AddComponent<Panel>();
+			Resources.Place("Prefab/Stage/BattleReduceResultPanel", prefab);
+			SettingPanel.QuickBattle = true;
+			Reply(191, 0, "{\"1\":[1,[1,0,0],{\"c\":1}],\"2\":[0,[0,0,0],{\"c\":0}]}");
+			Reply(192, 0, "{\"progress\":[1,[0,1,0],{\"c\":1}],\"pay\":[],\"res\":[]}");
+
+			war.CurrentLevel = 1;
+			Run(war.CheckSubLevelData());
+			war.CurrentSubLevel = 2;
+			Assert.True(war.CheckCanFight());
+			Assert.False(Datas.WarData.GetSubLevelData(1, 3).IsOpen);
+			Run(war.OnEnterSubLevel());
+			Settle(() => Datas.WarData.ResultData != null && StageManager.HasStage(SID.BattleReduceResultPanel));
+
+			Assert.Equal(new[] { "{\"mg\":1}" }, Sent(191));
+			Assert.Equal(new[] { "{\"mg\":1,\"part\":2}" }, Sent(192));
+			WarResultStruct result = Datas.WarData.ResultData;
+			Assert.True(result.IsWin);
+			Assert.Equal(2, result.SubLevelIndex);
+			WarLevelStruct region = Datas.WarData.GetLevelData(1);
+			Assert.Equal(0, region.PreSoul);
+			Assert.Equal(1, region.SoulNum);
+			Assert.True(Datas.WarData.GetSubLevelData(1, 2).IsClear);
+			Assert.True(Datas.WarData.GetSubLevelData(1, 3).IsOpen);
+			// Quick results: the battle's result goes to the reduced result panel.
+			Panel panel = (Panel)StageManager.GetStage(SID.BattleReduceResultPanel);
+			Assert.Equal(1, ((Json)panel.Shown[0])["progress"][0].IntValue);
+		}
+
+		[Fact]
+		public void WarMapRefusesAStrongholdItDoesNotHoldAndTellsWhyARegionOrFightIsRefused()
+		{
+			GiveRegion();
+			WarController war = Part<WarController>("WarController");
+
+			Reply(191, 12, "{}");
+			Run(war.GetLevelDetailInfo(1));
+			Assert.Equal("欲查詢州郡尚未攻略", Message());
+			Assert.False(Datas.WarData.GetLevelData(1).IsContainSubLevelData());
+			MessageManager.ClearMessage();
+
+			war.CurrentLevel = 1;
+			war.CurrentSubLevel = 2;
+			Assert.False(war.CheckCanFight());
+
+			Reply(192, 12, "{}");
+			Run(war.Fight(1, 2));
+			Assert.Null(Datas.WarData.ResultData);
+		}
+
+		[Fact]
+		public void DoorChaptersComeFromTheServerAndTheListEndsAtTheFirstChapterAboveThePlayersLevel()
+		{
+			SBSettings.BattleChapter.SetData(Json.Parse("{\"1\":{\"id\":1,\"level\":1},\"2\":{\"id\":2,\"level\":1},\"3\":{\"id\":3,\"level\":50},"
+				+ "\"4\":{\"id\":4,\"level\":60}}"));
+			GiveUser();
+			Reply(62, 0, "{\"p\":[2,3],\"c\":[true,false,false,false]}");
+			GameObject page = Make("DoorChooseChapter");
+			page.SetActive(false);
+			DoorChooseChapter chapters = page.AddComponent<DoorChooseChapter>();
+			GameObject list = Make("Chapters");
+			list.AddComponent<RectTransform>();
+			chapters.LayoutGroup = list.AddComponent<InfiniteLayoutGroup>();
+
+			chapters.SetActive(true);
+			Settle(() => DoorNewData.HasInit);
+
+			Assert.Single(Sent(62));
+			DoorNewData.ChapterStruct[] all = DoorNewData.Chapters;
+			Assert.Equal(new[] { true, true, false, false }, Array.ConvertAll(all, c => c.IsOpen));
+			Assert.Equal(new[] { 5, 3, 0, 0 }, Array.ConvertAll(all, c => Array.FindAll(c.Sections, s => s.IsOpen).Length));
+			// Chapters 1 and 2, then chapter 3, whose level the player has not reached.
+			Assert.Equal(3, chapters.LayoutGroup.ChildCount);
+			chapters.JustShowUndoneChapters(true);
+			Assert.Equal(2, chapters.LayoutGroup.ChildCount);
+		}
+
+		[Fact]
+		public void StationStartsAnExplorationAndAMatchedPairPaysItsReward()
+		{
+			StationController station = Part<StationController>("StationController");
+			StationAdventureBoard board = Part<StationAdventureBoard>("Board");
+			station._stationAdventureBoard = board;
+			board._txtPair = Part<Text>("Pair");
+			board.StationExploringMsg = Make("Exploring");
+			board.CardBoardContainer = Make("Cards");
+			board._txtStartExploring = Part<Text>("Start");
+			board._stationEndMsg = Make("End");
+			StationCardObj card = Part<StationCardObj>("Card");
+			card.FocusImg = Part<Image>("Focus");
+			card.ChosenImg = Make("Chosen");
+			card.SuccessEffect = Part<Animator>("Effect");
+			card.CardAnimator = card.gameObject.AddComponent<Animator>();
+			card.CardContainer = Make("Container");
+			card._stationController = null;
+			board.CardObject = card;
+			GiveUser();
+			Reply(481, 0, "{\"step\":2,\"pair\":[3,3],\"pay\":[]}");
+
+			Run(station.AskStarting());
+			Run(board.Show());
+
+			Assert.Equal(new[] { "{\"act\":1}" }, Sent(481));
+			Assert.Equal(StationData.EXPLORE_STEP.EXPLORE_START, Datas.StationData.CurrentStep);
+			Assert.Equal("3/3", board._txtPair.text);
+
+			int money = Datas.UserData.Money;
+			Reply(482, 0, "{\"pair\":[3,3],\"card\":[2,0,100]}");
+			Run(board.AskingShowCard(4));
+			Settle(() => Datas.StationData.ProgressList.Count == 1);
+			Reply(482, 0, "{\"pair\":[2,3],\"card\":[2,0,100],\"reward\":[[2,100]]}");
+			Run(board.AskingShowCard(9));
+			Settle(() => Datas.StationData.ProgressList.Count == 0);
+
+			Assert.Equal(new[] { "{\"card\":4}", "{\"card\":9}" }, Sent(482));
+			Assert.True(Datas.StationData.IsSuccess);
+			Assert.Equal(2, Datas.StationData.Pair);
+			Assert.Equal(money + 100, Datas.UserData.Money);
+			Assert.Equal(new[] { 4, 9 }, Datas.StationData.DoneCardsList.ConvertAll(c => c.Index));
+		}
+
+		[Fact]
+		public void ActivitiesOpenAtLoginWithTheServersAdsOnceADay()
+		{
+			GameObject mask = Make("NetLoadMask");
+			mask.SetActive(false);
+			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
+			masks.BallMask = Make("Ball");
+			masks.AlphaMask = Make("Alpha");
+			GameObject prefab = Make("ActivityController");
+			prefab.AddComponent<Panel>();
+			Resources.Place("Prefab/Stage/ActivityController", prefab);
+			Reply(90, 0, "{\"ads\":[{\"id\":8,\"title\":\"Sale\",\"action\":2,\"param\":\"31\",\"alive\":60}],\"alive\":120}");
+
+			Run(ActivityController.Show(true));
+
+			Assert.Equal(new[] { "{}" }, Sent(90));
+			Assert.Equal(new[] { 8 }, Datas.ActivityData.GetOwnAdIds());
+			Assert.True(StageManager.HasStage(SID.ActivityController));
+
+			// The same day, a second login opens nothing and asks nothing.
+			StageManager.DestoryStage(SID.ActivityController);
+			Run(ActivityController.Show(true));
+			Assert.Single(Sent(90));
+			Assert.False(StageManager.HasStage(SID.ActivityController));
+		}
+
+		[Fact]
+		public void ActivitiesAtLoginWithNoAdsOpenNothingAndAskAgainNextLogin()
+		{
+			Reply(90, 0, "{\"ads\":[],\"alive\":0}");
+
+			Run(ActivityController.Show(true));
+			Run(ActivityController.Show(true));
+
+			Assert.Equal(2, Sent(90).Count);
+			Assert.False(StageManager.HasStage(SID.ActivityController));
+		}
+
+		[Fact]
+		public void CityBuildingsTakeEachStatusTheServerSendsAndTellTheirListeners()
+		{
+			List<string> told = new List<string>();
+			Action<object[]> onMail = x => told.Add("mail " + x[0]);
+			AllBuildStatus.BuildsInfos.AddCallback(UpdateBuildStatusType.MAIL, onMail);
+			Reply(691, 0, "{\"3\":[1,0],\"8\":[true,0],\"13\":[true,0]}");
+
+			try
+			{
+				Run(AllBuildStatus.RequestListsBuildsInfos(new[] { UpdateBuildStatusType.MAIL, UpdateBuildStatusType.UPDATE_INVITE_REWARD, UpdateBuildStatusType.ATARI }));
+				Settle(() => told.Count == 1);
+			}
+			finally
+			{
+				AllBuildStatus.BuildsInfos.RemoveCallback(UpdateBuildStatusType.MAIL, onMail);
+			}
+
+			Assert.Equal(new[] { "[3,8,13]" }, Sent(691));
+			Assert.Equal(1, AllBuildStatus.MailInfo.Value[0].IntValue);
+			Assert.True(AllBuildStatus.SettingsInviteReward.Value);
+			Assert.True(AllBuildStatus.AtariCanFight.Value);
+			Assert.Equal(new[] { "mail 1" }, told);
+		}
+
+		[Fact]
+		public void MailListsItsRewardsAndTakingOneAddsItAndDropsItFromTheList()
+		{
+			Reply(94, 0, "[0,[{\"id\":7,\"time\":\"2026-01-02 10:00:00\",\"reward\":{\"name\":\"Gift\",\"sub_name\":\"For you\","
+				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}},"
+				+ "{\"id\":9,\"time\":\"2026-01-03 10:00:00\",\"reward\":{\"name\":\"Bonus\",\"sub_name\":\"\","
+				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}}]]");
+			GameObject page = Make("MailPageReward");
+			page.SetActive(false);
+			MailPageReward mail = page.AddComponent<MailPageReward>();
+			GameObject content = Make("Content");
+			content.AddComponent<RectTransform>();
+			mail.Content = content.AddComponent<InfiniteLayoutGroup>();
+			mail.TxCount = Part<Text>("Count");
+			mail.NoRewardFlag = Make("NoReward");
+
+			page.SetActive(true);
+			Settle(() => mail.TxCount.text == "2");
+
+			List<MailController.RewardRow> rows = MailController.RewardData.Value;
+			Assert.Equal(new[] { 7, 9 }, rows.ConvertAll(r => r.Id));
+			Assert.Equal("Gift", rows[0].Name);
+			Assert.Equal(2, AllBuildStatus.MailInfo.Value[0].IntValue);
+
+			MailRewardRow row = Part<MailRewardRow>("Row");
+			row.TxName = Part<Text>("Name");
+			row.TxSubName = Part<Text>("SubName");
+			row.TxDate = Part<Text>("Date");
+			row.BtnTake = Part<GrayButtonWithChildren>("Take");
+			row.ItemContainers = new GameObject[0];
+			row.SetData(rows[0]);
+			int money = Datas.UserData.Money;
+			Reply(95, 0, "{\"normal\":[[2,100]]}");
+
+			row.GetReward();
+			Settle(() => mail.TxCount.text == "1");
+
+			Assert.Equal(new[] { "{\"id\":7}" }, Sent(95));
+			Assert.Equal(money + 100, Datas.UserData.Money);
+			Assert.Equal(new[] { 9 }, MailController.RewardData.Value.ConvertAll(r => r.Id));
+			Assert.Equal(1, AllBuildStatus.MailInfo.Value[0].IntValue);
+		}
+
+		private SettingInvite MakeInvite()
+		{
+			GameObject panel = Make("SettingInvite");
+			panel.SetActive(false);
+			SettingInvite invite = panel.AddComponent<SettingInvite>();
+			invite.Content = Make("Content");
+			invite.UIMyInviteNum = Part<Text>("Code");
+			invite.UIMyInvitePeople = Part<Text>("People");
+			invite.UIMyInvitePeopleNum = Part<Text>("PeopleNum");
+			invite.UIFinishTip = Part<Text>("Finished");
+			invite.UIFriendInvite = Make("FriendInvite");
+			invite.UIFriendInviteTip = Make("FriendInviteTip");
+			invite.UIFriendInviteNum = Part<InputField>("FriendCode");
+			invite.UIReceive = Make("Receive");
+			invite.UISendNum = Part<Button>("Send");
+			return invite;
+		}
+
+		[Fact]
+		public void SettingsSendsAFriendsInviteCodeAndThenShowsTheCodeAsUsed()
+		{
+			SettingInvite invite = MakeInvite();
+			Reply(721, 0, "{\"code\":\"AB12\",\"people\":3,\"input\":true}");
+			invite.gameObject.SetActive(true);
+			Settle(() => invite.Content.activeSelf);
+			Assert.Equal("AB12", invite.UIMyInviteNum.text);
+			Assert.True(invite.UISendNum.gameObject.activeSelf);
+
+			Reply(721, 0, "{\"code\":\"AB12\",\"people\":3,\"input\":false}");
+			Reply(723, 0, "{}");
+			Run(invite.SendInvite("CD34"));
+			Settle(() => Sent(721).Count == 2);
+			Settle(() => invite.Content.activeSelf);
+			Settle(() => Sent(691).Count == 1);
+
+			Assert.Equal(new[] { "{\"invite\":\"CD34\"}" }, Sent(723));
+			Assert.Equal("invited", Message());
+			Assert.False(invite.UISendNum.gameObject.activeSelf);
+			Assert.True(invite.UIFinishTip.gameObject.activeSelf);
+			Assert.Equal(new[] { "3" }, Sent(691));
+		}
+
+		[Fact]
+		public void SettingsShowsWhyAnInviteCodeOrASerialIsRefusedAndKeepsARefusedSerial()
+		{
+			SettingInvite invite = MakeInvite();
+			Reply(723, 11, "{}");
+			Run(invite.SendInvite("ZZ99"));
+			Assert.Equal("no such code", Message());
+			Assert.Empty(Sent(721));
+			MessageManager.ClearMessage();
+
+			GameObject panel = Make("SettingReceive");
+			SettingReceive receive = panel.AddComponent<SettingReceive>();
+			receive.UIInput = Part<InputField>("Serial");
+			receive.UIInput.text = "GIFT";
+			Reply(725, 11, "{}");
+			Run(receive.SendSerial("GIFT"));
+
+			Assert.Equal(new[] { "{\"serial\":\"GIFT\"}" }, Sent(725));
+			Assert.Equal("no such serial", Message());
+			Assert.Equal("GIFT", receive.UIInput.text);
+		}
+	}
+}

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class WidgetsTests
+	{
+		[Fact]
+		public void AGreyedButtonStopsTakingClicksAndItsGraphicTurnsGrey()
+		{
+			GameObject go = new GameObject("GrayButton");
+			Image image = go.AddComponent<Image>();
+			GrayButton gray = go.AddComponent<GrayButton>();
+			Button button = go.GetComponent<Button>();
+			int clicks = 0;
+			button.onClick.AddListener(() => clicks++);
+
+			gray.EnableButton = false;
+			button.OnPointerClick(null);
+
+			Assert.Equal(0, clicks);
+			Assert.NotNull(image.material);
+
+			gray.EnableButton = true;
+			button.OnPointerClick(null);
+
+			Assert.Equal(1, clicks);
+			Assert.Null(image.material);
+			Object.DestroyImmediate(go);
+		}
+
+		[Fact]
+		public void AGreyedContainerGreysItsChildrenAndFadesTheirText()
+		{
+			GameObject go = new GameObject("GrayContainer");
+			GameObject icon = new GameObject("Icon");
+			icon.transform.SetParent(go.transform);
+			Image image = icon.AddComponent<Image>();
+			GameObject hidden = new GameObject("Hidden");
+			hidden.transform.SetParent(go.transform);
+			Image clear = hidden.AddComponent<Image>();
+			clear.color = new Color(1, 1, 1, 0);
+			GameObject label = new GameObject("Label");
+			label.transform.SetParent(go.transform);
+			Text text = label.AddComponent<Text>();
+			GrayContainerWithChildren gray = go.AddComponent<GrayContainerWithChildren>();
+
+			gray.EnableGray = true;
+
+			Assert.NotNull(image.material);
+			Assert.Null(clear.material);
+			Assert.Null(text.material);
+			Assert.Equal(100 / 255f, text.color.a, 3);
+
+			gray.EnableGray = false;
+
+			Assert.Null(image.material);
+			Assert.Equal(1f, text.color.a);
+			Object.DestroyImmediate(go);
+		}
+
+		[Fact]
+		public void APagedScrollViewTurnsPagesWithItsThreePanels()
+		{
+			GameObject go = new GameObject("ScrollView");
+			RectTransform rect = go.AddComponent<RectTransform>();
+			rect.sizeDelta = new Vector2(640, 400);
+			go.AddComponent<ScrollRect>();
+			GameObject content = new GameObject("content");
+			content.AddComponent<RectTransform>();
+			content.transform.SetParent(go.transform);
+			GameObject item = new GameObject("item");
+			ScrollViewPage_SomeItem page = go.AddComponent<ScrollViewPage_SomeItem>();
+			page.scrollItem = item;
+			page.isLoop = true;
+			List<string> events = new List<string>();
+			page.AddCallback(e => events.Add(e.State + " " + e.CurrentPage + " " + e.ScrollItems[0].Index + e.ScrollItems[1].Index + e.ScrollItems[2].Index));
+
+			page.Initialize(4);
+			page.ToTargetPage(2);
+			page.ToNextPage();
+			page.ToNextPage();
+			page.ToLastPage();
+
+			Assert.Equal(3, content.transform.childCount);
+			Assert.Equal(new[]
+			{
+				"GoAssignPage 2 123",
+				"GoNextPage 3 230",
+				"GoNextPage 0 301",
+				"GoLastPage 3 230",
+			}, events);
+			Object.DestroyImmediate(go);
+		}
+
+		[Fact]
+		public void TheStansAssetsHelpersLoadALevelAndSendAMessageOnClick()
+		{
+			GameObject go = new GameObject("LoadButton");
+			go.AddComponent<DefaultPreviewButton>();
+			SALoadedSceneOnClick load = go.AddComponent<SALoadedSceneOnClick>();
+			load.levelName = "MainMenu";
+			GameObject receiver = new GameObject("Receiver");
+			Receiver counter = receiver.AddComponent<Receiver>();
+			GameObject send = new GameObject("SendButton");
+			send.AddComponent<DefaultPreviewButton>();
+			SASendMessageOnClick message = send.AddComponent<SASendMessageOnClick>();
+			message.Reciver = receiver;
+			message.MethodName = "Count";
+
+			go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+			send.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal(1, counter.count);
+			Object.DestroyImmediate(go);
+			Object.DestroyImmediate(send);
+			Object.DestroyImmediate(receiver);
+		}
+
+		private class Receiver : MonoBehaviour
+		{
+			public int count;
+
+			private void Count()
+			{
+				count++;
+			}
+		}
+	}
+}
