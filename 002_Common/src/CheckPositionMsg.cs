@@ -88,7 +88,7 @@ public class CheckPositionMsg : CheckBaseMsg
         EnterBtnStatus(true);
     }
     /// <summary>
-    /// The list is built again after half a second, after the base Show has already built it once.
+    /// The list is built half a second after Show; the base Show does not build it.
     /// </summary>
     public IEnumerator ShowListInfo()
     {

@@ -102,7 +102,7 @@ public class EliteData
         /// <summary> 切換Page 分頁頁數 </summary>
         public void ChangePage(int pageIndex)
         {
-            pageIndex = Mathf.Clamp(pageIndex, 0, PageCount);
+            pageIndex = Mathf.Clamp(pageIndex, 0, PageCount - 1);
             CurrentPageData = PageDatas[pageIndex];
         }
 

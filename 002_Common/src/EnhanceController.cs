@@ -879,10 +879,8 @@ public class EnhanceController : SelectCardPanel
                         _totalCost += GetFoodCost(fooder);
                         findFoodIndex = i;
 
-                        // This local sum applies the camp multiplier a second time on top of
-                        // GetFoodExp. It decides only when to stop adding, while _totalExp keeps
-                        // the single-multiplied value.
-                        exp += player.Camp == fooder.Camp ? GetFoodExp(fooder) * 1.5f : GetFoodExp(fooder);
+                        // GetFoodExp already holds the same-camp bonus.
+                        exp += GetFoodExp(fooder);
                         // The loop stops as soon as the projected level reaches the Born cap. The
                         // material that reaches the cap is still kept in the selection.
                         int lvl = SBSettings.Level.GetLevelByExp(player.Born, EaterCard.Info.Exp + (int)exp, player.Level);

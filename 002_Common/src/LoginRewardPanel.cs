@@ -211,7 +211,7 @@ public class LoginRewardPanel : BaseStage
 
         // Days before today are claimed; today is claimed once CanGetReward is false, and then
         // tomorrow is highlighted instead.
-        if (day <= Common.Data.Datas.LoginRewardData.Day)
+        if (day < Common.Data.Datas.LoginRewardData.Day)
         {
             loginRewardData.Received = true;
         }

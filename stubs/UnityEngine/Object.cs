@@ -183,7 +183,14 @@ namespace UnityEngine
 			{
 				foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
 				{
-					if (behaviour.enabled)
+					if (!behaviour.awoken)
+					{
+						if (behaviour.gameObject.activeInHierarchy)
+						{
+							behaviour.Wake();
+						}
+					}
+					else if (behaviour.enabled)
 					{
 						behaviour.RunMessage(value ? "OnEnable" : "OnDisable");
 					}
@@ -482,10 +489,23 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
+		internal bool awoken;
 
+		/// <summary>
+		/// On an inactive object, Awake waits until the object is first turned on.
+		/// </summary>
 		internal override void OnAdded()
 		{
 			FrameLoop.Add(this);
+			if (gameObject.activeInHierarchy)
+			{
+				Wake();
+			}
+		}
+
+		internal void Wake()
+		{
+			awoken = true;
 			RunMessage("Awake");
 			if (isActiveAndEnabled)
 			{

@@ -337,6 +337,7 @@ namespace Game.Tests
 			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
 			masks.BallMask = Make("Ball");
 			masks.AlphaMask = Make("Alpha");
+			mask.SetActive(true);
 			GameObject prefab = Make("ActivityController");
 			prefab.AddComponent<Panel>();
 			Resources.Place("Prefab/Stage/ActivityController", prefab);
