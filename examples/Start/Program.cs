@@ -37,8 +37,10 @@ namespace StartExample
             main.LoadPage.gameObject.SetActive(false);
 
             root.SetActive(true);
+            Console.WriteLine("MainControl is awake and has initialised the managers: {0}", MainControl.Instance == main);
 
             FrameLoop.Run(seconds);
+            Console.WriteLine("Ran {0} frames.", Time.frameCount);
         }
 
         static GameObject child(GameObject parent, string name)

@@ -58,8 +58,13 @@ namespace Game.Tests
 		public void SettingGrowsTheValue()
 		{
 			Json json = new Json();
+			json.IsArray = true;
 			json[2] = "c";
 			Assert.Equal("[null,null,\"c\"]", json.ToString());
+
+			Json keyed = new Json();
+			keyed[7] = "g";
+			Assert.Equal("{\"7\":\"g\"}", keyed.ToString());
 
 			Json obj = new Json();
 			obj["x"] = 1;

@@ -50,9 +50,18 @@ namespace Game.Tests
 			Assert.True(FrameLoop.RunUntil(Awaited(CoroutineEx.StartCoroutine(routine)), 10));
 		}
 
-		private List<string> Kinds()
+		/// <summary>
+		/// The URLs asked for that hold one of the names; a routine another test left running may
+		/// ask this server for its own files.
+		/// </summary>
+		private List<string> Urls(params string[] names)
 		{
-			return _events.FindAll(e => e.EvtType != LoadEventType.EVENT_TYPE_LOAD_PROGRESS).ConvertAll(e => e.EvtType);
+			return _server.Hits.ConvertAll(h => h.Url).FindAll(u => Array.Exists(names, u.Contains));
+		}
+
+		private List<string> Kinds(string name)
+		{
+			return _events.FindAll(e => e.EvtType != LoadEventType.EVENT_TYPE_LOAD_PROGRESS && e.FileName.Contains(name)).ConvertAll(e => e.EvtType);
 		}
 
 		[Fact]
@@ -63,10 +72,10 @@ namespace Game.Tests
 
 			Assert.True(FrameLoop.RunUntil(Awaited(LoaderManager.AddLoadRequest(request)), 5));
 
-			Assert.Equal("/patch/tables/teams.json?v=3", Assert.Single(_server.Hits).Url);
+			Assert.Equal("/patch/tables/teams.json?v=3", Assert.Single(Urls("teams")));
 			Assert.Equal(2, request.Data.ExGetJson()["teams"].IntValue);
-			Assert.Equal(new[] { LoadEventType.EVENT_TYPE_LOAD_START, LoadEventType.EVENT_TYPE_LOAD_COMPLETE }, Kinds());
-			Assert.All(_events, e => Assert.Equal(_server.Url + "patch/tables/teams.json?v=3", e.FileName));
+			Assert.Equal(new[] { LoadEventType.EVENT_TYPE_LOAD_START, LoadEventType.EVENT_TYPE_LOAD_COMPLETE }, Kinds("teams"));
+			Assert.All(_events.FindAll(e => e.FileName.Contains("teams")), e => Assert.Equal(_server.Url + "patch/tables/teams.json?v=3", e.FileName));
 		}
 
 		[Fact]
@@ -75,7 +84,7 @@ namespace Game.Tests
 			Run(DatasManager.PreloadTexture("img/weak.png", 2, StorageType.WeakSave));
 			Run(DatasManager.PreloadTexture("img/strong.png", 2, StorageType.StrongSave));
 
-			Assert.Equal(new[] { "/patch/img/weak.png?v=2", "/patch/img/strong.png?v=2" }, _server.Hits.ConvertAll(h => h.Url));
+			Assert.Equal(new[] { "/patch/img/weak.png?v=2", "/patch/img/strong.png?v=2" }, Urls("weak", "strong"));
 			Assert.IsAssignableFrom<Texture>(DatasManager.GetFromDataStorage("img/weak", 2));
 			DatasManager.ClearWeak();
 			Assert.Null(DatasManager.GetFromDataStorage("img/weak", 2));
@@ -104,19 +113,19 @@ namespace Game.Tests
 		[Fact]
 		public void AFetchIsTriedThreeTimesBeforeItFailsAndAFailedOneIsNotKept()
 		{
-			_server.Answer = hit => LocalServer.Reply(_server.Hits.Count == 1 ? 500 : 200, "ok");
+			_server.Answer = hit => LocalServer.Reply(Urls("retry").Count == 1 ? 500 : 200, "ok");
 			LoadRequest recovered = new LoadRequest(LoadType.Download, "retry.txt", 1);
 			Assert.True(FrameLoop.RunUntil(Awaited(LoaderManager.AddLoadRequest(recovered)), 5));
 			Assert.Equal("ok", recovered.Data.text);
-			Assert.Equal(2, _server.Hits.Count);
+			Assert.Equal(2, Urls("retry").Count);
 
 			_events.Clear();
 			_server.Answer = hit => LocalServer.Reply(404, "");
 			TextureDataRequest missing = new TextureDataRequest("img/missing.png", 2);
 			Run(DatasManager.Load(missing, StorageType.StrongSave));
 
-			Assert.Equal(2 + 3, _server.Hits.Count);
-			Assert.Equal(new[] { LoadEventType.EVENT_TYPE_LOAD_START, LoadEventType.EVENT_TYPE_LOAD_FAIL }, Kinds());
+			Assert.Equal(3, Urls("missing").Count);
+			Assert.Equal(new[] { LoadEventType.EVENT_TYPE_LOAD_START, LoadEventType.EVENT_TYPE_LOAD_FAIL }, Kinds("missing"));
 			Assert.Null(missing.MainData);
 			Assert.Null(DatasManager.GetFromDataStorage("img/missing", 2));
 		}
@@ -129,13 +138,13 @@ namespace Game.Tests
 			TextureDataRequest older = new TextureDataRequest("img/a.png", 2);
 			Run(DatasManager.Load(older));
 
-			Assert.Single(_server.Hits);
+			Assert.Single(Urls("img/a"));
 			Assert.NotNull(first.MainData);
 			Assert.Same(first.MainData, older.MainData);
 
 			TextureDataRequest newer = new TextureDataRequest("img/a.png", 4);
 			Run(DatasManager.Load(newer));
-			Assert.Equal("/patch/img/a.png?v=4", _server.Hits[1].Url);
+			Assert.Equal("/patch/img/a.png?v=4", Urls("img/a")[1]);
 			Assert.Same(newer.MainData, DatasManager.GetFromDataStorage("img/a", 4));
 
 			TextureDataRequest unkept = new TextureDataRequest("img/b.png", 2);
@@ -152,7 +161,7 @@ namespace Game.Tests
 			Run(DatasManager.PreloadAssetBundle("bundle/map.unity3d", 1));
 			Run(DatasManager.PreloadAssetBundle("bundle/ui.unity3d", 2));
 
-			Assert.Equal(new[] { "/patch/bundle/ui_Android.asset", "/patch/bundle/map_Android.asset", "/patch/bundle/ui_Android.asset" }, _server.Hits.ConvertAll(h => h.Url));
+			Assert.Equal(new[] { "/patch/bundle/ui_Android.asset", "/patch/bundle/map_Android.asset", "/patch/bundle/ui_Android.asset" }, Urls("bundle/"));
 		}
 
 		[Fact]

@@ -11,7 +11,8 @@ namespace Engine.Utility
 {
 	/// <summary>
 	/// The game's JSON value: null, a bool, a number, a string, an array or an object. Indexers
-	/// give null for a missing key or index, and grow the value when set.
+	/// give null for a missing key or index, and grow the value when set: an int sets an array's
+	/// item once IsArray is set, and else the key of that number.
 	/// </summary>
 	public class Json : IEnumerable<Json>
 	{
@@ -252,12 +253,11 @@ namespace Engine.Utility
 			}
 			set
 			{
-				if (_object != null)
+				if (_array == null)
 				{
 					this[index.ToString()] = value;
 					return;
 				}
-				IsArray = true;
 				while (_array.Count <= index)
 				{
 					_array.Add(null);

@@ -57,7 +57,7 @@ namespace Common.Settings.Tables
         public double GetGrantRatio(int born)
         {
             // Stored as a percentage and turned into a ratio; a value of 25 in row 151 gives 0.25.
-            return this[150 + born].Value.DoubleValue * 0.01f;
+            return this[150 + born].Value.DoubleValue * 0.01;
         }
 
         public int GetEvolutionCost(int born)
