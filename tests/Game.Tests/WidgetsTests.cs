@@ -120,6 +120,33 @@ namespace Game.Tests
 			Object.DestroyImmediate(receiver);
 		}
 
+		[Fact]
+		public void TheJsonExampleConvertsItsJsonIntoArraysDictionariesEnumsAndItsClass()
+		{
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.IO.TextWriter console = System.Console.Out;
+			System.Console.SetOut(log);
+			GameObject go = new GameObject("JsonExample");
+			try
+			{
+				go.AddComponent<JsonExample>();
+				FrameLoop.Step();
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+				Object.DestroyImmediate(go);
+			}
+
+			string text = log.ToString();
+			Assert.Contains("stringArray length: 4", text);
+			Assert.Contains("dict2[\"a\"]: True", text);
+			Assert.Contains("enumArray: DD,CC,BB,BB,AA", text);
+			Assert.Contains("t.e.j: world", text);
+			Assert.Contains("t.f[2].k: False", text);
+			Assert.Contains("t.g: 1234.567", text);
+		}
+
 		private class Receiver : MonoBehaviour
 		{
 			public int count;
