@@ -121,6 +121,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnInfiniteListReusesItsFewItemViewsAsItScrolls()
+		{
+			GameObject view = new GameObject("ScrollView");
+			view.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+			ScrollRect scroll = view.AddComponent<ScrollRect>();
+			GameObject content = new GameObject("Content");
+			content.SetActive(false);
+			RectTransform contentRect = content.AddComponent<RectTransform>();
+			contentRect.SetParent(view.transform, false);
+			contentRect.pivot = new Vector2(0, 1);
+			contentRect.anchoredPosition = new Vector2(-50, 50);
+			List<Text> labels = new List<Text>();
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject item = new GameObject("Item" + i);
+				item.AddComponent<RectTransform>().SetParent(content.transform, false);
+				InfiniteLayoutGroupTestItem testItem = item.AddComponent<InfiniteLayoutGroupTestItem>();
+				testItem.text = item.AddComponent<Text>();
+				labels.Add(testItem.text);
+			}
+			InfiniteLayoutGroup list = content.AddComponent<InfiniteLayoutGroup>();
+			InfiniteLayoutGroupTestPanel panel = view.AddComponent<InfiniteLayoutGroupTestPanel>();
+			list.OnChildIndexChanged.AddListener(panel.SetItemData);
+			list.ChildSize = new Vector2(100, 40);
+			list.Constraint = InfiniteLayoutGroup.ConstraintEnum.FixedColumnCount;
+			list.ChildCount = 20;
+			content.SetActive(true);
+
+			FrameLoop.Step();
+			FrameLoop.Step();
+			List<string> shown = labels.ConvertAll(t => t.text);
+
+			contentRect.anchoredPosition = new Vector2(-50, 450);
+			scroll.normalizedPosition = new Vector2(0, 0.5f);
+			FrameLoop.Step();
+			List<string> scrolled = labels.ConvertAll(t => t.text);
+
+			Assert.Equal(4, content.transform.childCount);
+			Assert.Equal(new[] { "1", "2", "3" }, shown.FindAll(t => t != null).ToArray());
+			scrolled.Sort(string.CompareOrdinal);
+			Assert.Equal(new[] { "10", "11", "12", "13" }, scrolled);
+			Object.DestroyImmediate(view);
+		}
+
+		[Fact]
 		public void TheJsonExampleConvertsItsJsonIntoArraysDictionariesEnumsAndItsClass()
 		{
 			System.IO.StringWriter log = new System.IO.StringWriter();
