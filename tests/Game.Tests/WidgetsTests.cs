@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Engine.Stage;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -190,6 +191,40 @@ namespace Game.Tests
 			Assert.Contains("t.e.j: world", text);
 			Assert.Contains("t.f[2].k: False", text);
 			Assert.Contains("t.g: 1234.567", text);
+		}
+
+		private class ExampleStage : BaseStage
+		{
+		}
+
+		[Fact]
+		public void TheStageExampleBindsTheScenesStagesAndChangesToItsScene()
+		{
+			// The example finds the scene's Canvas by name: a Canvas another test left goes first.
+			for (GameObject left = GameObject.Find("Canvas"); left != null; left = GameObject.Find("Canvas"))
+			{
+				Object.DestroyImmediate(left);
+			}
+			GameObject canvas = new GameObject("Canvas");
+			GameObject stage1 = new GameObject("Stag1");
+			stage1.transform.SetParent(canvas.transform);
+			ExampleStage first = stage1.AddComponent<ExampleStage>();
+			GameObject stage2 = new GameObject("Stag2");
+			stage2.transform.SetParent(canvas.transform);
+			ExampleStage second = stage2.AddComponent<ExampleStage>();
+			GameObject go = new GameObject("StageExample");
+			StageExample example = go.AddComponent<StageExample>();
+
+			FrameLoop.Step();
+
+			Assert.Same(first, StageManager.GetStage(SID.Stage1));
+			Assert.Same(second, StageManager.GetStage(SID.Stage2));
+
+			example.changeScene();
+
+			Assert.True(FrameLoop.RunUntil(() => Application.loadedLevelName == "Sprite_Test2", 5));
+			Object.DestroyImmediate(go);
+			Object.DestroyImmediate(canvas);
 		}
 
 		private class Receiver : MonoBehaviour
