@@ -13,6 +13,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	/// <summary>
@@ -254,19 +256,6 @@ namespace Game.Tests
 		private static IEnumerator Wait(object wait)
 		{
 			yield return wait;
-		}
-
-		private static IEnumerator Then(IEnumerator routine, Action after)
-		{
-			yield return routine;
-			after();
-		}
-
-		private static void Run(IEnumerator routine)
-		{
-			bool done = false;
-			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
-			Assert.True(FrameLoop.RunUntil(() => done, 5));
 		}
 
 		private static void Settle(Func<bool> until)

@@ -16,6 +16,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	/// <summary>
@@ -250,22 +252,9 @@ namespace Game.Tests
 			yield return wait;
 		}
 
-		private static IEnumerator Then(IEnumerator routine, Action after)
-		{
-			yield return routine;
-			after();
-		}
-
 		/// <summary>
 		/// Runs a routine of the game's, as its screens start them, until it ends.
 		/// </summary>
-		private static void Run(IEnumerator routine)
-		{
-			bool done = false;
-			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
-			Assert.True(FrameLoop.RunUntil(() => done, 5));
-		}
-
 		/// <summary>
 		/// Runs frames until the condition holds.
 		/// </summary>

@@ -10,6 +10,8 @@ using Engine.Utility;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	public class SettingsTests : IDisposable
@@ -33,19 +35,6 @@ namespace Game.Tests
 			SettingsManager.ResetSetting();
 			UnityEngine.Object.DestroyImmediate(_root);
 			_server.Dispose();
-		}
-
-		private static IEnumerator Then(IEnumerator routine, Action after)
-		{
-			yield return routine;
-			after();
-		}
-
-		private static void Run(IEnumerator routine)
-		{
-			bool done = false;
-			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
-			Assert.True(FrameLoop.RunUntil(() => done, 5));
 		}
 
 		/// <summary>

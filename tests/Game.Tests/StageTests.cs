@@ -5,6 +5,8 @@ using Engine.Stage;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	public class StageTests : IDisposable
@@ -73,19 +75,6 @@ namespace Game.Tests
 			GameObject stage = new GameObject(sid.ToString());
 			stage.transform.SetParent(_root.transform, false);
 			return stage.AddComponent<SceneStage>();
-		}
-
-		private static void Run(IEnumerator routine)
-		{
-			bool done = false;
-			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
-			Assert.True(FrameLoop.RunUntil(() => done, 5));
-		}
-
-		private static IEnumerator Then(IEnumerator routine, Action after)
-		{
-			yield return routine;
-			after();
 		}
 
 		[Fact]

@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Runs a game routine on the stand-in's frame loop, as the game's own callers start it.
+	/// </summary>
+	internal static class Routines
+	{
+		public static IEnumerator Then(IEnumerator routine, Action after)
+		{
+			yield return routine;
+			after();
+		}
+
+		/// <summary>
+		/// Runs frames until the routine has ended, five seconds at the most.
+		/// </summary>
+		public static void Run(IEnumerator routine)
+		{
+			bool done = false;
+			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
+			Assert.True(FrameLoop.RunUntil(() => done, 5));
+		}
+	}
+}
