@@ -44,9 +44,7 @@ namespace Game.Tests
 			}
 		}
 
-		private readonly LocalServer _server = new LocalServer();
-		private readonly Dictionary<int, string> _replies = new Dictionary<int, string>();
-		private readonly List<Json> _sent = new List<Json>();
+		private readonly Gateway _gateway = new Gateway();
 		private readonly GameObject _root = new GameObject(STAGES);
 		private readonly GameObject _messages = new GameObject("CampaignTestsMessages");
 		private readonly List<GameObject> _made = new List<GameObject>();
@@ -69,12 +67,7 @@ namespace Game.Tests
 			Resources.Place("Message/Prefab/MessageYes", window);
 			MessageManager.Initialize(_messages);
 
-			_server.Answer = Answer;
-			NetManager.Initialize(_server.Url + "includes/tools/mobile_gateway.php", NetMode.Version1);
-			LoginRequest login = LoginRequest.Login("player", "pw", "7", GamePlatform.Google);
-			Run(Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
-			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
-			_sent.Clear();
+			_gateway.LogIn();
 		}
 
 		public void Dispose()
@@ -96,38 +89,12 @@ namespace Game.Tests
 			}
 			UnityEngine.Object.DestroyImmediate(_messages);
 			UnityEngine.Object.DestroyImmediate(_root);
-			_server.Dispose();
-		}
-
-		/// <summary>
-		/// Answers each command of a post from _replies by its rid ({"status":..,"data":..}), and
-		/// the login with a session.
-		/// </summary>
-		private KeyValuePair<int, string> Answer(LocalServer.Hit hit)
-		{
-			Json cmds = Json.Parse(hit.Form("cmd"))["cmds"];
-			List<string> results = new List<string>();
-			lock (_replies)
-			{
-				foreach (Json cmd in cmds)
-				{
-					int rid = cmd["rid"].IntValue;
-					_sent.Add(cmd);
-					string reply = rid == 0
-						? "{\"status\":0,\"data\":{\"ssid\":\"S1\",\"session\":\"abc\",\"newbie\":0}}"
-						: _replies.ContainsKey(rid) ? _replies[rid] : "{\"status\":0,\"data\":{}}";
-					results.Add("{\"rid\":" + rid + "," + reply.Substring(1));
-				}
-			}
-			return LocalServer.Reply(200, "{\"status\":0,\"cmds\":[" + string.Join(",", results) + "]}");
+			_gateway.Dispose();
 		}
 
 		private void Reply(int rid, int status, string data)
 		{
-			lock (_replies)
-			{
-				_replies[rid] = "{\"status\":" + status + ",\"data\":" + data + "}";
-			}
+			_gateway.Reply(rid, status, data);
 		}
 
 		/// <summary>
@@ -135,10 +102,7 @@ namespace Game.Tests
 		/// </summary>
 		private List<string> Sent(int rid)
 		{
-			lock (_replies)
-			{
-				return _sent.FindAll(c => c["rid"].IntValue == rid).ConvertAll(c => c["data"] == null ? "" : Json.Stringify(c["data"], true));
-			}
+			return _gateway.Sent(rid);
 		}
 
 		/// <summary>
@@ -160,11 +124,6 @@ namespace Game.Tests
 		private T Part<T>(string name) where T : Component
 		{
 			return Make(name).AddComponent<T>();
-		}
-
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
 		}
 
 		private static void Settle(Func<bool> until)

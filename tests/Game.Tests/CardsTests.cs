@@ -99,9 +99,7 @@ namespace Game.Tests
 			SID.FilterCardPanel, SID.UpgradePanel, SID.UnlockPanel,
 		};
 
-		private readonly LocalServer _server = new LocalServer();
-		private readonly Dictionary<int, string> _replies = new Dictionary<int, string>();
-		private readonly List<Json> _sent = new List<Json>();
+		private readonly Gateway _gateway = new Gateway();
 		private readonly List<GameObject> _made = new List<GameObject>();
 		private readonly List<string> _placed = new List<string>();
 		private readonly GameObject _messages;
@@ -150,15 +148,7 @@ namespace Game.Tests
 			SBSettings.Const.SetData(Rows("{'1':{'id':1,'value':10},'10':{'id':10,'value':1},'66':{'id':66,'value':0.2},'67':{'id':67,'value':30},"
 				+ "'68':{'id':68,'value':2},'69':{'id':69,'value':10},'171':{'id':171,'value':3},'501':{'id':501,'value':1}}"));
 
-			_server.Answer = Answer;
-			NetManager.Initialize(_server.Url + "includes/tools/mobile_gateway.php", NetMode.Version1);
-			LoginRequest login = LoginRequest.Login("player", "pw", "7", GamePlatform.Google);
-			Run(Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
-			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
-			lock (_replies)
-			{
-				_sent.Clear();
-			}
+			_gateway.LogIn();
 		}
 
 		public void Dispose()
@@ -174,40 +164,14 @@ namespace Game.Tests
 			{
 				UnityEngine.Object.DestroyImmediate(made);
 			}
-			_server.Dispose();
+			_gateway.Dispose();
 		}
 
 		#region The server
 
-		/// <summary>
-		/// Answers each command of a post from _replies by its rid ({"status":..,"data":..}), and
-		/// the login with a session.
-		/// </summary>
-		private KeyValuePair<int, string> Answer(LocalServer.Hit hit)
-		{
-			Json cmds = Json.Parse(hit.Form("cmd"))["cmds"];
-			List<string> results = new List<string>();
-			lock (_replies)
-			{
-				foreach (Json cmd in cmds)
-				{
-					int rid = cmd["rid"].IntValue;
-					_sent.Add(cmd);
-					string reply = rid == 0
-						? "{\"status\":0,\"data\":{\"ssid\":\"S1\",\"session\":\"abc\",\"newbie\":0}}"
-						: _replies.ContainsKey(rid) ? _replies[rid] : "{\"status\":0,\"data\":{}}";
-					results.Add("{\"rid\":" + rid + "," + reply.Substring(1));
-				}
-			}
-			return LocalServer.Reply(200, "{\"status\":0,\"cmds\":[" + string.Join(",", results) + "]}");
-		}
-
 		private void Reply(int rid, int status, string data)
 		{
-			lock (_replies)
-			{
-				_replies[rid] = "{\"status\":" + status + ",\"data\":" + data.Replace('\'', '"') + "}";
-			}
+			_gateway.Reply(rid, status, data.Replace('\'', '"'));
 		}
 
 		/// <summary>
@@ -215,10 +179,7 @@ namespace Game.Tests
 		/// </summary>
 		private List<string> Sent(int rid)
 		{
-			lock (_replies)
-			{
-				return _sent.FindAll(c => c["rid"].IntValue == rid).ConvertAll(c => c["data"] == null ? "" : Json.Stringify(c["data"], true));
-			}
+			return _gateway.Sent(rid);
 		}
 
 		#endregion
@@ -251,11 +212,6 @@ namespace Game.Tests
 		private static Json Rows(string json)
 		{
 			return Json.Parse(json.Replace('\'', '"'));
-		}
-
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
 		}
 
 		private static void Settle(Func<bool> until)

@@ -110,9 +110,7 @@ namespace Game.Tests
 			SID.SimpleMarket, SID.InAppPurchaseMenu, SID.DrawRewardPanel, SID.LoginRewardPanel,
 		};
 
-		private readonly LocalServer _server = new LocalServer();
-		private readonly Dictionary<int, string> _replies = new Dictionary<int, string>();
-		private readonly List<Json> _sent = new List<Json>();
+		private readonly Gateway _gateway = new Gateway();
 		private readonly List<GameObject> _made = new List<GameObject>();
 		private readonly List<string> _placed = new List<string>();
 		private readonly GameObject _canvas;
@@ -154,15 +152,7 @@ namespace Game.Tests
 				Place("Tip/" + id, tip);
 			}
 
-			_server.Answer = Answer;
-			NetManager.Initialize(_server.Url + "includes/tools/mobile_gateway.php", NetMode.Version1);
-			LoginRequest login = LoginRequest.Login("player", "pw", "7", GamePlatform.Google);
-			Run(Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
-			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
-			lock (_replies)
-			{
-				_sent.Clear();
-			}
+			_gateway.LogIn();
 		}
 
 		public void Dispose()
@@ -198,7 +188,7 @@ namespace Game.Tests
 			{
 				UnityEngine.Object.DestroyImmediate(made);
 			}
-			_server.Dispose();
+			_gateway.Dispose();
 		}
 
 		private Action<T> Handler<T>(string method)
@@ -208,35 +198,9 @@ namespace Game.Tests
 
 		#region The server
 
-		/// <summary>
-		/// Answers each command of a post from _replies by its rid ({"status":..,"data":..}), and
-		/// the login with a session.
-		/// </summary>
-		private KeyValuePair<int, string> Answer(LocalServer.Hit hit)
-		{
-			Json cmds = Json.Parse(hit.Form("cmd"))["cmds"];
-			List<string> results = new List<string>();
-			lock (_replies)
-			{
-				foreach (Json cmd in cmds)
-				{
-					int rid = cmd["rid"].IntValue;
-					_sent.Add(cmd);
-					string reply = rid == 0
-						? "{\"status\":0,\"data\":{\"ssid\":\"S1\",\"session\":\"abc\",\"newbie\":0}}"
-						: _replies.ContainsKey(rid) ? _replies[rid] : "{\"status\":0,\"data\":{}}";
-					results.Add("{\"rid\":" + rid + "," + reply.Substring(1));
-				}
-			}
-			return LocalServer.Reply(200, "{\"status\":0,\"cmds\":[" + string.Join(",", results) + "]}");
-		}
-
 		private void Reply(int rid, string data)
 		{
-			lock (_replies)
-			{
-				_replies[rid] = "{\"status\":0,\"data\":" + data + "}";
-			}
+			_gateway.Reply(rid, 0, data);
 		}
 
 		/// <summary>
@@ -244,10 +208,7 @@ namespace Game.Tests
 		/// </summary>
 		private List<string> Sent(int rid)
 		{
-			lock (_replies)
-			{
-				return _sent.FindAll(c => c["rid"].IntValue == rid).ConvertAll(c => c["data"] == null ? "" : Json.Stringify(c["data"], true));
-			}
+			return _gateway.Sent(rid);
 		}
 
 		#endregion
@@ -285,11 +246,6 @@ namespace Game.Tests
 		private static Json Rows(string json)
 		{
 			return Json.Parse(json.Replace('\'', '"'));
-		}
-
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
 		}
 
 		private static void Settle(Func<bool> until)
