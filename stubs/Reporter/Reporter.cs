@@ -1,4 +1,4 @@
-// Stand-in for the in-game log viewer (Reporter): it keeps the log the game writes and the entry a player selects; there is no viewer to draw.
+// Stand-in for the in-game log viewer (Reporter): it holds the entry a player selects and the button's callback; it keeps no log and there is no viewer to draw.
 using System;
 using UnityEngine;
 

@@ -81,10 +81,12 @@ public class AndroidNotificationManager
 public static class PreviewScreenUtil
 {
 	/// <summary>
-	/// Nothing is drawn, so an object's bounds are its position with no size.
+	/// Nothing is drawn, so an object's bounds are its position with its rect's scaled size.
 	/// </summary>
 	public static Rect getObjectBounds(GameObject obj)
 	{
-		return new Rect(obj.transform.position.x, obj.transform.position.y, 0, 0);
+		RectTransform rect = obj.transform as RectTransform;
+		Vector2 size = rect == null ? new Vector2(0, 0) : rect.sizeDelta;
+		return new Rect(obj.transform.position.x, obj.transform.position.y, size.x * obj.transform.localScale.x, size.y * obj.transform.localScale.y);
 	}
 }

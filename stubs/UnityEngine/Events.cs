@@ -9,7 +9,14 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	public class UnityEvent
+	/// <summary>
+	/// What every event shares: a copied object gets its own.
+	/// </summary>
+	public abstract class UnityEventBase
+	{
+	}
+
+	public class UnityEvent : UnityEventBase
 	{
 		private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
@@ -37,7 +44,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent<T0>
+	public class UnityEvent<T0> : UnityEventBase
 	{
 		private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
@@ -65,7 +72,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent<T0, T1>
+	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		private readonly List<UnityAction<T0, T1>> _listeners = new List<UnityAction<T0, T1>>();
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's player loop: each frame runs Start once, then Update, then steps the coroutines, lays out dirty layout groups and destroys what was destroyed during the frame.
+// Stand-in for the engine's player loop: each frame runs Start once, then FixedUpdate and Update, then steps the coroutines, lays out dirty layout groups and destroys what was destroyed during the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,6 +65,7 @@ namespace UnityEngine
 			{
 				if (behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
 				{
+					behaviour.RunMessage("FixedUpdate");
 					behaviour.RunMessage("Update");
 				}
 			}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Object, GameObject, Component, Behaviour and MonoBehaviour: objects hold components, AddComponent runs Awake.
+// Stand-in for UnityEngine's Object, GameObject, Component, Behaviour and MonoBehaviour: objects hold components, AddComponent runs Awake, Instantiate makes a copy that owns its parts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,8 +27,8 @@ namespace UnityEngine
 		public HideFlags hideFlags { get; set; }
 
 		/// <summary>
-		/// Copies an object: a GameObject with copies of its components and its children, each
-		/// copy woken as a new object is.
+		/// Copies an object: a GameObject with copies of its components and its children. The
+		/// copies' fields then point at the copy's own parts, and the copies wake, parents first.
 		/// </summary>
 		public static Object Instantiate(Object original)
 		{
@@ -37,8 +37,86 @@ namespace UnityEngine
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = go.Clone(null);
-			return original is GameObject ? copy : (Object)copy.GetComponent(original.GetType());
+			Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject copy = go.Clone(null, copies);
+			foreach (object part in new List<object>(copies.Values))
+			{
+				if (part is Component)
+				{
+					PointAtCopies(part, typeof(Component), copies);
+				}
+			}
+			copy.WakeCopy();
+			return original is GameObject ? copy : copies[original] as Object;
+		}
+
+		/// <summary>
+		/// Each field of the target, from its own type up to the given one, that holds a part of
+		/// the copied hierarchy takes that part's copy.
+		/// </summary>
+		private static void PointAtCopies(object target, Type upTo, Dictionary<object, object> copies)
+		{
+			for (Type type = target.GetType(); type != upTo; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!field.FieldType.IsValueType)
+					{
+						field.SetValue(target, CopyValue(field.GetValue(target), copies));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// A part of the copied hierarchy becomes its copy; a listener on such a part calls the
+		/// copy; arrays, lists, events and serializable classes become the copy's own, their
+		/// elements copied the same way.
+		/// </summary>
+		private static object CopyValue(object value, Dictionary<object, object> copies)
+		{
+			object copy;
+			if (value == null || value is Object)
+			{
+				return value != null && copies.TryGetValue(value, out copy) ? copy : value;
+			}
+			if (copies.TryGetValue(value, out copy))
+			{
+				return copy;
+			}
+			Delegate call = value as Delegate;
+			if (call != null)
+			{
+				return Delegate.Combine(Array.ConvertAll(call.GetInvocationList(), d => d.Target != null && copies.ContainsKey(d.Target) ? Delegate.CreateDelegate(d.GetType(), copies[d.Target], d.Method) : d));
+			}
+			Type type = value.GetType();
+			Array array = value as Array;
+			if (array != null && array.Rank == 1)
+			{
+				Array own = (Array)array.Clone();
+				for (int i = 0; i < own.Length; i++)
+				{
+					own.SetValue(CopyValue(own.GetValue(i), copies), i);
+				}
+				return own;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList own = (IList)Activator.CreateInstance(type);
+				foreach (object item in (IList)value)
+				{
+					own.Add(CopyValue(item, copies));
+				}
+				return own;
+			}
+			if (value is Events.UnityEventBase || type.IsSerializable && type.IsClass && type.Assembly != typeof(object).Assembly)
+			{
+				copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+				copies[value] = copy;
+				PointAtCopies(copy, typeof(object), copies);
+				return copy;
+			}
+			return value;
 		}
 
 		/// <summary>
@@ -307,9 +385,14 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal GameObject Clone(Transform parent)
+		/// <summary>
+		/// Copies this object, its components and its children, keeping each original's copy in
+		/// the map; nothing wakes yet.
+		/// </summary>
+		internal GameObject Clone(Transform parent, Dictionary<object, object> copies)
 		{
 			GameObject copy = new GameObject(name + (parent == null ? "(Clone)" : ""));
+			copies[this] = copy;
 			copy.tag = tag;
 			copy.activeSelf = activeSelf;
 			copy.transform.SetParent(parent, false);
@@ -318,20 +401,38 @@ namespace UnityEngine
 				if (component is Transform)
 				{
 					copy.AddComponent(component.GetType());
-					copy.transform.localPosition = component.transform.localPosition;
-					copy.transform.localScale = component.transform.localScale;
+					((Transform)component).CopyValuesTo(copy.transform);
+					copies[component] = copy.transform;
 					continue;
 				}
 				Component clone = (Component)component.MemberwiseCloneComponent();
 				clone.gameObject = copy;
 				copy._components.Add(clone);
-				clone.OnAdded();
+				copies[component] = clone;
 			}
 			foreach (Transform child in transform)
 			{
-				child.gameObject.Clone(copy.transform);
+				child.gameObject.Clone(copy.transform, copies);
 			}
 			return copy;
+		}
+
+		/// <summary>
+		/// Adds a copy's components as new ones, parents before children.
+		/// </summary>
+		internal void WakeCopy()
+		{
+			foreach (Component component in _components.ToArray())
+			{
+				if (!(component is Transform))
+				{
+					component.OnAdded();
+				}
+			}
+			foreach (Transform child in transform)
+			{
+				child.gameObject.WakeCopy();
+			}
 		}
 
 		public T[] GetComponents<T>()
@@ -456,6 +557,11 @@ namespace UnityEngine
 		{
 			Component clone = (Component)MemberwiseClone();
 			clone.destroyed = false;
+			MonoBehaviour behaviour = clone as MonoBehaviour;
+			if (behaviour != null)
+			{
+				behaviour.started = behaviour.awoken = false;
+			}
 			return clone;
 		}
 	}

@@ -138,6 +138,16 @@ namespace UnityEngine
 		{
 			return new List<Transform>(_children).GetEnumerator();
 		}
+
+		/// <summary>
+		/// Gives a copy this transform's place, scale and rotation.
+		/// </summary>
+		internal virtual void CopyValuesTo(Transform copy)
+		{
+			copy.localPosition = localPosition;
+			copy.localScale = localScale;
+			copy.rotation = rotation;
+		}
 	}
 
 	public class RectTransform : Transform
@@ -205,6 +215,19 @@ namespace UnityEngine
 		public Rect rect
 		{
 			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+		}
+
+		/// <summary>
+		/// A copy also takes the anchors, pivot and size.
+		/// </summary>
+		internal override void CopyValuesTo(Transform copy)
+		{
+			base.CopyValuesTo(copy);
+			RectTransform rect = (RectTransform)copy;
+			rect.anchorMin = anchorMin;
+			rect.anchorMax = anchorMax;
+			rect.pivot = pivot;
+			rect.sizeDelta = sizeDelta;
 		}
 	}
 }

@@ -327,6 +327,10 @@ namespace UnityEngine.UI
 				if (_isOn != value)
 				{
 					_isOn = value;
+					if (graphic != null)
+					{
+						graphic.CrossFadeAlpha(value ? 1f : 0f, 0.1f, true);
+					}
 					if (value && _group != null)
 					{
 						_group.NotifyToggleOn(this);
