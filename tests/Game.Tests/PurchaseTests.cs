@@ -6,8 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Each test starts a payment and asks it for products before buying, as the shop does: a
-	/// payment's billing handlers stay on the billing events after the next Initialize.
+	/// Each test starts a payment afresh and asks it for products before buying, as the shop does.
 	/// </summary>
 	public class PurchaseTests
 	{
@@ -24,6 +23,7 @@ namespace Game.Tests
 		[Fact]
 		public void APurchaseOnGoogleBillingComesBackUnpaid()
 		{
+			Routines.ForgetPayments();
 			IAPManager.Initialize();
 			RequestProduct products = new RequestProduct("gold_100");
 			RequestTransaction purchase = new RequestTransaction("gold_100");
@@ -42,6 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheDebugPaymentListsTheProductsAskedForAndPaysAfterItsDelay()
 		{
+			Routines.ForgetPayments();
 			IAPManager.Initialize(true);
 			RequestProduct products = new RequestProduct("gold_100", "gold_500");
 			RequestTransaction purchase = new RequestTransaction("gold_500");
@@ -61,6 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void AQueryOrPurchaseWhileOneIsWaitingIsRefused()
 		{
+			Routines.ForgetPayments();
 			IAPManager.Initialize(true);
 			RequestProduct products = new RequestProduct("gold_100");
 			RequestTransaction purchase = new RequestTransaction("gold_100");

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Reflection;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,18 @@ namespace Game.Tests
 			bool done = false;
 			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
 			Assert.True(FrameLoop.RunUntil(() => done, 5));
+		}
+
+		/// <summary>
+		/// The game starts its billing once; a test that starts it again first takes the earlier
+		/// payments off the billing events, so that only the new one answers them.
+		/// </summary>
+		public static void ForgetPayments()
+		{
+			foreach (FieldInfo field in typeof(GoogleIABManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			{
+				field.SetValue(null, null);
+			}
 		}
 	}
 }

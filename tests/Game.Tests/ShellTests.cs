@@ -271,6 +271,7 @@ namespace Game.Tests
 		private void StartMainControl()
 		{
 			GameObject root = Make("MainControl");
+			Routines.ForgetPayments();
 			root.SetActive(false);
 			GoogleAnalyticsV3 analytics = root.AddComponent<GoogleAnalyticsV3>();
 			_main = root.AddComponent<MainControl>();
@@ -281,13 +282,6 @@ namespace Game.Tests
 			_main.LoadProgress = Child(_main.LoadPage.gameObject, "LoadProgress").AddComponent<Text>();
 			root.SetActive(true);
 			MessageManager.Initialize(_messages);
-			// Its billing asks for products and buys once, as the shop does, so its handlers have
-			// something to answer when later payments raise the billing events.
-			RequestProduct products = new RequestProduct("none");
-			RequestTransaction purchase = new RequestTransaction("none");
-			IAPManager.GetProductList(products);
-			IAPManager.Purchase(purchase);
-			Settle(() => !purchase.IsSucceed || purchase.TransactionStruct != null);
 		}
 
 		#endregion
@@ -557,6 +551,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePurchaseMenuBuysThroughTheStoreAndAPurchaseTheBillingLeavesUnpaidIsNotMade()
 		{
+			Routines.ForgetPayments();
 			IAPManager.Initialize();
 			NetLoadMaskObj mask = MaskObj();
 			GivePurchases();
@@ -609,6 +604,7 @@ namespace Game.Tests
 		[Fact]
 		public void APaidPurchaseSendsItsReceiptAndTheGoldTheServerGivesArrivesAndEndsTheBonus()
 		{
+			Routines.ForgetPayments();
 			IAPManager.Initialize(true);
 			NetLoadMaskObj mask = MaskObj();
 			GivePurchases();

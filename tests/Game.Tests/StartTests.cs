@@ -139,6 +139,7 @@ namespace Game.Tests
 		{
 			Add(new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)));
 			_root = Add(new GameObject("MainControl"));
+			Routines.ForgetPayments();
 			_root.SetActive(false);
 			GoogleAnalyticsV3 analytics = _root.AddComponent<GoogleAnalyticsV3>();
 			_main = _root.AddComponent<MainControl>();
@@ -382,6 +383,7 @@ namespace Game.Tests
 			UserData before = Datas.UserData;
 			StageManager.Initialize(new Dictionary<SID, string>(), new Dictionary<SID, string>(), "Canvas", SID.NONE);
 			// Before the game starts, the debug payment is busy paying.
+			Routines.ForgetPayments();
 			IAPManager.Initialize(true);
 			IAPManager.GetProductList(new RequestProduct("gold_100"));
 			IAPManager.Purchase(new RequestTransaction("gold_100"));
