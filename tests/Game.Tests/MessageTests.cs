@@ -1,48 +1,43 @@
 using System.Collections.Generic;
 using Engine.Message;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class MessageTests
 	{
-		/// <summary>
-		/// The window a message prefab would hold: its Enter button runs the message's callback.
-		/// </summary>
-		private class YesNoWindow : BaseMessage
-		{
-			public override void OnEnter()
-			{
-				Data.RunCallback(MessageEventType.ENTER, Data.Content);
-				base.OnEnter();
-			}
-		}
-
 		[Fact]
 		public void MessagesAreShownOneAtATimeAndTheChosenButtonCallsBack()
 		{
 			GameObject parent = new GameObject("MessageTestsRoot");
 			GameObject prefab = new GameObject("MessageYesNo");
-			prefab.AddComponent<YesNoWindow>();
+			MessageYesNo window = prefab.AddComponent<MessageYesNo>();
+			GameObject text = new GameObject("Text");
+			text.transform.SetParent(prefab.transform, false);
+			window.Contect = text.AddComponent<Text>();
+			GameObject yes = new GameObject("Yes");
+			yes.transform.SetParent(prefab.transform, false);
+			yes.AddComponent<Button>().onClick.AddListener(window.OnEnter);
 			Resources.Place("Message/Prefab/MessageYesNo", prefab);
 			MessageManager.Initialize(parent);
 			List<object> answers = new List<object>();
 			MessageData first = new MessageData(MID.MessageYesNo, new object[] { "Leave the team?" });
-			first.AddCallback(MessageEventType.ENTER, x => answers.Add(x[0]));
+			first.AddCallback(MessageEventType.ENTER, x => answers.Add("yes"));
 			MessageManager.AddMessage(first);
 			MessageManager.YesNoMessage("Sell the card?");
 
 			Assert.Equal(1, parent.transform.childCount);
-			YesNoWindow window = parent.GetComponentInChildren<YesNoWindow>();
-			Assert.Same(first, window.Data);
+			Assert.Equal("Leave the team?", parent.GetComponentInChildren<Text>().text);
 
-			window.OnEnter();
+			parent.transform.GetChild(0).Find("Yes").GetComponent<Button>().OnPointerClick(null);
 			FrameLoop.Step();
 
-			Assert.Equal(new object[] { "Leave the team?" }, answers);
+			Assert.Equal(new object[] { "yes" }, answers);
 			Assert.Equal(1, parent.transform.childCount);
-			Assert.Equal("Sell the card?", parent.GetComponentInChildren<YesNoWindow>().Data.Content[0]);
+			Assert.Equal("Sell the card?", parent.GetComponentInChildren<Text>().text);
+			Assert.Null(window.Contect.text);
 			Resources.Place("Message/Prefab/MessageYesNo", null);
 			UnityEngine.Object.DestroyImmediate(prefab);
 			UnityEngine.Object.DestroyImmediate(parent);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Engine.Stage;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 using static Game.Tests.Routines;
@@ -41,6 +42,27 @@ namespace Game.Tests
 			public override void EndStage()
 			{
 				Calls.Add("end");
+			}
+		}
+
+		/// <summary>
+		/// A stage opened from a prefab: it shows what it is given in its own title.
+		/// </summary>
+		private class TitledStage : BaseStage
+		{
+			public static readonly List<TitledStage> Started = new List<TitledStage>();
+
+			public Text Title;
+
+			private void Start()
+			{
+				Started.Add(this);
+			}
+
+			public override IEnumerator ShowStage(SID fromSid, object[] param)
+			{
+				Title.text = (string)param[0];
+				yield break;
 			}
 		}
 
@@ -101,6 +123,30 @@ namespace Game.Tests
 			Assert.Equal(SID.NONE, StageManager.GetLastRecordSceneSID);
 			Assert.Equal(new[] { "end", "awake", "restore from BattleGameController" }, login.Calls);
 			Assert.Same(login, StageManager.GetStage(SID.LoginController));
+		}
+
+		[Fact]
+		public void AStageOpenedFromItsPrefabIsACopyThatShowsItsOwnPartsAndStarts()
+		{
+			GameObject prefab = new GameObject("BigCardPanel");
+			TitledStage panel = prefab.AddComponent<TitledStage>();
+			GameObject title = new GameObject("Title");
+			title.transform.SetParent(prefab.transform, false);
+			panel.Title = title.AddComponent<Text>();
+			Resources.Place("Prefab/Stage/BigCardPanel", prefab);
+			FrameLoop.Step();
+
+			Run(StageManager.AddStage(SID.BigCardPanel, "Card"));
+			FrameLoop.Step();
+
+			TitledStage shown = (TitledStage)StageManager.GetStage(SID.BigCardPanel);
+			Assert.NotSame(panel, shown);
+			Assert.Same(_root.transform, shown.transform.parent);
+			Assert.Equal("Card", shown.transform.Find("Title").GetComponent<Text>().text);
+			Assert.Null(panel.Title.text);
+			Assert.Contains(shown, TitledStage.Started);
+			Resources.Place("Prefab/Stage/BigCardPanel", null);
+			UnityEngine.Object.DestroyImmediate(prefab);
 		}
 
 		[Fact]

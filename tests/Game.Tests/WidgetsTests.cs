@@ -102,7 +102,7 @@ namespace Game.Tests
 			GameObject go = new GameObject("LoadButton");
 			go.AddComponent<DefaultPreviewButton>();
 			SALoadedSceneOnClick load = go.AddComponent<SALoadedSceneOnClick>();
-			load.levelName = "MainMenu";
+			load.levelName = "SAClickLevel";
 			GameObject receiver = new GameObject("Receiver");
 			Receiver counter = receiver.AddComponent<Receiver>();
 			GameObject send = new GameObject("SendButton");
@@ -114,7 +114,7 @@ namespace Game.Tests
 			go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 			send.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 
-			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal("SAClickLevel", Application.loadedLevelName);
 			Assert.Equal(1, counter.count);
 			Object.DestroyImmediate(go);
 			Object.DestroyImmediate(send);
@@ -133,17 +133,13 @@ namespace Game.Tests
 			contentRect.SetParent(view.transform, false);
 			contentRect.pivot = new Vector2(0, 1);
 			contentRect.anchoredPosition = new Vector2(-50, 50);
-			List<Text> labels = new List<Text>();
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject item = new GameObject("Item" + i);
-				item.AddComponent<RectTransform>().SetParent(content.transform, false);
-				InfiniteLayoutGroupTestItem testItem = item.AddComponent<InfiniteLayoutGroupTestItem>();
-				testItem.text = item.AddComponent<Text>();
-				labels.Add(testItem.text);
-			}
+			GameObject prefab = new GameObject("Row", typeof(RectTransform));
+			GameObject label = new GameObject("Label");
+			label.transform.SetParent(prefab.transform, false);
+			prefab.AddComponent<InfiniteLayoutGroupTestItem>().text = label.AddComponent<Text>();
 			InfiniteLayoutGroup list = content.AddComponent<InfiniteLayoutGroup>();
 			InfiniteLayoutGroupTestPanel panel = view.AddComponent<InfiniteLayoutGroupTestPanel>();
+			list.ChildPerfab = prefab;
 			list.OnChildIndexChanged.AddListener(panel.SetItemData);
 			list.ChildSize = new Vector2(100, 40);
 			list.Constraint = InfiniteLayoutGroup.ConstraintEnum.FixedColumnCount;
@@ -152,18 +148,30 @@ namespace Game.Tests
 
 			FrameLoop.Step();
 			FrameLoop.Step();
-			List<string> shown = labels.ConvertAll(t => t.text);
+			List<string> shown = Labels(content);
 
 			contentRect.anchoredPosition = new Vector2(-50, 450);
 			scroll.normalizedPosition = new Vector2(0, 0.5f);
 			FrameLoop.Step();
-			List<string> scrolled = labels.ConvertAll(t => t.text);
+			List<string> scrolled = Labels(content);
 
 			Assert.Equal(4, content.transform.childCount);
 			Assert.Equal(new[] { "1", "2", "3" }, shown.FindAll(t => t != null).ToArray());
 			scrolled.Sort(string.CompareOrdinal);
 			Assert.Equal(new[] { "10", "11", "12", "13" }, scrolled);
+			Assert.Null(label.GetComponent<Text>().text);
 			Object.DestroyImmediate(view);
+			Object.DestroyImmediate(prefab);
+		}
+
+		private static List<string> Labels(GameObject content)
+		{
+			List<string> labels = new List<string>();
+			foreach (Transform child in content.transform)
+			{
+				labels.Add(child.Find("Label").GetComponent<Text>().text);
+			}
+			return labels;
 		}
 
 		[Fact]
