@@ -313,17 +313,18 @@ namespace Game.Tests
 			GivePlayer("'p1':" + Card(1001));
 			Datas.UserData.Jade4 = 150;
 			MallDB pack = GivePack();
-			DrawOneCardPanel prefab = OneCardPanelPrefab();
+			OneCardPanelPrefab();
 			Reply(55, 0, "{'pay':[[17,-100]],'normal':[[13,['p2'," + Card(1004) + "]]]}");
 
 			CardPackController.OnSendBuyCardPackMessage(new object[] { pack });
-			Settle(() => StageManager.HasStage(SID.DrawOneCardPanel) && prefab.Cards[0].GetComponentInChildren<BigArt>() != null);
+			Settle(() => StageManager.HasStage(SID.DrawOneCardPanel)
+				&& ((DrawOneCardPanel)StageManager.GetStage(SID.DrawOneCardPanel)).Cards[0].GetComponentInChildren<BigArt>() != null);
 
 			Assert.Equal(new[] { "{\"pack\":31,\"num\":1}" }, Sent(55));
 			Assert.Equal(50, Datas.UserData.Jade4);
 			Assert.Equal(1004, Datas.PlayerData.GetPlayerByPlayerId("p2").CardId);
-			Assert.Equal("p2", prefab.Cards[0].GetComponentInChildren<BigArt>().PlayerID);
 			DrawOneCardPanel shown = (DrawOneCardPanel)StageManager.GetStage(SID.DrawOneCardPanel);
+			Assert.Equal("p2", shown.Cards[0].GetComponentInChildren<BigArt>().PlayerID);
 			// 50 left cannot pay for another pack.
 			Assert.False(shown.transform.FindChild("Content/Button_buy").GetComponent<ButtonEx2>().interactable);
 			Settle(() => shown.transform.FindChild("Content/Button_Close").gameObject.activeSelf);
@@ -368,8 +369,8 @@ namespace Game.Tests
 			Assert.Equal(11, Datas.PlayerData.GetPlayerNum);
 			for (int i = 0; i < 10; i++)
 			{
-				Assert.Equal("n" + i, panel.Cards[i].GetComponentInChildren<MediumArt>().PlayerID);
-				Assert.False(panel.Cards[i].transform.FindChild("effect").gameObject.activeSelf);
+				Assert.Equal("n" + i, shown.Cards[i].GetComponentInChildren<MediumArt>().PlayerID);
+				Assert.False(shown.Cards[i].transform.FindChild("effect").gameObject.activeSelf);
 			}
 			// 100 left cannot pay for ten more.
 			Assert.False(buy.GetComponent<ButtonEx2>().interactable);
@@ -576,20 +577,23 @@ namespace Game.Tests
 
 			// What the server tells with a level up: the new level and its rewards.
 			Run(StageManager.AddStage(SID.UpgradePanel, Rows("{'10':[[2,500]]}")));
+			UpgradePanel shown = (UpgradePanel)StageManager.GetStage(SID.UpgradePanel);
 
-			Assert.Equal("10", levelUp.UILevel.text);
+			Assert.Equal("10", shown.UILevel.text);
 			Assert.Equal(10, Datas.UserData.Level);
 			Assert.Equal(600, Datas.UserData.Money);
-			Assert.Equal(ResourceItemType.MONEY, levelUp.Reward[0].GetComponentInChildren<IconArt>().Info.ResourceType);
+			Assert.Equal(ResourceItemType.MONEY, shown.Reward[0].GetComponentInChildren<IconArt>().Info.ResourceType);
 			// A row for each limit raised: rage and cards, not seals.
-			Assert.Equal(2, StageManager.GetStage(SID.UpgradePanel).transform.Find("ScrollBonusPanel/content").GetComponentsInChildren<UpgradeBarObj>().Length);
+			Assert.Equal(2, shown.transform.Find("ScrollBonusPanel/content").GetComponentsInChildren<UpgradeBarObj>().Length);
 
-			((UpgradePanel)StageManager.GetStage(SID.UpgradePanel)).OnCancel();
-			Settle(() => !string.IsNullOrEmpty(unlocked.UIDescription.text));
+			shown.OnCancel();
+			Settle(() => StageManager.HasStage(SID.UnlockPanel)
+				&& !string.IsNullOrEmpty(((UnlockPanel)StageManager.GetStage(SID.UnlockPanel)).UIDescription.text));
+			UnlockPanel opened = (UnlockPanel)StageManager.GetStage(SID.UnlockPanel);
 
-			Assert.Equal("Chapter 3 opens", unlocked.UIDescription.text);
-			Assert.Same(picture, unlocked.UIImage.texture);
-			Assert.Same(unlocked.TittleSource[1], unlocked.UITittle.sprite);
+			Assert.Equal("Chapter 3 opens", opened.UIDescription.text);
+			Assert.Same(picture, opened.UIImage.texture);
+			Assert.Same(opened.TittleSource[1], opened.UITittle.sprite);
 			Settle(() => !StageManager.HasStage(SID.UnlockPanel));
 		}
 
@@ -651,7 +655,7 @@ namespace Game.Tests
 		{
 			// p1 is enhanced with p3 (an experience card) and p5, both of its camp, Wei.
 			GivePlayer("'p1':" + Card(1001) + ",'p3':" + Card(1003) + ",'p5':" + Card(1001, 3, 40) + ",'p4':" + Card(1004));
-			EnhanceController prefab = EnhancePrefab();
+			EnhancePrefab();
 			Reply(61, 0, "['1.5',350,[],3]");
 
 			Run(StageManager.AddStage(SID.EnhanceController));
@@ -664,8 +668,8 @@ namespace Game.Tests
 			Tap(enhance, "p5");
 			// The costs: p3 ceil(500 / 30) = 17; p5 ceil((100 + 40 * 0.2) / 30) = 4, plus 2 for
 			// each level over 1.
-			Assert.Equal("25", prefab.enhanceBtnInfoObj.BuyBtn.UICost.text);
-			Assert.Equal("2 / 8", prefab.SelectFoodNumder.text);
+			Assert.Equal("25", enhance.enhanceBtnInfoObj.BuyBtn.UICost.text);
+			Assert.Equal("2 / 8", enhance.SelectFoodNumder.text);
 
 			enhance.OnEnhance();
 			Settle(() => Datas.PlayerData.GetPlayerByPlayerId("p3") == null);
@@ -676,7 +680,7 @@ namespace Game.Tests
 			Assert.Equal(3, eater.Level);
 			Assert.Equal(350, eater.Exp);
 			Assert.NotNull(Datas.PlayerData.GetPlayerByPlayerId("p4"));
-			Assert.Equal("0 / 8", prefab.SelectFoodNumder.text);
+			Assert.Equal("0 / 8", enhance.SelectFoodNumder.text);
 		}
 
 		[Fact]
@@ -691,7 +695,7 @@ namespace Game.Tests
 				cards.Add("'e" + i + "':" + Card(1003));
 			}
 			GivePlayer(string.Join(",", cards));
-			EnhanceController prefab = EnhancePrefab();
+			EnhancePrefab();
 
 			Run(StageManager.AddStage(SID.EnhanceController));
 			EnhanceController enhance = (EnhanceController)StageManager.GetStage(SID.EnhanceController);
@@ -700,10 +704,10 @@ namespace Game.Tests
 			enhance.OnAutoEatFood();
 
 			// Six bring it to 4500 exp.
-			Assert.Equal("6 / 8", prefab.SelectFoodNumder.text);
-			Assert.Equal("10", prefab.enhanceEaterLvInfoObj.AfterLevel.text);
+			Assert.Equal("6 / 8", enhance.SelectFoodNumder.text);
+			Assert.Equal("10", enhance.enhanceEaterLvInfoObj.AfterLevel.text);
 			// Each costs ceil(500 / 30) = 17.
-			Assert.Equal("102", prefab.enhanceBtnInfoObj.BuyBtn.UICost.text);
+			Assert.Equal("102", enhance.enhanceBtnInfoObj.BuyBtn.UICost.text);
 			Reply(61, 0, "['1',4500,[],10]");
 			enhance.OnEnhance();
 			Settle(() => Datas.PlayerData.GetPlayerByPlayerId("e1") == null);
@@ -771,7 +775,7 @@ namespace Game.Tests
 			// p1, at the top level of grade 1, is evolved with its copy p5; p4 is another card.
 			GivePlayer("'p1':" + Card(1001, 10, 4500, 1, 30) + ",'p5':" + Card(1001) + ",'p4':" + Card(1004, 10));
 			Datas.UserData.Money = 800;
-			EvolutionController prefab = EvolutionPrefab();
+			EvolutionPrefab();
 			Reply(120, 0, "{'r':[1,0],'change':[[2,-500]]}");
 
 			Run(EvolutionController.Show("p1"));
@@ -781,10 +785,10 @@ namespace Game.Tests
 			Assert.NotNull(Listed(evolution, "p5"));
 			Assert.Null(Listed(evolution, "p4"));
 			Tap(evolution, "p5");
-			Assert.Equal("50", prefab.EvBaseObj.EvolutionRate.text);
-			Assert.Equal("30", prefab.EvBaseObj.PotentialUpgradeRate.text);
-			Assert.Equal("35%", prefab.EvBaseObj.UIRate.text);
-			Assert.Equal("500", prefab.EvolutionBtn.UICost.text);
+			Assert.Equal("50", evolution.EvBaseObj.EvolutionRate.text);
+			Assert.Equal("30", evolution.EvBaseObj.PotentialUpgradeRate.text);
+			Assert.Equal("35%", evolution.EvBaseObj.UIRate.text);
+			Assert.Equal("500", evolution.EvolutionBtn.UICost.text);
 
 			evolution.OnEvolution();
 			Settle(() => Datas.PlayerData.GetPlayerByPlayerId("p5") == null);
@@ -882,7 +886,7 @@ namespace Game.Tests
 		public void GrantingUsesTheItemsQueuedForACardAndAddsWhatTheyRaiseToItsGains()
 		{
 			GivePlayer("'p1':" + Card(1001));
-			GrantController prefab = GrantPrefab();
+			GrantPrefab();
 			Reply(122, 0, "[[11,[21,-3]]]");
 
 			Run(GrantController.Show());
@@ -895,7 +899,7 @@ namespace Game.Tests
 			// The item list's plus button queues three of item 21.
 			grant.SetUsedItemNum(21, 3);
 			Assert.True(grant.IsSelectItem());
-			Assert.Equal("+9", prefab.PowerBar.UIAddEnergy.text);
+			Assert.Equal("+9", grant.PowerBar.UIAddEnergy.text);
 
 			grant.OnGrant();
 			Settle(() => Datas.PlayerData.GetPlayerByPlayerId("p1").EnhancePower == 9);
@@ -957,8 +961,8 @@ namespace Game.Tests
 			Assert.Null(Listed(fired, "p9"));
 			Tap(fired, "p1");
 			Tap(fired, "p3");
-			Assert.Equal("300", prefab.SellMoney.text);
-			Assert.True(prefab.SellBtn.EnableButton);
+			Assert.Equal("300", fired.SellMoney.text);
+			Assert.True(fired.SellBtn.EnableButton);
 
 			fired.OnSell();
 			Assert.Equal("Fire Lv.1Cao Cao and 2 cards?", Assert.Single(Messages()));
@@ -970,7 +974,7 @@ namespace Game.Tests
 			Assert.Null(Datas.PlayerData.GetPlayerByPlayerId("p3"));
 			Assert.NotNull(Datas.PlayerData.GetPlayerByPlayerId("p2"));
 			Assert.Equal(1300, Datas.UserData.Money);
-			Assert.Equal("0", prefab.SellMoney.text);
+			Assert.Equal("0", fired.SellMoney.text);
 			Assert.Null(Listed(fired, "p1"));
 		}
 
@@ -1029,28 +1033,30 @@ namespace Game.Tests
 		{
 			GivePlayer("'p1':" + Card(1001));
 			Datas.ChipData.SetData(Rows("{'gc':0,'sc':3,'gpc':0,'ls':{'1004':12}}"));
-			FragmentController prefab = FragmentPrefab();
-			DrawRewardPanel reward = RewardPanelPrefab();
+			FragmentPrefab();
+			RewardPanelPrefab();
 			Reply(572, 0, "{'pay':[[24,[1004,-10]]],'get':[[13,['p7'," + Card(1004) + "]]]}");
 
 			Run(FragmentController.Show());
 			FragmentController fragments = (FragmentController)StageManager.GetStage(SID.FragmentController);
 			// The silver fragments are listed first: Sun Quan's twelve.
-			ChipObj listed = Array.Find(prefab.Content.GetComponentsInChildren<ChipArt>(), c => c.Info.CardId == 1004);
+			ChipObj listed = Array.Find(fragments.Content.GetComponentsInChildren<ChipArt>(), c => c.Info.CardId == 1004);
 			Assert.Equal(12, listed.Info.Count);
-			Assert.Equal("3", prefab.SilverUniversalChipInfo.text);
+			Assert.Equal("3", fragments.SilverUniversalChipInfo.text);
 			fragments.OnSendChangeChipMessage(new object[] { listed.Info });
 			fragments.OnChange(10, 0);
-			Settle(() => StageManager.HasStage(SID.DrawRewardPanel) && reward.Cards[0].GetComponentInChildren<BigArt>() != null);
+			Settle(() => StageManager.HasStage(SID.DrawRewardPanel)
+				&& ((DrawRewardPanel)StageManager.GetStage(SID.DrawRewardPanel)).Cards[0].GetComponentInChildren<BigArt>() != null);
+			DrawRewardPanel reward = (DrawRewardPanel)StageManager.GetStage(SID.DrawRewardPanel);
 
 			Assert.Equal(new[] { "1004" }, Sent(572));
 			Assert.Equal(2, Datas.ChipData.GetChipCount(1004));
 			Assert.Equal(1004, Datas.PlayerData.GetPlayerByPlayerId("p7").CardId);
 			Assert.Equal("p7", reward.Cards[0].GetComponentInChildren<BigArt>().PlayerID);
 			Assert.Null(fragments.SelectChipInfo);
-			Assert.Equal(2, Array.Find(prefab.Content.GetComponentsInChildren<ChipArt>(), c => c.Info.CardId == 1004).Info.Count);
+			Assert.Equal(2, Array.Find(fragments.Content.GetComponentsInChildren<ChipArt>(), c => c.Info.CardId == 1004).Info.Count);
 
-			((DrawRewardPanel)StageManager.GetStage(SID.DrawRewardPanel)).OnCancel();
+			reward.OnCancel();
 			Settle(() => !StageManager.HasStage(SID.DrawRewardPanel));
 		}
 
@@ -1142,13 +1148,13 @@ namespace Game.Tests
 				cards.Add("'" + pitchers[i] + "':" + Card(1002));
 			}
 			GivePlayer(string.Join(",", cards), fielders, pitchers);
-			TeamEditorController prefab = TeamEditorPrefab();
-			TeamEditorTeamPanel panel = (TeamEditorTeamPanel)prefab.TeamEditorTeamPanel;
+			TeamEditorPrefab();
 			Reply(472, 0, "{'h':" + Nine() + ",'f':{},'p':" + Nine() + "}");
 			Reply(52, 0, "{}");
 
 			Run(TeamEditorController.Show());
 			TeamEditorController editor = (TeamEditorController)StageManager.GetStage(SID.TeamEditorController);
+			TeamEditorTeamPanel panel = (TeamEditorTeamPanel)editor.TeamEditorTeamPanel;
 			Assert.Equal(new[] { "{\"id\":2}" }, Sent(472));
 			Assert.True(Datas.PlayerData.ContainsTeam(1));
 			Assert.Equal("f1", panel.TeamCards[0].GetComponentInChildren<MediumArt>().PlayerID);
@@ -1201,14 +1207,14 @@ namespace Game.Tests
 				cards.Add("'" + fielders[i] + "':" + Card(1001));
 			}
 			GivePlayer(string.Join(",", cards), fielders);
-			TeamEditorController prefab = TeamEditorPrefab();
-			TeamEditorTeamPanel panel = (TeamEditorTeamPanel)prefab.TeamEditorTeamPanel;
+			TeamEditorPrefab();
 			SBSettings.String.SetData(Rows("{'1951':{'id':1951,'msg':'Team '},'16228':{'id':16228,'msg':'No {0}: leave?'},"
 				+ "'16229':{'id':16229,'msg':'No {0} nor {1}: leave?'},'16230':{'id':16230,'msg':'pitchers'},'16231':{'id':16231,'msg':'fielders'}}"));
 			Reply(472, 0, "{'h':" + Nine() + ",'f':{},'p':" + Nine() + "}");
 
 			Run(TeamEditorController.Show());
 			TeamEditorController editor = (TeamEditorController)StageManager.GetStage(SID.TeamEditorController);
+			TeamEditorTeamPanel panel = (TeamEditorTeamPanel)editor.TeamEditorTeamPanel;
 			panel.OnSelectCard(0);
 			panel.OnSelectCard(1);
 			Settle(Moved(panel));
