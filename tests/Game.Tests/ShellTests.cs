@@ -463,8 +463,7 @@ namespace Game.Tests
 		{
 			StartMainControl();
 			GiveStore();
-			SimpleMarket prefab = MarketPrefab();
-			StoreItemObj row = prefab.StoreItemSource.GetComponent<StoreItemObj>();
+			MarketPrefab();
 			Datas.UserData.Level = 5;
 			Datas.UserData.Money = 1000;
 			Datas.UserData.Food = 10;
@@ -477,15 +476,15 @@ namespace Game.Tests
 
 			SimpleMarket market = (SimpleMarket)StageManager.GetStage(SID.SimpleMarket);
 			Assert.Equal(new[] { "{\"list\":[10]}" }, Sent(100));
-			Assert.Equal("Restore food", prefab.UITitle.text);
-			Assert.Equal("1000", prefab.UIMoney.text);
+			Assert.Equal("Restore food", market.UITitle.text);
+			Assert.Equal("1000", market.UIMoney.text);
 			StoreItemObj shown = Assert.Single(market.Content.GetComponentsInChildren<StoreItemObj>(true));
 			Assert.Equal(10, shown.Info.Id);
-			Assert.Equal("Rations", row.UIName.text);
-			Assert.Equal("Left: 3", row.UIPrompt.text);
+			Assert.Equal("Rations", shown.UIName.text);
+			Assert.Equal("Left: 3", shown.UIPrompt.text);
 			// Two of five bought today: the third buy costs the third price.
-			Assert.Equal("200", row.UIBuyBtn.UICost.text);
-			Assert.True(row.UIBuyBtn.interactable);
+			Assert.Equal("200", shown.UIBuyBtn.UICost.text);
+			Assert.True(shown.UIBuyBtn.interactable);
 
 			shown.OnBuy();
 			Settle(() => Sent(101).Count == 1 && Datas.UserData.Food == 30);
@@ -493,8 +492,8 @@ namespace Game.Tests
 
 			Assert.Equal("{\"id\":10}", Sent(101)[0]);
 			Assert.Equal(750, Datas.UserData.Money);
-			Assert.Equal("Left: 2", row.UIPrompt.text);
-			Assert.Equal("250", row.UIBuyBtn.UICost.text);
+			Assert.Equal("Left: 2", shown.UIPrompt.text);
+			Assert.Equal("250", shown.UIBuyBtn.UICost.text);
 		}
 
 		[Fact]
@@ -609,7 +608,7 @@ namespace Game.Tests
 			NetLoadMaskObj mask = MaskObj();
 			GivePurchases();
 			SBSettings.String.SetData(Rows("{'1':{'id':1,'msg':'Month card'},'2':{'id':2,'msg':'100 gold'}}"));
-			InAppPurchaseMenu prefab = MenuPrefab();
+			MenuPrefab();
 			GameObject reward = Make("DrawRewardPanel");
 			reward.AddComponent<Panel>();
 			Place("Prefab/Stage/DrawRewardPanel", reward);
@@ -622,14 +621,14 @@ namespace Game.Tests
 			PurchaseBtnObj gold = Assert.Single(menu.GetComponentsInChildren<PurchaseBtnObj>(true), b => b.name != "Hot");
 			Assert.True(gold.Info.IsBonus);
 			Assert.Equal(PurchaseType.GOLD, gold.Info.Type);
-			Assert.Equal(PurchaseType.VIP, prefab.HotPurchase.Info.Type);
+			Assert.Equal(PurchaseType.VIP, menu.HotPurchase.Info.Type);
 
 			gold.OnSendPurchase();
 			Settle(() => Sent(732).Count == 1 && Datas.UserData.Gold == 105);
 
 			Assert.Equal("{\"t\":1,\"c\":{\"data\":\"\",\"signature\":\"\"}}", Sent(732)[0]);
 			Assert.False(gold.Info.IsBonus);
-			Assert.Equal("105", prefab.GoldNum.text);
+			Assert.Equal("105", menu.GoldNum.text);
 			Settle(() => StageManager.HasStage(SID.DrawRewardPanel));
 			IResourceItem[] drawn = (IResourceItem[])((Panel)StageManager.GetStage(SID.DrawRewardPanel)).Shown[0];
 			Assert.Equal(ResourceItemType.GOLD, Assert.Single(drawn).ResourceType);
@@ -681,8 +680,9 @@ namespace Game.Tests
 			Place("Tip/TipMask2", Make("TipMask2"));
 
 			TipManager.ShowTip(global::Tip.TipID.NormalTip, new string('糧', 25) + "\n" + new string('a', 45), Vector3.zero);
+			TextTipController shown = _canvas.transform.Find("NormalTip").GetComponent<TextTipController>();
 			Assert.Equal(new string('糧', 20) + Environment.NewLine + new string('糧', 5) + Environment.NewLine
-				+ new string('a', 40) + Environment.NewLine + new string('a', 5), text.TipText.text);
+				+ new string('a', 40) + Environment.NewLine + new string('a', 5), shown.TipText.text);
 			Assert.NotNull(_canvas.transform.Find("TipMask2(Clone)") ?? _canvas.transform.Find("TipMask2"));
 
 			int heard = 0;
@@ -841,7 +841,7 @@ namespace Game.Tests
 			Assert.True(atari.UI.BtnTripleFight.interactable);
 			Assert.Equal("x 1", atari.UI.TxTreasureCounts[1].text);
 			Assert.Single(Sent(374));
-			Assert.Equal("銀寶箱", treasure.TxTitle.text);
+			Assert.Equal("銀寶箱", atari.TreasureMsg.Container.GetComponentInChildren<AtariTreasureMsg>().TxTitle.text);
 			Assert.Equal(AtariStatus.Fight, Datas.AtariData.StatusData.Status);
 			Assert.Equal(new[] { 1, 1, 1, 1 }, Array.ConvertAll(Datas.AtariData.StatusData.Events.Bag, b => (int)b));
 
@@ -901,7 +901,7 @@ namespace Game.Tests
 		{
 			StartMainControl();
 			NetLoadMaskObj mask = MaskObj();
-			LoginRewardPanel prefab = CalendarPrefab();
+			CalendarPrefab();
 			SBSettings.String.SetData(Rows("{'60501':{'id':60501,'msg':'Week {0}'},'60502':{'id':60502,'msg':'Day {0}'},"
 				+ "'60503':{'id':60503,'msg':'Take it today'},'60504':{'id':60504,'msg':'Come back tomorrow'}}"));
 			SBSettings.Basic.SetData(Rows("{'2':{'cn_name':'Silver'}}"));
@@ -918,10 +918,11 @@ namespace Game.Tests
 			bool closed = false;
 			CoroutineEx.StartCoroutine(Then(LoginRewardPanel.Show(), () => closed = true));
 			Settle(() => StageManager.HasStage(SID.LoginRewardPanel));
-			LoginRewardItem[] days = prefab.UIItemContainer.GetComponentsInChildren<LoginRewardItem>(true);
+			LoginRewardPanel panel = (LoginRewardPanel)StageManager.GetStage(SID.LoginRewardPanel);
+			LoginRewardItem[] days = panel.UIItemContainer.GetComponentsInChildren<LoginRewardItem>(true);
 
 			Assert.Single(Sent(391));
-			Assert.Equal("Week 二", prefab.UIWeek.text);
+			Assert.Equal("Week 二", panel.UIWeek.text);
 			Assert.Equal(7, days.Length);
 			Assert.True(days[1].Info.Received);
 			Assert.True(days[2].Info.Selected);
@@ -931,7 +932,7 @@ namespace Game.Tests
 			Settle(() => Datas.UserData.Money == 520);
 			Assert.False(Datas.LoginRewardData.CanGetReward);
 			Assert.Null(Datas.LoginRewardData.Reward);
-			Assert.Equal("Come back tomorrow", prefab.UIRewardTip.text);
+			Assert.Equal("Come back tomorrow", panel.UIRewardTip.text);
 			Assert.False(closed);
 
 			// The panel stays until the player closes it.
