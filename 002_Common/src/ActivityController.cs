@@ -115,7 +115,7 @@ public class ActivityController : BaseStage
                 // After the target stage is shown, the board is hidden rather than removed so Show
                 // can reveal it again.
                 CoroutineEx.StartSerialRoutines(
-                    CardPackController.Show(ad.Param),
+                    CardPackController.Show(new object[] { ad.Param }),
                     new ActionRoutine(() =>
                     {
                         _instance.HidePanel();

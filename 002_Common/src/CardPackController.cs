@@ -541,7 +541,7 @@ public class CardPackController : BaseStage
     }
 
 
-    public static IEnumerator Show(params object[] param)
+    public static IEnumerator Show(object[] param = null)
     {
         //太早指引求賢 指進去點求賢，卻需要有Tutorial的資料(IsCommonGuideFinish)，才會進到指引的地方，所以會造成卡在主畫面後面無法動作
         if(!UserData.hasTutorialStep(TutorialStep.BUILD518_EXPLAIN))

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Clears the field when it is pressed while it still shows the default text. Here defaultStr is
-/// never assigned, so the test only passes when the text equals null.
+/// Clears the field when it is pressed while it still shows the default text, the prompt (string
+/// 1200) that CreateCorpsMsg puts in the field after an empty name.
 /// </summary>
 public class CreateCorpsInput : MonoBehaviour, IPointerDownHandler
 {
@@ -17,10 +17,11 @@ public class CreateCorpsInput : MonoBehaviour, IPointerDownHandler
     }
 
     /// <summary>
-    /// Gets the InputField on this object and empties it. The field starts blank and has no prompt.
+    /// Gets the InputField on this object and empties it. The field starts blank.
     /// </summary>
     public void initStr()
     {
+        defaultStr = Common.Settings.SBSettings.String[(int)1200].Msg;
         inputText = transform.GetComponent<InputField>();
         inputText.text = string.Empty;
     }

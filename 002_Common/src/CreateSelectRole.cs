@@ -158,8 +158,9 @@ public class CreateSelectRole : BaseStage
         string playerNickName = UIPlayerNickName.text;
         string defaultName = SBSettings.String[1200].Msg;
 
-        // An empty nickname is reset to the default string and the check request is not sent.
-        if (string.Empty == playerNickName)
+        // An empty nickname, or the untouched prompt, is reset to the default string and the
+        // check request is not sent.
+        if (string.Empty == playerNickName || defaultName == playerNickName)
         {
             UIPlayerNickName.text = SBSettings.String[1200].Msg;
             CommonMessage.createOkUI(SBSettings.String[16019].Msg);

@@ -408,7 +408,7 @@ public class MainMenuController : BaseStage
         if (StageManager.GetNowSceneSID == SID.MainMenuController)
         {
             // The sid is passed as the param ShowStage reads at index 0.
-            yield return CoroutineEx.StartCoroutine(StageManager.ShowStage(SID.MainMenuController, sid, param));
+            yield return CoroutineEx.StartCoroutine(StageManager.ShowStage(SID.MainMenuController, new object[] { sid, param }));
         }
         else
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Google billing plug-in: billing is supported, no product is known, and every purchase comes back unpaid.
+// Stand-in for the Prime31 Google billing plug-in: billing is supported, each product asked for is known by its id alone, and every purchase comes back unpaid.
 using System;
 using System.Collections.Generic;
 
@@ -40,11 +40,11 @@ namespace Prime31
 			}
 		}
 
-		internal static void OnQueryInventorySucceeded()
+		internal static void OnQueryInventorySucceeded(List<GoogleSkuInfo> skus)
 		{
 			if (queryInventorySucceededEvent != null)
 			{
-				queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+				queryInventorySucceededEvent(new List<GooglePurchase>(), skus);
 			}
 		}
 
@@ -77,9 +77,12 @@ namespace Prime31
 			GoogleIABManager.OnBillingSupported();
 		}
 
+		/// <summary>
+		/// Each SKU asked for is known by its id alone: no title or price is had here.
+		/// </summary>
 		public static void queryInventory(string[] skus)
 		{
-			GoogleIABManager.OnQueryInventorySucceeded();
+			GoogleIABManager.OnQueryInventorySucceeded(new List<string>(skus).ConvertAll(sku => new GoogleSkuInfo { productId = sku }));
 		}
 
 		public static void purchaseProduct(string sku)

@@ -33,7 +33,7 @@ namespace Game.Tests
 			Assert.True(FrameLoop.RunUntil(() => Answered(purchase), 5));
 
 			Assert.True(products.IsSucceed);
-			Assert.Empty(products.ProductStruct);
+			Assert.Equal("gold_100", Assert.Single(products.ProductStruct).Id);
 			Assert.False(purchase.IsSucceed);
 			Assert.Contains("gold_100", purchase.Error);
 			Assert.Null(purchase.TransactionStruct);

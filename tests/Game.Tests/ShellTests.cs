@@ -554,21 +554,22 @@ namespace Game.Tests
 			IAPManager.Initialize();
 			NetLoadMaskObj mask = MaskObj();
 			GivePurchases();
+			MenuPrefab();
 			Datas.UserData.Gold = 5;
 
-			// The store knows none of the products, so the menu does not open.
 			Run(InAppPurchaseMenu.Show());
+			Settle(() => StageManager.HasStage(SID.InAppPurchaseMenu) && mask.MaskCount == 0);
 			Assert.Single(Sent(731));
-			Assert.False(StageManager.HasStage(SID.InAppPurchaseMenu));
-			Settle(() => mask.MaskCount == 0);
+			InAppPurchaseMenu menu = (InAppPurchaseMenu)StageManager.GetStage(SID.InAppPurchaseMenu);
+			PurchaseBtnObj gold = Assert.Single(menu.GetComponentsInChildren<PurchaseBtnObj>(true), b => b.name != "Hot");
 
-			InAppPurchaseMenu menu = Make("InAppPurchaseMenu").AddComponent<InAppPurchaseMenu>();
-			menu.OnSendPurchaseMessage(new object[] { "gold_100" });
+			gold.OnSendPurchase();
 			Assert.Equal(1, mask.MaskCount);
 			Settle(() => mask.MaskCount == 0);
 
 			Assert.Empty(Sent(732));
 			Assert.Equal(5, Datas.UserData.Gold);
+			Assert.True(gold.Info.IsBonus);
 		}
 
 		/// <summary>

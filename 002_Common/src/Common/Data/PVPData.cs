@@ -101,6 +101,7 @@ namespace Common.Data
         public void SetOwnStruct(Json ownInfo)
         {
             OwnStruct = new PVPPersonalStruct(ownInfo);
+            RewardListData.SetAchieveTimes(OwnStruct.ComboWin);
         }
 
         /// <summary>
@@ -110,6 +111,7 @@ namespace Common.Data
         {
             OwnStruct.ScoreByDay += ResultData.Score;
             OwnStruct.ComboWin = ResultData.Streak;
+            RewardListData.SetAchieveTimes(OwnStruct.ComboWin);
             OwnStruct.Morale = ResultData.Ki;
 
             if(ResultData.IsWin)
