@@ -16,11 +16,16 @@ public class Config {
     /// </summary>
     public static readonly int DataStorageSize = 35;
 
-    public static string VersionPositionPath { get { return "http://dl.sbm.example/SBM/settings/version_position.en"; } }
+    /// <summary>
+    /// Where the settings files below are downloaded from; a start may point it at another host.
+    /// </summary>
+    public static string SettingsUrl = "http://dl.sbm.example/SBM/settings/";
 
-    public static string ServerListPath { get { return "http://dl.sbm.example/SBM/settings/server_list.en"; } }
+    public static string VersionPositionPath { get { return SettingsUrl + "version_position.en"; } }
 
-    public static string LoginStringPath { get { return "http://dl.sbm.example/SBM/settings/string_login.en"; } }
+    public static string ServerListPath { get { return SettingsUrl + "server_list.en"; } }
+
+    public static string LoginStringPath { get { return SettingsUrl + "string_login.en"; } }
 
     public static string DebugPatchPath { get { return "http://mobile.sbm.example:8080/USB/"; } }
 

@@ -73,10 +73,6 @@ namespace Game.Tests
 		{
 			if (_main != null)
 			{
-				// Every payment made stays on the billing events; the one MainControl made asks
-				// for products and buys, as the shop would, so it has a wait for later answers.
-				IAPManager.GetProductList(new RequestProduct("gold_100"));
-				IAPManager.Purchase(new RequestTransaction("gold_100"));
 				// MainControl lives as long as the game and never leaves the net events; this
 				// test's one is taken off them so later tests' errors don't reach it.
 				NetBaseEvent<NetConnectEvent>.RemoveCallback(Handler<NetConnectEvent>("OnNetConnectEvent"));
@@ -409,6 +405,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLoginStageAsksForTheServerSettingsAndSaysSoWhenTheyCannotBeHad()
+		{
+			string settings = Config.SettingsUrl;
+			Config.SettingsUrl = _server.Url + "settings/";
+			_server.Answer = hit => LocalServer.Reply(404, "");
+			StartGame();
+			GameObject mainCanvas = Add(new GameObject("MainCanvasPrefab"));
+			NetLoadMaskObj mask = mainCanvas.AddComponent<NetLoadMaskObj>();
+			mask.AlphaMask = Child(mainCanvas, "AlphaMask");
+			mask.BallMask = Child(mainCanvas, "BallMask");
+			GameObject screen = Child(GameObject.Find("Canvas"), "LoginController");
+			screen.SetActive(false);
+			LoginController login = screen.AddComponent<LoginController>();
+			login.MainCanvas = mainCanvas;
+			login.VersionNumber = Child(screen, "VersionNumber").AddComponent<Text>();
+			login.EnterServerMenu = Child(screen, "EnterServerMenu");
+			try
+			{
+				screen.SetActive(true);
+				Add(GameObject.Find("MainCanvas"));
+				FrameLoop.Step();
+
+				Assert.Same(login, StageManager.GetStage(SID.LoginController));
+				Assert.Equal("v" + Config.Version, login.VersionNumber.text);
+				Assert.True(NetLoadMaskObj.Instance.BallMask.activeSelf);
+				Assert.True(FrameLoop.RunUntil(() => Window.Opened.Count == 1, 10));
+			}
+			finally
+			{
+				Config.SettingsUrl = settings;
+			}
+
+			Assert.Equal("無法取得伺服器設定", Window.Opened[0].Content[0]);
+			Assert.False(NetLoadMaskObj.Instance.BallMask.activeSelf);
+			Assert.Contains(_server.Hits, h => h.Url == "/settings/version_position.en");
+			Assert.Contains(_server.Hits, h => h.Url == "/settings/server_list.en");
+		}
+
+		[Fact]
 		public void MainControlTellsThePlayerWhyTheServerLetGoAndFollowsItsActivityNews()
 		{
 			StartGame();
@@ -552,6 +587,42 @@ namespace Game.Tests
 
 			Run(create.GetRandomName());
 			Assert.Equal("Bears", create.PlayerNickName);
+		}
+
+		[Fact]
+		public void TheUntouchedNamePromptIsNotSentAsTheTeamName()
+		{
+			StartGame();
+			LogIn();
+			SBSettings.String.SetData(Rows("{'1200':{'id':1200,'msg':'請輸入隊伍名稱'},'16019':{'id':16019,'msg':'Name is empty'},"
+				+ "'7700':{'id':7700,'msg':'Hero'}}"));
+			StageManager.BindStage(SID.CreateController, Add(new GameObject("CreateController")).AddComponent<CreateController>());
+			GameObject input = Add(new GameObject("CreateNameInput"));
+			input.AddComponent<InputField>();
+			input.AddComponent<CreateInput>();
+			Child(input, "PlayerName").AddComponent<Text>();
+			Resources.Place("Create/Prefab/CreateNameInput", input);
+			GameObject page = Add(new GameObject("CreateSelectRole"));
+			page.SetActive(false);
+			CreateSelectRole role = page.AddComponent<CreateSelectRole>();
+			Child(page, "NameImg");
+			role.UIName = page.AddComponent<Image>();
+			role.NameSource = new Sprite[2];
+			role.UIHistory = Child(page, "History").AddComponent<Text>();
+			role.roles = new[] { Child(page, "Man").AddComponent<CreateRoleObj>(), Child(page, "Woman").AddComponent<CreateRoleObj>() };
+			Array.ForEach(role.roles, r => r.animator = r.gameObject.AddComponent<Animator>());
+			StageManager.BindStage(SID.CreateSelectRole, role);
+
+			Run(StageManager.ShowStage(SID.CreateSelectRole));
+			FrameLoop.Step();
+			InputField name = page.GetComponentInChildren<InputField>();
+			Assert.Equal("請輸入隊伍名稱", name.text);
+			role.OnCheckNickName();
+			FrameLoop.Run(0.2f);
+
+			Assert.Equal(1, Commands().Count);
+			Assert.Equal("Name is empty", Assert.Single(Window.Opened).Content[0]);
+			Resources.Place("Create/Prefab/CreateNameInput", null);
 		}
 
 		#endregion
