@@ -1087,11 +1087,24 @@ namespace Game.Tests
 			return () => panel.TeamCards[0].Find("CardInfo") != null && panel.TeamCards[1].Find("CardInfo") != null;
 		}
 
+		/// <summary>
+		/// The wide card the replace screen lists: it draws nothing, and keeps what it was given.
+		/// </summary>
+		private class ReplaceArt : ReplaceCard
+		{
+			protected override void InitialCardInfo()
+			{
+			}
+		}
+
 		private TeamEditorController TeamEditorPrefab()
 		{
 			GameObject root = Make("TeamEditorController", typeof(RectTransform));
 			TeamEditorController prefab = root.AddComponent<TeamEditorController>();
-			prefab.TeamEditorReplace = Child(root, "TeamEditorReplace").AddComponent<BaseStage>();
+			TeamEditorReplace replace = CardListPrefab<TeamEditorReplace>("TeamEditorReplace");
+			replace.transform.SetParent(root.transform, false);
+			replace.CardPrefab = Make("ReplaceCard", typeof(RectTransform), typeof(ReplaceArt));
+			prefab.TeamEditorReplace = replace;
 			GameObject panelObj = Child(root, "TeamEditorTeamPanel", typeof(RectTransform));
 			TeamEditorTeamPanel panel = panelObj.AddComponent<TeamEditorTeamPanel>();
 			prefab.TeamEditorTeamPanel = panel;
@@ -1229,6 +1242,43 @@ namespace Game.Tests
 			Assert.Equal("f2", Datas.PlayerData.Fielders[0][2].StringValue);
 			Assert.False(editor.IsEditor(0));
 			Assert.Empty(Sent(52));
+		}
+
+		[Fact]
+		public void ReplacingTheSecondFielderPutsTheCardChosenInItsSlotAndBattingPlaceAndShowsTheLineupAgain()
+		{
+			// Team 1 plays fielders f1 to f9, f2 batting first; f10 and the pitcher r1 sit out.
+			List<string> cards = new List<string> { "'f10':" + Card(1004), "'r1':" + Card(1002) };
+			string[] fielders = new string[9];
+			for (int i = 0; i < 9; i++)
+			{
+				fielders[i] = "f" + (i + 1);
+				cards.Add("'" + fielders[i] + "':" + Card(1001));
+			}
+			GivePlayer(string.Join(",", cards), fielders);
+			Datas.PlayerData.ExChangeHitter(0, 1, 0);
+			TeamEditorPrefab();
+			Reply(472, 0, "{'h':" + Nine() + ",'f':{},'p':" + Nine() + "}");
+
+			Run(TeamEditorController.Show());
+			TeamEditorController editor = (TeamEditorController)StageManager.GetStage(SID.TeamEditorController);
+			TeamEditorTeamPanel panel = (TeamEditorTeamPanel)editor.TeamEditorTeamPanel;
+			TeamEditorReplace replace = (TeamEditorReplace)StageManager.GetStage(SID.TeamEditorReplace);
+			panel.OnSelectCard(1);
+			panel.OnReplacePlayer();
+			Settle(() => replace.gameObject.activeSelf);
+			// Only the fielder out of the team is offered.
+			ReplaceCard card = Assert.Single(replace.Content.GetComponentsInChildren<ReplaceCard>());
+			Assert.Equal("f10", card.PlayerID);
+
+			replace.OnSendClickCardMessage(new object[] { card });
+			Settle(() => panel.gameObject.activeSelf);
+
+			Assert.Equal("f10", Datas.PlayerData.Fielders[0]["2"].StringValue);
+			Assert.Equal("f10", Datas.PlayerData.Hitters[0][0].StringValue);
+			Assert.True(editor.IsEditor(0));
+			Assert.False(replace.gameObject.activeSelf);
+			Assert.Equal("f10", panel.TeamCards[1].GetComponentInChildren<MediumArt>().PlayerID);
 		}
 
 		#endregion
