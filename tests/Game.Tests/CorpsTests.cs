@@ -753,6 +753,40 @@ namespace Game.Tests
 			Assert.False(reward.BtnGet.interactable);
 		}
 
+		[Fact]
+		public void TheRewardListShowsThePlayersStreakAndOffersTheRewardItReaches()
+		{
+			// Streak rewards at 3 and 5 wins in a row, none taken yet.
+			SBSettings.PVP20Reward.SetData(Rows("{'1':{'id':1,'times':3,'reward_id':900},'2':{'id':2,'times':5,'reward_id':901}}"));
+			SBSettings.PackageForm.SetData(Rows("{'900':{'id':900,'type_1':2,'quantity_1':100},'901':{'id':901,'type_1':2,'quantity_1':300}}"));
+			GameObject icon = new GameObject("CountableItemIcon");
+			icon.AddComponent<CountableItemIcon>();
+			Resources.Place("ResourceItem/Icon/CountableItemIcon", icon);
+			Reply(144, 0, "0");
+			PVPPageController page = Screen<PVPPageController>();
+			page.PVPRewardList = Screen<PVPRewardList>(false);
+			page.PVPRewardList.RewardListItem = new PVPRewardListItem[7];
+			for (int i = 0; i < page.PVPRewardList.RewardListItem.Length; i++)
+			{
+				PVPRewardListItem item = Screen<PVPRewardListItem>();
+				item.Times = new[] { new GameObject("Times").AddComponent<Text>() };
+				page.PVPRewardList.RewardListItem[i] = item;
+			}
+			// The player's own row, as rid 53 brings it: 4 wins in a row.
+			Datas.PvpData.SetOwnStruct(Json.Parse("[6,1,0,40,90,5000,1,4]"));
+
+			page.ShowPVPRewardList(true);
+			RunUntil(() => !string.IsNullOrEmpty(page.PVPRewardList.AchieveTimes.text));
+			Resources.Place("ResourceItem/Icon/CountableItemIcon", null);
+			UnityEngine.Object.DestroyImmediate(icon);
+
+			Assert.Single(Sent(144));
+			Assert.Equal("4", page.PVPRewardList.AchieveTimes.text);
+			Assert.True(page.PVPRewardList.GetReward.interactable);
+			Assert.True(page.PVPRewardList.RewardListItem[0].Frame.activeSelf);
+			Assert.True(page.PVPRewardList.RewardListItem[1].MaskGroup.activeSelf);
+		}
+
 		#endregion
 
 		#region rank list

@@ -946,5 +946,178 @@ namespace Game.Tests
 		}
 
 		#endregion
+
+		#region Main menu and settings
+
+		/// <summary>
+		/// The main menu as the Main scene holds it under the canvas, its war map and guide layer
+		/// left out; the scene is loaded and the menu is bound as its stage.
+		/// </summary>
+		private MainMenuController MainMenu()
+		{
+			GameObject menu = Child(_canvas, "MainMenuController", typeof(RectTransform));
+			Child(Child(menu, "ScrollBackground"), "content");
+			MainMenuController controller = menu.AddComponent<MainMenuController>();
+			// The player is past every mission, so no mission bubble is shown.
+			controller.GuidePopList = new GameObject[0];
+			StageManager.BindStage(SID.WarController, Child(_canvas, "WarController").AddComponent<BaseStage>());
+			Child(_canvas, "GuideController").AddComponent<BaseStage>();
+			Application.LoadLevel("Main");
+			StageManager.BindStage(SID.MainMenuController);
+			return controller;
+		}
+
+		/// <summary>
+		/// A currency button's prefab: its count and its selection frame, off.
+		/// </summary>
+		private GameObject Token<T>() where T : BaseTokenBtn
+		{
+			GameObject token = Make(typeof(T).Name, typeof(RectTransform));
+			T button = token.AddComponent<T>();
+			button.UIToken = Label(token, "Token");
+			button.UISelectBlock = Child(token, "Select");
+			button.UISelectBlock.SetActive(false);
+			return token;
+		}
+
+		/// <summary>
+		/// The pack shop's prefab: its top bar, the pack contents, the pager's panel and the
+		/// currency buttons with a prefab for each; its page dots and pack pages are left out, as
+		/// nothing is on sale in the currency it opens on.
+		/// </summary>
+		private void PackShopPrefab()
+		{
+			GameObject prefab = Make("CardPackController", typeof(RectTransform));
+			CardPackController shop = prefab.AddComponent<CardPackController>();
+			GameObject top = Child(prefab, "CardPackTop", typeof(RectTransform));
+			top.SetActive(false);
+			CardPackTop bar = top.AddComponent<CardPackTop>();
+			bar.AddObjs = new TopBarObj[0];
+			shop.CardPackTop = bar;
+			top.SetActive(true);
+			CardPackContent content = Child(prefab, "CardPackContent", typeof(RectTransform)).AddComponent<CardPackContent>();
+			content.Content = Child(content.gameObject, "Content", typeof(RectTransform)).transform;
+			shop.CardPackContent = content;
+			GameObject pager = Child(Child(prefab, "CardPackPanel", typeof(RectTransform)), "ScrollViewPage_SomeItem", typeof(RectTransform), typeof(ScrollRect));
+			Child(pager, "content", typeof(RectTransform));
+			pager.AddComponent<ScrollViewPage_SomeItem>();
+			shop.Tokens = Child(prefab, "Tokens", typeof(RectTransform)).AddComponent<TokensScroll>();
+			shop.Tokens.Content = Child(shop.Tokens.gameObject, "Content", typeof(RectTransform)).GetComponent<RectTransform>();
+			shop.Tokens.GoldTokenBtn = Token<GoldTokenBtn>();
+			shop.Tokens.Jade1TokenBtn = Token<Jade1TokenBtn>();
+			shop.Tokens.Jade2TokenBtn = Token<Jade2TokenBtn>();
+			shop.Tokens.Jade3TokenBtn = Token<Jade3TokenBtn>();
+			shop.Tokens.Jade4TokenBtn = Token<Jade4TokenBtn>();
+			shop.Tokens.EliteTokenBtn = Token<EliteTokenBtn>();
+			Place("CardPack/Prefab/Stage/CardPackController", prefab);
+		}
+
+		[Fact]
+		public void ThePackButtonOfTheMainMenuOpensThePackShopOnTheCurrencyLastChosen()
+		{
+			StartMainControl();
+			NetLoadMaskObj mask = MaskObj();
+			PackShopPrefab();
+			// Past every guide step.
+			Datas.UserData.NewbieState = Json.Parse("[" + string.Join(",", new string('1', 200).ToCharArray()) + "]");
+			// The player last looked at the iron ball packs; the server has no pack on sale.
+			CardPackController.NowItemType = ResourceItemType.JADE4;
+			Reply(180, "[]");
+			MainMenuController menu = MainMenu();
+
+			menu.OnCardPack();
+			Settle(() => StageManager.HasStage(SID.CardPackController) && MainMenuController.LsetSceneFromMain == SID.CardPackController
+				&& mask.MaskCount == 0);
+
+			CardPackController shop = (CardPackController)StageManager.GetStage(SID.CardPackController);
+			Assert.Single(Sent(180));
+			Assert.Equal(Vector3.zero, shop.transform.localPosition);
+			BaseTokenBtn[] tokens = shop.Tokens.GetComponentsInChildren<BaseTokenBtn>(true);
+			Assert.Equal(6, tokens.Length);
+			Assert.Equal(ResourceItemType.JADE4, Assert.Single(tokens, t => t.UISelectBlock.activeSelf).Type);
+		}
+
+		/// <summary>
+		/// A switch of the settings' general page, its label under it, wired to its handler as the
+		/// inspector wires it.
+		/// </summary>
+		private static Cyrevio.UI.TabButton Switch(GameObject page, string name, UnityEngine.Events.UnityAction<bool> handler)
+		{
+			Cyrevio.UI.TabButton button = Child(page, name, typeof(RectTransform)).AddComponent<Cyrevio.UI.TabButton>();
+			Label(button.gameObject, "Label");
+			button.OnValueChanged.AddListener(handler);
+			return button;
+		}
+
+		/// <summary>
+		/// The settings panel's prefab: three tabs in a group, the first turning on the general
+		/// page with its switches.
+		/// </summary>
+		private void SettingsPrefab()
+		{
+			GameObject prefab = Make("SettingPanel", typeof(RectTransform));
+			SettingPanel panel = prefab.AddComponent<SettingPanel>();
+			panel.RewardFlag = Child(prefab, "RewardFlag");
+			GameObject content = Child(prefab, "Content", typeof(RectTransform));
+			GameObject group = Child(content, "ButtonGroup", typeof(RectTransform), typeof(Cyrevio.UI.TabButtonGroup));
+			GameObject page = Child(content, "General", typeof(RectTransform));
+			page.SetActive(false);
+			for (int i = 0; i < 3; i++)
+			{
+				Cyrevio.UI.TabButton tab = Child(group, "CheckedButton" + i, typeof(RectTransform)).AddComponent<Cyrevio.UI.TabButton>();
+				tab.OnChecked.AddListener(panel.SwitchTab);
+				if (i == 0)
+				{
+					tab.OnValueChanged.AddListener(page.SetActive);
+				}
+			}
+			SettingGeneral general = page.AddComponent<SettingGeneral>();
+			general.SoundButton = Switch(page, "Sound", general.OnSound);
+			general.MusicButton = Switch(page, "Music", general.OnMusic);
+			general.QuickBattleButton = Switch(page, "QuickBattle", general.OnQuickBattle);
+			general.QuickBattleLockFlag = Child(page, "QuickBattleLock");
+			general.QuickBattleLabel = Label(page, "QuickBattleLabel");
+			general.EnableFullEnergyNotifyButton = Switch(page, "FullEnergy", general.OnEnableFullEnergyNotify);
+			general.EnableSeasonEndNotifyButton = Switch(page, "SeasonEnd", general.OnEnableSeasonEndNotify);
+			general.EnableHotSpring12RewardNotifyButton = Switch(page, "HotSpring12", general.OnEnableHotSpring12RewardNotify);
+			general.EnableHotSpring18RewardNotifyButton = Switch(page, "HotSpring18", general.OnEnableHotSpring18RewardNotify);
+			general.FbBindingButton = Child(page, "FbBinding", typeof(RectTransform)).AddComponent<Button>();
+			Label(general.FbBindingButton.gameObject, "Text");
+			general.FBBindingDescription = Label(page, "FbDescription").gameObject;
+			Place("Prefab/Stage/SettingPanel", prefab);
+		}
+
+		[Fact]
+		public void ATapOnTheSoundSwitchOfTheSettingsTurnsTheSoundOffAndAnotherTurnsItOn()
+		{
+			StartMainControl();
+			SettingsPrefab();
+			SBSettings.String.SetData(Rows("{'1222':{'id':1222,'msg':'Locked'},'16800':{'id':16800,'msg':'Full energy'},"
+				+ "'16801':{'id':16801,'msg':'Season end'},'16802':{'id':16802,'msg':'Hot spring at 12'},"
+				+ "'16803':{'id':16803,'msg':'Hot spring at 18'},'200001':{'id':200001,'msg':'Bind'},'200003':{'id':200003,'msg':'Not bound'}}"));
+			AudioManagerEx.IsOpenSound = true;
+
+			SettingPanel.Show();
+			Settle(() => StageManager.HasStage(SID.SettingPanel));
+			SettingPanel panel = (SettingPanel)StageManager.GetStage(SID.SettingPanel);
+			SettingGeneral general = panel.GetComponentInChildren<SettingGeneral>();
+			Assert.True(general.SoundButton.IsOn);
+
+			general.SoundButton.OnPointerClick(new PointerEventData());
+			Assert.False(AudioManagerEx.IsOpenSound);
+			Assert.Equal(0f, PlayerPrefs.GetFloat(PlayerPrefsName.Sound, 1f));
+			general.SoundButton.OnPointerClick(new PointerEventData());
+			Assert.True(AudioManagerEx.IsOpenSound);
+
+			// A tap on the tab that is open leaves it open.
+			Cyrevio.UI.TabButton tab = panel.transform.Find("Content/ButtonGroup/CheckedButton0").GetComponent<Cyrevio.UI.TabButton>();
+			tab.OnPointerClick(new PointerEventData());
+			Assert.True(tab.IsOn);
+			Assert.True(general.gameObject.activeSelf);
+			// Closing takes the panel off the server's flags again.
+			panel.OnClose();
+		}
+
+		#endregion
 	}
 }
