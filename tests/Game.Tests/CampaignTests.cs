@@ -48,6 +48,10 @@ namespace Game.Tests
 		private readonly GameObject _root = new GameObject(STAGES);
 		private readonly GameObject _messages = new GameObject("CampaignTestsMessages");
 		private readonly List<GameObject> _made = new List<GameObject>();
+		/// <summary>
+		/// Holds the prefabs: it stays off, so a prefab never wakes, and its copies do.
+		/// </summary>
+		private readonly GameObject _prefabs = new GameObject("CampaignTestsPrefabs");
 
 		public CampaignTests()
 		{
@@ -66,6 +70,7 @@ namespace Game.Tests
 			window.AddComponent<Window>();
 			Resources.Place("Message/Prefab/MessageYes", window);
 			MessageManager.Initialize(_messages);
+			_prefabs.SetActive(false);
 
 			_gateway.LogIn();
 		}
@@ -87,6 +92,7 @@ namespace Game.Tests
 			{
 				UnityEngine.Object.DestroyImmediate(made);
 			}
+			UnityEngine.Object.DestroyImmediate(_prefabs);
 			UnityEngine.Object.DestroyImmediate(_messages);
 			UnityEngine.Object.DestroyImmediate(_root);
 			_gateway.Dispose();
@@ -124,6 +130,26 @@ namespace Game.Tests
 		private T Part<T>(string name) where T : Component
 		{
 			return Make(name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// A part on its own object under the parent.
+		/// </summary>
+		private static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject child = new GameObject(name, typeof(RectTransform));
+			child.transform.SetParent(parent.transform, false);
+			return child.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// A prefab's object, kept with the prefabs.
+		/// </summary>
+		private GameObject Prefab(string name)
+		{
+			GameObject prefab = new GameObject(name, typeof(RectTransform));
+			prefab.transform.SetParent(_prefabs.transform, false);
+			return prefab;
 		}
 
 		private static void Settle(Func<bool> until)
@@ -286,19 +312,30 @@ namespace Game.Tests
 			masks.BallMask = Make("Ball");
 			masks.AlphaMask = Make("Alpha");
 			mask.SetActive(true);
-			GameObject prefab = Make("ActivityController");
-			prefab.AddComponent<Panel>();
+			// The activity stage's prefab: the count of ads and their list, which keeps only its
+			// count (its object is off, so no rows are laid out).
+			GameObject prefab = Prefab("ActivityController");
+			ActivityController board = prefab.AddComponent<ActivityController>();
+			board.TxCount = Child<Text>(prefab, "Count");
+			board.AdContent = Child<InfiniteLayoutGroup>(prefab, "Ads");
+			board.AdContent.gameObject.SetActive(false);
 			Resources.Place("Prefab/Stage/ActivityController", prefab);
 			Reply(90, 0, "{\"ads\":[{\"id\":8,\"title\":\"Sale\",\"action\":2,\"param\":\"31\",\"alive\":60}],\"alive\":120}");
 
-			Run(ActivityController.Show(true));
+			// The login starts it and waits for the player to close the board.
+			bool closed = false;
+			CoroutineEx.StartCoroutine(Then(ActivityController.Show(true), () => closed = true));
+			Settle(() => StageManager.HasStage(SID.ActivityController) && ((ActivityController)StageManager.GetStage(SID.ActivityController)).TxCount.text == "1");
+			ActivityController shown = (ActivityController)StageManager.GetStage(SID.ActivityController);
 
 			Assert.Equal(new[] { "{}" }, Sent(90));
 			Assert.Equal(new[] { 8 }, Datas.ActivityData.GetOwnAdIds());
-			Assert.True(StageManager.HasStage(SID.ActivityController));
+			Assert.Equal(1, shown.AdContent.ChildCount);
+			Assert.False(closed);
 
+			shown.OnClose();
+			Settle(() => closed && !StageManager.HasStage(SID.ActivityController));
 			// The same day, a second login opens nothing and asks nothing.
-			StageManager.DestoryStage(SID.ActivityController);
 			Run(ActivityController.Show(true));
 			Assert.Single(Sent(90));
 			Assert.False(StageManager.HasStage(SID.ActivityController));
@@ -348,40 +385,55 @@ namespace Game.Tests
 				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}},"
 				+ "{\"id\":9,\"time\":\"2026-01-03 10:00:00\",\"reward\":{\"name\":\"Bonus\",\"sub_name\":\"\","
 				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}}]]");
+			// The mail row's prefab: its texts and its Take button, which takes the row's reward.
+			GameObject rowPrefab = Prefab("MailRewardRow");
+			MailRewardRow prefab = rowPrefab.AddComponent<MailRewardRow>();
+			prefab.TxName = Child<Text>(rowPrefab, "Name");
+			prefab.TxSubName = Child<Text>(rowPrefab, "SubName");
+			prefab.TxDate = Child<Text>(rowPrefab, "Date");
+			prefab.BtnTake = Child<GrayButtonWithChildren>(rowPrefab, "Take");
+			prefab.BtnTake.GetComponent<Button>().onClick.AddListener(prefab.GetReward);
+			prefab.ItemContainers = new GameObject[0];
+			// The reward page, its list of rows from that prefab starting empty.
 			GameObject page = Make("MailPageReward");
 			page.SetActive(false);
 			MailPageReward mail = page.AddComponent<MailPageReward>();
-			GameObject content = Make("Content");
-			content.AddComponent<RectTransform>();
-			mail.Content = content.AddComponent<InfiniteLayoutGroup>();
-			mail.TxCount = Part<Text>("Count");
+			mail.Content = Child<InfiniteLayoutGroup>(page, "Content");
+			mail.Content.ChildCount = 0;
+			mail.Content.ChildPerfab = rowPrefab;
+			mail.Content.OnChildIndexChanged.AddListener(mail.SetRowData);
+			mail.TxCount = Child<Text>(page, "Count");
 			mail.NoRewardFlag = Make("NoReward");
 
 			page.SetActive(true);
-			Settle(() => mail.TxCount.text == "2");
+			Settle(() => Rows(mail).Length == 2 && Rows(mail)[1].TxName.text == "Bonus");
 
 			List<MailController.RewardRow> rows = MailController.RewardData.Value;
 			Assert.Equal(new[] { 7, 9 }, rows.ConvertAll(r => r.Id));
 			Assert.Equal("Gift", rows[0].Name);
 			Assert.Equal(2, AllBuildStatus.MailInfo.Value[0].IntValue);
-
-			MailRewardRow row = Part<MailRewardRow>("Row");
-			row.TxName = Part<Text>("Name");
-			row.TxSubName = Part<Text>("SubName");
-			row.TxDate = Part<Text>("Date");
-			row.BtnTake = Part<GrayButtonWithChildren>("Take");
-			row.ItemContainers = new GameObject[0];
-			row.SetData(rows[0]);
+			Assert.Equal("2", mail.TxCount.text);
+			MailRewardRow gift = Rows(mail)[0];
+			Assert.Equal(new[] { "Gift", "For you" }, new[] { gift.TxName.text, gift.TxSubName.text });
+			Assert.True(gift.BtnTake.EnableButton);
 			int money = Datas.UserData.Money;
 			Reply(95, 0, "{\"normal\":[[2,100]]}");
 
-			row.GetReward();
-			Settle(() => mail.TxCount.text == "1");
+			gift.BtnTake.GetComponent<Button>().onClick.Invoke();
+			Settle(() => mail.TxCount.text == "1" && gift.TxName.text == "Bonus");
 
 			Assert.Equal(new[] { "{\"id\":7}" }, Sent(95));
 			Assert.Equal(money + 100, Datas.UserData.Money);
 			Assert.Equal(new[] { 9 }, MailController.RewardData.Value.ConvertAll(r => r.Id));
 			Assert.Equal(1, AllBuildStatus.MailInfo.Value[0].IntValue);
+			// The list shows the one left, in the first row.
+			Assert.Equal(1, mail.Content.ChildCount);
+			Assert.True(gift.BtnTake.EnableButton);
+		}
+
+		private static MailRewardRow[] Rows(MailPageReward mail)
+		{
+			return mail.Content.GetComponentsInChildren<MailRewardRow>();
 		}
 
 		private SettingInvite MakeInvite()
