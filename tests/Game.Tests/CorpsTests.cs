@@ -27,6 +27,8 @@ namespace Game.Tests
 	public class CorpsTests : IDisposable
 	{
 		private const string ROOT = "CorpsTestsCanvas";
+		private const string TOP = "Prefab/Stage/CorpsTop";
+		private const string BROADCAST = "Prefab/Stage/BroadCastPanel";
 
 		/// <summary>
 		/// A notice window: it writes down the notice it shows and closes at once.
@@ -49,6 +51,10 @@ namespace Game.Tests
 		private readonly GameObject _root = new GameObject(ROOT);
 		private readonly GameObject _notice = new GameObject("MessageYes");
 		private readonly bool _quickBattle = SettingPanel.QuickBattle;
+		/// <summary>
+		/// The scene's canvas, for a test that needs it.
+		/// </summary>
+		private GameObject _canvas;
 
 		public CorpsTests()
 		{
@@ -79,7 +85,7 @@ namespace Game.Tests
 			_notice.AddComponent<NoticeWindow>();
 			Resources.Place("Message/Prefab/MessageYes", _notice);
 			MessageManager.Initialize(_root);
-			StageManager.Initialize(new Dictionary<SID, string>(), new Dictionary<SID, string>(), ROOT, SID.MainMenuController);
+			StageManager.Initialize(new Dictionary<SID, string> { { SID.CorpsTop, "Prefab/Stage" } }, new Dictionary<SID, string>(), ROOT, SID.MainMenuController);
 			// Quick results: a fight opens only its result panel, a stage these tests leave out,
 			// and not the battle scene.
 			SettingPanel.QuickBattle = true;
@@ -108,7 +114,10 @@ namespace Game.Tests
 			SettingPanel.QuickBattle = _quickBattle;
 			Datas.ExClear();
 			Resources.Place("Message/Prefab/MessageYes", null);
+			Resources.Place(TOP, null);
+			Resources.Place(BROADCAST, null);
 			UnityEngine.Object.DestroyImmediate(_notice);
+			UnityEngine.Object.DestroyImmediate(_canvas);
 			UnityEngine.Object.DestroyImmediate(_root);
 			_server.Dispose();
 		}
@@ -340,26 +349,80 @@ namespace Game.Tests
 			Assert.Equal(new[] { "D70061" }, NoticeWindow.Shown);
 		}
 
+		/// <summary>
+		/// The corps stage as its scene holds it, on a canvas of the scene's name, where its top bar
+		/// is looked up: the list and league screens with their pages, the top bar's place
+		/// ("ManuPoint"), and the prefabs of its top bar (with its teaching icon) and of its
+		/// broadcast panel. The stage is off until it is shown.
+		/// </summary>
+		private CorpsControl CorpsStage()
+		{
+			_canvas = new GameObject("Canvas");
+			CorpsControl control = Screen<CorpsControl>(false);
+			control.name = "CorpsController";
+			control.transform.SetParent(_canvas.transform, false);
+			control.MenuPoint.name = "ManuPoint";
+			CorpsListsController lists = control._listsController = Screen<CorpsListsController>();
+			lists._leftPanel = Screen<CorpsListsLeftPanel>();
+			lists._rightPanel = Add<CorpsListsRightPanel>();
+			lists._createCorpsMsg = Screen<CreateCorpsMsg>();
+			CorpsLeagueController league = control._leagueController = Screen<CorpsLeagueController>(false);
+			league._leftPanel = Screen<CorpsLeagueLeftPanel>();
+			league._leftPanel.InforMationBtn.gameObject.AddComponent<TabButton>();
+			league._leftPanel.ManagerBtn.gameObject.AddComponent<TabButton>();
+			league._CorpsLeaguePage = Screen<CorpsLeaguePage>(false);
+			league._CorpsLeaguePage._corpsControler = control;
+			league._CorpsMemberPage = Screen<CorpsMemberPage>(false);
+			league._CorpsDonatePage = Screen<CorpsDonatePage>(false);
+			league._CorpsJournalPage = Screen<CorpsJournalPage>(false);
+			league._CorpsManagePage = Screen<CorpsManagePage>(false);
+			// The prefabs are kept under an object that stays off, so that only their copies wake.
+			GameObject prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+			prefabs.transform.SetParent(_canvas.transform, false);
+			GameObject top = new GameObject("CorpsTop");
+			top.transform.SetParent(prefabs.transform, false);
+			top.AddComponent<CorpsTop>().AddObjs = new[] { TopBarObj.TopBarTeachObj };
+			new GameObject("TopBarTeachObj").AddComponent<TopBarTeachObj>().transform.SetParent(top.transform, false);
+			Resources.Place(TOP, top);
+			GameObject broadcast = new GameObject("BroadCastPanel");
+			broadcast.transform.SetParent(prefabs.transform, false);
+			Resources.Place(BROADCAST, broadcast);
+			return control;
+		}
+
 		[Fact]
 		public void CreatingACorpsMakesThePlayerItsLeader()
 		{
-			CorpsControl control = Add<CorpsControl>();
-			control._listsController = Add<CorpsListsController>();
-			control._listsController._createCorpsMsg = Add<CreateCorpsMsg>();
+			CorpsControl control = CorpsStage();
 			string created = "{\"a\":" + League(12, "Lions", "Tigers", 1, 0, 1, 0) + ",\"m\":" + Member("me", "Tigers", MemberStruct.POSITION_LEADER);
 			Reply(405, 0, created + "}");
-			// The screen then shows the new corps, which asks for it again.
+			// The stage then shows the new corps' info page, which asks for the corps again, its
+			// members and its donation reward.
 			Reply(401, 0, created + ",\"news\":1}");
+			Reply(403, 0, "{\"lv\":1,\"list\":[" + Member("me", "Tigers", MemberStruct.POSITION_LEADER) + "]}");
+			Reply(417, 0, "{\"s\":0}");
 
 			Run(control.CreateLeague("Lions"));
-			RunUntil(() => Datas.CorpsData.OwnDatas.NewMemberRequest == 1);
+			RunUntil(() => control.gameObject.activeSelf);
 
 			Assert.Equal(new[] { "{\"n\":\"Lions\"}" }, Sent(405));
 			Assert.True(Datas.CorpsData.DoesJoin);
 			LeagueData own = Datas.CorpsData.OwnDatas.OwnLeagueStruct;
 			Assert.Equal(new object[] { 12, "Lions", "Tigers", 1 }, new object[] { own.LID, own.Name, own.LeaderName, own.MemberAmount });
 			Assert.Equal(MemberStruct.POSITION_LEADER, Datas.CorpsData.OwnDatas.OwnMemberStruct.Position);
+			Assert.Equal(1, Datas.CorpsData.OwnDatas.NewMemberRequest);
 			Assert.False(control._listsController._createCorpsMsg.gameObject.activeSelf);
+			// The list gives way to the info page, its tab checked, under the top bar, which has no
+			// teaching icon on this page.
+			Assert.False(control._listsController.gameObject.activeSelf);
+			CorpsLeaguePage info = control._leagueController._CorpsLeaguePage;
+			Assert.True(control._leagueController.gameObject.activeSelf);
+			Assert.True(info.gameObject.activeSelf);
+			Assert.False(control._leagueController._CorpsMemberPage.gameObject.activeSelf);
+			Assert.Equal(new[] { "Lions", "Tigers", "1/10", "Lv.1" }, new[] { info._txtLeagueName.text, info._txtLeaderName.text, info._txtAmount.text, info._txtLV.text });
+			Assert.True(control._leagueController._leftPanel.InforMationBtn.GetComponent<TabButton>().IsOn);
+			Assert.False(control.MenuPoint.GetComponentInChildren<CorpsTop>().GetTopBarObj(TopBarObj.TopBarTeachObj).gameObject.activeSelf);
 		}
 
 		[Fact]
