@@ -357,12 +357,6 @@ namespace Game.Tests
 		/// </summary>
 		private CorpsControl CorpsStage()
 		{
-			// The game finds the top bar by its path from the scene's Canvas: a Canvas another test
-			// left goes first.
-			for (GameObject left = GameObject.Find("Canvas"); left != null; left = GameObject.Find("Canvas"))
-			{
-				UnityEngine.Object.DestroyImmediate(left);
-			}
 			_canvas = new GameObject("Canvas");
 			CorpsControl control = Screen<CorpsControl>(false);
 			control.name = "CorpsController";

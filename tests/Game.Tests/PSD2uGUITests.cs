@@ -120,6 +120,7 @@ namespace Game.Tests
 			{
 				Screen.width = screenWidth;
 				Screen.height = screenHeight;
+				UnityEngine.Object.DestroyImmediate(GameObject.Find("Canvas"));
 			}
 		}
 
