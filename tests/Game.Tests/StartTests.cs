@@ -19,6 +19,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	/// <summary>
@@ -261,19 +263,6 @@ namespace Game.Tests
 				}
 			}
 			return commands;
-		}
-
-		private static IEnumerator Then(IEnumerator routine, Action after)
-		{
-			yield return CoroutineEx.StartCoroutine(routine);
-			after();
-		}
-
-		private static void Run(IEnumerator routine)
-		{
-			bool done = false;
-			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
-			Assert.True(FrameLoop.RunUntil(() => done, 5));
 		}
 
 		/// <summary>
