@@ -198,7 +198,7 @@ public class PVPRewardList : MonoBehaviour {
                 // Adds the share of progress toward the next slot, e.g. times 10 and 15 with 12
                 // wins gives 0.4 of the gap from barFill[3] to barFill[4]. Times are read back as
                 // text, so a slot still showing "?" would fail to parse.
-                float dot = (RewardListItem[temp].IsOpen() && temp >= 1 && temp < barFill.Length)?
+                float dot = (RewardListItem[temp].IsOpen() && temp >= 1 && temp + 1 < barFill.Length)?
                     (float.Parse(Datas.PvpData.RewardListData.AchieveTimes.ToString()) - float.Parse(RewardListItem[temp-1].GetTimes() )) / (float.Parse(RewardListItem[temp].GetTimes()) - float.Parse(RewardListItem[temp-1].GetTimes())) * (barFill[temp + 1] - barFill[temp]) : 0;
                 RateBar.fillAmount = barFill[temp] + dot;    //  取得Bar 所有填滿的位置                
             }

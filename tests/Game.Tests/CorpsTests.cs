@@ -819,9 +819,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheRewardListShowsThePlayersStreakAndOffersTheRewardItReaches()
 		{
-			// Streak rewards at 3 and 5 wins in a row, none taken yet.
-			SBSettings.PVP20Reward.SetData(Rows("{'1':{'id':1,'times':3,'reward_id':900},'2':{'id':2,'times':5,'reward_id':901}}"));
-			SBSettings.PackageForm.SetData(Rows("{'900':{'id':900,'type_1':2,'quantity_1':100},'901':{'id':901,'type_1':2,'quantity_1':300}}"));
+			// Nine streak rewards, none taken yet; the list shows seven of them at a time.
+			int[] times = { 2, 3, 5, 7, 10, 12, 15, 20, 30 };
+			string rows = "";
+			for (int i = 0; i < times.Length; i++)
+				rows += (i > 0 ? "," : "") + "'" + (i + 1) + "':{'id':" + (i + 1) + ",'times':" + times[i] + ",'reward_id':900}";
+			SBSettings.PVP20Reward.SetData(Rows("{" + rows + "}"));
+			SBSettings.PackageForm.SetData(Rows("{'900':{'id':900,'type_1':2,'quantity_1':100}}"));
 			GameObject icon = new GameObject("CountableItemIcon");
 			icon.AddComponent<CountableItemIcon>();
 			Resources.Place("ResourceItem/Icon/CountableItemIcon", icon);
@@ -835,8 +839,11 @@ namespace Game.Tests
 				item.Times = new[] { new GameObject("Times").AddComponent<Text>() };
 				page.PVPRewardList.RewardListItem[i] = item;
 			}
-			// The player's own row, as rid 53 brings it: 4 wins in a row.
-			Datas.PvpData.SetOwnStruct(Json.Parse("[6,1,0,40,90,5000,1,4]"));
+			// The player's own row, as rid 53 brings it: 12 wins in a row, six of the seven shown reached.
+			Datas.PvpData.SetOwnStruct(Json.Parse("[6,1,0,40,90,5000,1,12]"));
+			// Awake empties the bar when the tables are loaded; no reward is flagged yet.
+			page.PVPRewardList.RateBar.fillAmount = 0f;
+			Datas.PvpData.RewardListData.HasReward.Value = false;
 
 			page.ShowPVPRewardList(true);
 			RunUntil(() => !string.IsNullOrEmpty(page.PVPRewardList.AchieveTimes.text));
@@ -844,10 +851,13 @@ namespace Game.Tests
 			UnityEngine.Object.DestroyImmediate(icon);
 
 			Assert.Single(Sent(144));
-			Assert.Equal("4", page.PVPRewardList.AchieveTimes.text);
+			Assert.Equal("12", page.PVPRewardList.AchieveTimes.text);
+			Assert.Equal(new[] { "2", "3", "5", "7", "10", "12", "15" }, Array.ConvertAll(page.PVPRewardList.RewardListItem, item => item.Times[0].text));
+			Assert.Equal(1f, page.PVPRewardList.RateBar.fillAmount);
 			Assert.True(page.PVPRewardList.GetReward.interactable);
+			Assert.True(Datas.PvpData.RewardListData.HasReward.Value);
 			Assert.True(page.PVPRewardList.RewardListItem[0].Frame.activeSelf);
-			Assert.True(page.PVPRewardList.RewardListItem[1].MaskGroup.activeSelf);
+			Assert.True(page.PVPRewardList.RewardListItem[6].MaskGroup.activeSelf);
 		}
 
 		#endregion
