@@ -251,7 +251,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Turning an object on or off calls OnEnable or OnDisable on the behaviours it and its
-		/// children run.
+		/// children run, where the objects between it and them are on.
 		/// </summary>
 		public void SetActive(bool value)
 		{
@@ -268,12 +268,28 @@ namespace UnityEngine
 							behaviour.Wake();
 						}
 					}
-					else if (behaviour.enabled)
+					else if (behaviour.enabled && ActiveUpTo(behaviour.transform))
 					{
 						behaviour.RunMessage(value ? "OnEnable" : "OnDisable");
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether every object from the part up to this one, this one left out, is itself on: a
+		/// behaviour under an object that is off gets no OnEnable or OnDisable.
+		/// </summary>
+		private bool ActiveUpTo(Transform part)
+		{
+			for (Transform t = part; t != transform; t = t.parent)
+			{
+				if (!t.gameObject.activeSelf)
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>

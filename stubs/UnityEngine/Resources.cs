@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Resources, AssetBundle and ScriptableObject: no assets are had, so a loaded sprite, texture or clip is a blank placeholder and anything else is missing.
+// Stand-in for UnityEngine's Resources, AssetBundle and ScriptableObject: no assets are had, so a loaded sprite, texture or clip is a blank placeholder and anything else is missing unless a test places it (a placed prefab loaded as a component type gives its component of that type).
 using System;
 
 namespace UnityEngine
@@ -50,6 +50,11 @@ namespace UnityEngine
 			if (_assets.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
 			{
 				return asset;
+			}
+			// A prefab asked for as a component type gives the prefab's component of that type.
+			if (asset is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
+			{
+				return ((GameObject)asset).GetComponent(systemTypeInstance);
 			}
 			return Placeholder(path, systemTypeInstance);
 		}
