@@ -44,6 +44,16 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The info panel's soul slots; the stronghold's own parts are what is read here.
+		/// </summary>
+		private class Souls : NormalSubLevelInfo
+		{
+			protected override void InitialCardInfo()
+			{
+			}
+		}
+
 		private readonly Gateway _gateway = new Gateway();
 		private readonly GameObject _root = new GameObject(STAGES);
 		private readonly GameObject _messages = new GameObject("CampaignTestsMessages");
@@ -58,13 +68,14 @@ namespace Game.Tests
 			PlayerPrefs.DeleteAll();
 			SBSettings.ExInitialize();
 			SBSettings.String.SetData(Json.Parse("{\"5600\":{\"id\":5600,\"msg\":\"code used\"},\"5608\":{\"id\":5608,\"msg\":\"friends\"},\"5604\":{\"id\":5604,\"msg\":\"no such serial\"},\"5606\":{\"id\":5606,\"msg\":\"no such code\"},"
-				+ "\"5607\":{\"id\":5607,\"msg\":\"invited\"},\"19001\":{\"id\":19001,\"msg\":\"no stronghold\"},\"54002\":{\"id\":54002,\"msg\":\"explore\"}}"));
+				+ "\"5607\":{\"id\":5607,\"msg\":\"invited\"},\"19001\":{\"id\":19001,\"msg\":\"no stronghold\"},\"16081\":{\"id\":16081,\"msg\":\"no capture\"},\"54002\":{\"id\":54002,\"msg\":\"explore\"}}"));
 			Datas.ExInitialize();
 			SBResource.ExInitialize();
 			StageManager.Initialize(new Dictionary<SID, string>
 			{
 				{ SID.BattleReduceResultPanel, "Prefab/Stage" },
 				{ SID.ActivityController, "Prefab/Stage" },
+				{ SID.WarSubLevelInfoPanel, "Prefab/Stage" },
 			}, new Dictionary<SID, string>(), STAGES, SID.MainMenuController);
 			GameObject window = Make("MessageYes");
 			window.AddComponent<Window>();
@@ -85,6 +96,8 @@ namespace Game.Tests
 			Resources.Place("Message/Prefab/MessageYes", null);
 			Resources.Place("Prefab/Stage/BattleReduceResultPanel", null);
 			Resources.Place("Prefab/Stage/ActivityController", null);
+			Resources.Place("Prefab/Stage/WarSubLevelInfoPanel", null);
+			Resources.Place("War/Prefab/Building/BuildingSource", null);
 			SettingPanel.QuickBattle = false;
 			PlayerPrefs.DeleteAll();
 			Datas.ExClear();
@@ -166,13 +179,27 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Region 1 with strongholds 1 to 3 (parts 11 to 13); the player has reached it.
+		/// Region 1 with strongholds 1 to 3 (parts 11 to 13, buildings of type 1, held by team 500
+		/// of player 2 in every place); the player has reached it.
 		/// </summary>
 		private void GiveRegion()
 		{
 			SBSettings.Stage.SetData(Json.Parse("{\"1\":{\"id\":1,\"name\":1,\"limit_lv\":1,\"part_1\":11,\"part_2\":12,\"part_3\":13}}"));
-			SBSettings.StagePart.SetData(Json.Parse("{\"11\":{\"id\":11,\"type\":1,\"count\":0},\"12\":{\"id\":12,\"type\":1,\"count\":0},"
-				+ "\"13\":{\"id\":13,\"type\":1,\"count\":0}}"));
+			SBSettings.StringStage.SetData(Json.Parse("{\"1\":{\"id\":1,\"msg\":\"Yellow Turban Camp\"}}"));
+			string part = ",\"type\":1,\"count\":0,\"actions\":5,\"team\":500}";
+			SBSettings.StagePart.SetData(Json.Parse("{\"11\":{\"id\":11" + part + ",\"12\":{\"id\":12" + part + ",\"13\":{\"id\":13" + part + "}"));
+			string team = "\"id\":500,\"captain\":2,\"team_name\":1,\"percent\":1";
+			for (int i = 1; i <= 9; i++)
+			{
+				team += ",\"name_b" + i + "\":2,\"name_p" + i + "\":2";
+			}
+			SBSettings.PlayerTeam.SetData(Json.Parse("{\"500\":{" + team + "}}"));
+			SBSettings.StringTeam.SetData(Json.Parse("{\"1\":{\"id\":1,\"teamname\":\"Rebels\"}}"));
+			SBSettings.Players.SetData(Json.Parse("{\"2\":{\"id\":2,\"name\":2,\"camp\":1,\"contact\":10,\"power\":10,\"agility\":10,\"mental\":10,"
+				+ "\"contact_ratio\":1,\"power_ratio\":1,\"agility_ratio\":1,\"mental_ratio\":1}}"));
+			SBSettings.StringPlayers.SetData(Json.Parse("{\"2\":{\"id\":2,\"msg\":\"Captain\"}}"));
+			SBSettings.Potential.SetData(Json.Parse("{\"1\":{\"id\":1,\"multiplier\":1}}"));
+			SBSettings.Const.SetData(Json.Parse("{\"10\":{\"id\":10,\"value\":1}}"));
 			Datas.WarData.SetData(Json.Parse("{\"list\":{\"1\":[1,0,0,-1]}}"));
 		}
 
@@ -188,10 +215,33 @@ namespace Game.Tests
 			Reply(191, 0, "{\"1\":[1,[1,0,0],{\"c\":1}],\"2\":[0,[0,0,0],{\"c\":0}]}");
 			Reply(192, 0, "{\"progress\":[1,[0,1,0],{\"c\":1}],\"pay\":[],\"res\":[]}");
 
+			// The stronghold pictures are on the building prefab, one for each type.
+			BuildingObj building = Prefab("BuildingSource").AddComponent<BuildingObj>();
+			building.SourceImg = new[] { new Sprite(), new Sprite() };
+			Resources.Place("War/Prefab/Building/BuildingSource", building.gameObject);
+			GameObject info = Prefab("WarSubLevelInfoPanel");
+			WarSubLevelInfoPanel infoPanel = info.AddComponent<WarSubLevelInfoPanel>();
+			infoPanel.commonSubLevelInfo = Child<CommonSubLevelInfo>(info, "Common");
+			infoPanel.commonSubLevelInfo.UISubLevelImage = Child<Image>(infoPanel.commonSubLevelInfo.gameObject, "Picture");
+			infoPanel.commonSubLevelInfo.CaptainTypeSource = new Sprite[1];
+			infoPanel.commonSubLevelInfo.CampSource = new Sprite[5];
+			infoPanel.NormalSubLevelInfo = Prefab("NormalSubLevel");
+			infoPanel.NormalSubLevelInfo.AddComponent<Souls>();
+			infoPanel.FightBtn = Child<SpendResourceButton>(info, "Fight");
+			Resources.Place("Prefab/Stage/WarSubLevelInfoPanel", info);
+			war.WarLevelMenu = Part<BaseStage>("WarLevelMenu");
+			war.WarMap = Part<BaseStage>("WarMap");
+			StageManager.BindStage(SID.WarController, war);
+
 			war.CurrentLevel = 1;
 			Run(war.CheckSubLevelData());
 			war.CurrentSubLevel = 2;
 			Assert.True(war.CheckCanFight());
+			// The stronghold chosen: its info panel shows the picture of its building's type.
+			Run(war.OnEnterSubLevelInfoPanel());
+			Image picture = ((WarSubLevelInfoPanel)StageManager.GetStage(SID.WarSubLevelInfoPanel)).commonSubLevelInfo.UISubLevelImage;
+			Assert.True(picture.gameObject.activeSelf);
+			Assert.Same(building.SourceImg[1], picture.sprite);
 			Assert.False(Datas.WarData.GetSubLevelData(1, 3).IsOpen);
 			Run(war.OnEnterSubLevel());
 			Settle(() => Datas.WarData.ResultData != null && StageManager.HasStage(SID.BattleReduceResultPanel));
