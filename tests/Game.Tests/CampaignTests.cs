@@ -76,7 +76,12 @@ namespace Game.Tests
 				{ SID.BattleReduceResultPanel, "Prefab/Stage" },
 				{ SID.ActivityController, "Prefab/Stage" },
 				{ SID.WarSubLevelInfoPanel, "Prefab/Stage" },
-			}, new Dictionary<SID, string>(), STAGES, SID.MainMenuController);
+				{ SID.DoorController, "Prefab/Stage" },
+				{ SID.DoorTopBar, "Prefab/Stage" },
+			}, new Dictionary<SID, string>
+			{
+				{ SID.MainMenuController, "Main" },
+			}, STAGES, SID.MainMenuController);
 			GameObject window = Make("MessageYes");
 			window.AddComponent<Window>();
 			Resources.Place("Message/Prefab/MessageYes", window);
@@ -98,6 +103,8 @@ namespace Game.Tests
 			Resources.Place("Prefab/Stage/ActivityController", null);
 			Resources.Place("Prefab/Stage/WarSubLevelInfoPanel", null);
 			Resources.Place("War/Prefab/Building/BuildingSource", null);
+			Resources.Place("Prefab/Stage/DoorController", null);
+			Resources.Place("Prefab/Stage/DoorTopBar", null);
 			SettingPanel.QuickBattle = false;
 			PlayerPrefs.DeleteAll();
 			Datas.ExClear();
@@ -307,6 +314,127 @@ namespace Game.Tests
 			Assert.Equal(3, chapters.LayoutGroup.ChildCount);
 			chapters.JustShowUndoneChapters(true);
 			Assert.Equal(2, chapters.LayoutGroup.ChildCount);
+		}
+
+		/// <summary>
+		/// The door screens' prefab: the top bar's point; the chapter list and the section page, whose
+		/// box and menu come from templates kept off; the door page's pictures, bar and dialogue.
+		/// </summary>
+		private void DoorPrefab()
+		{
+			GameObject prefab = Prefab("DoorController");
+			DoorController door = prefab.AddComponent<DoorController>();
+			door.DoorTopBarPoint = Child<RectTransform>(prefab, "TopBar").gameObject;
+			GameObject templates = Child<RectTransform>(prefab, "Templates").gameObject;
+			templates.SetActive(false);
+			door.ChooseChpaterPage = Child<DoorChooseChapter>(prefab, "Chapters");
+			InfiniteLayoutGroup list = door.ChooseChpaterPage.LayoutGroup = Child<InfiniteLayoutGroup>(door.ChooseChpaterPage.gameObject, "List");
+			DoorChapterBox box = Child<DoorChapterBox>(templates, "DoorChapterBox");
+			box.DoorController = door;
+			box.ChapterNumText = Child<Text>(box.gameObject, "Number");
+			box.TitleText = Child<Text>(box.gameObject, "Title");
+			box.UnopenText = Child<Text>(box.gameObject, "Level");
+			box.DoorImage = Child<RawImage>(box.gameObject, "Image");
+			box.PartIcons = new GameObject[0];
+			box.CompleteIcon = Child<RectTransform>(box.gameObject, "Complete").gameObject;
+			box.NewIcon = Child<RectTransform>(box.gameObject, "New").gameObject;
+			box.UnopenMask = Child<RectTransform>(box.gameObject, "Mask").gameObject;
+			box.UnopenIcon = Child<RectTransform>(box.gameObject, "Lock").gameObject;
+			box.GetComponent<Button>().onClick.AddListener(box.OnClick);
+			list.ChildPerfab = box.gameObject;
+			list.OnChildIndexChanged.AddListener(door.ChooseChpaterPage.SetChapterBox);
+			DoorChooseSection sections = door.ChooseSectionPage = Child<DoorChooseSection>(prefab, "Sections");
+			sections.ChapterNum = Child<Text>(sections.gameObject, "Number");
+			sections.ChapterName = Child<Text>(sections.gameObject, "Name");
+			sections.ChapterImage = Child<RawImage>(sections.gameObject, "Image");
+			sections.AllCollectionFlag = Child<RectTransform>(sections.gameObject, "All").gameObject;
+			sections.SectionMenuPoints = new[] { Child<RectTransform>(sections.gameObject, "Point").gameObject };
+			sections.DotIcons = new[] { Child<RectTransform>(sections.gameObject, "Dot").gameObject };
+			DoorChooseSectionMenu menu = Child<DoorChooseSectionMenu>(templates, "DoorChooseSectionMenu");
+			menu.TxTitle = Child<Text>(menu.gameObject, "Title");
+			menu.TxCollect = Child<Text>(menu.gameObject, "Collect");
+			menu.TxCollectFinished = Child<Text>(menu.gameObject, "Collected");
+			menu.NewIcon = Child<RectTransform>(menu.gameObject, "New").gameObject;
+			menu.CompleteIcon = Child<RectTransform>(menu.gameObject, "Complete").gameObject;
+			menu.GetComponent<Button>().onClick.AddListener(menu.OnClick);
+			sections.SectionMenuSource = menu.gameObject;
+			DoorChooseDoor page = door.ChooseDoorPage = Child<DoorChooseDoor>(prefab, "Door");
+			page.Background = Child<RawImage>(page.gameObject, "Background");
+			page.BackgroundAni = Child<RawImage>(page.gameObject, "Moving").gameObject.AddComponent<DoorChooseDoorBgAni>();
+			page.AutoButton = Child<Button>(page.gameObject, "Auto");
+			page.FullMask = Child<RectTransform>(page.gameObject, "Mask").gameObject;
+			page.CompleteIcon = Child<RectTransform>(page.gameObject, "Complete").gameObject;
+			page.ActionBar = Child<DoorActionBar>(page.gameObject, "Bar");
+			page.ActionBar.TxStep = Child<Text>(page.ActionBar.gameObject, "Step");
+			page.ActionBar.ImageStep = Child<Image>(page.ActionBar.gameObject, "Fill");
+			page.ActionBar.Boy = Child<RectTransform>(page.ActionBar.gameObject, "Boy");
+			DoorDialogueCenter talk = page.Dialogue = Child<DoorDialogueCenter>(page.gameObject, "Dialogue");
+			talk.DialogueLeft = Child<DoorDialogue>(talk.gameObject, "Left");
+			talk.DialogueRight = Child<DoorDialogue>(talk.gameObject, "Right");
+			talk.DialogueCenter = Child<DoorDialogue>(talk.gameObject, "Center");
+			talk.DialogueCenter.DialogText = Child<Text>(talk.DialogueCenter.gameObject, "Text");
+			talk.ButtonAction = Child<SpendResourceButton>(talk.gameObject, "Action");
+			talk.ButtonDialogue = Child<Button>(talk.gameObject, "Next");
+			talk.ButtonFullDialogue = Child<Button>(talk.gameObject, "Full");
+			Resources.Place("Prefab/Stage/DoorController", prefab);
+			Resources.Place("Prefab/Stage/DoorTopBar", Prefab("DoorTopBar").AddComponent<Panel>().gameObject);
+		}
+
+		[Fact]
+		public void DoorPageOpenedFromTheMainMenuShowsTheChosenSectionsFirstDialogueLine()
+		{
+			// The player, past every guide step, with the refill intervals his data reads; a line of
+			// dialogue may name him, his adviser (1) and his captain (card 1).
+			SBSettings.Const.SetData(Json.Parse("{\"19\":{\"id\":19,\"value\":600},\"20\":{\"id\":20,\"value\":300},\"132\":{\"id\":132,\"value\":900},"
+				+ "\"6050\":{\"id\":6050,\"value\":5},\"6051\":{\"id\":6051,\"value\":1200}}"));
+			Datas.UserData.SetData(Json.Parse("{\"id\":\"me\",\"nickname\":\"Tigers\",\"sex\":1,\"assistant\":1,\"captain\":1,\"logo\":1,\"level\":10,"
+				+ "\"login_day\":1,\"corps_id\":0,\"newbie_state\":[" + string.Join(",", new string('1', 200).ToCharArray()) + "]}"));
+			SBSettings.String.SetData(Json.Parse("{\"1\":{\"id\":1,\"msg\":\"Gate\"},\"2\":{\"id\":2,\"msg\":\"Road\"},\"3\":{\"id\":3,\"msg\":\"Adviser\"}}"));
+			SBSettings.Adviser.SetData(Json.Parse("{\"1\":{\"id\":1,\"name\":3}}"));
+			SBSettings.Players.SetData(Json.Parse("{\"1\":{\"id\":1,\"name\":1}}"));
+			SBSettings.StringPlayers.SetData(Json.Parse("{\"1\":{\"id\":1,\"msg\":\"Captain\"}}"));
+			// Chapter 1's first section (part 11) talks at step 4: conversation 21, two lines told.
+			SBSettings.BattleChapter.SetData(Json.Parse("{\"1\":{\"id\":1,\"level\":1,\"name\":1,\"pic\":\"1\",\"bg\":\"1\",\"part_1\":11}}"));
+			SBSettings.BattlePart.SetData(Json.Parse("{\"11\":{\"id\":11,\"name\":2,\"energy\":3,\"plot_4\":21}}"));
+			SBSettings.Converstaion.SetData(Json.Parse("{\"21\":{\"id\":21,\"name_1\":-3,\"place_1\":2,\"story_1\":31,\"name_2\":-3,\"place_2\":2,\"story_2\":32}}"));
+			SBSettings.StringStory.SetData(Json.Parse("{\"31\":{\"id\":31,\"story\":\"The gate is shut.\"},\"32\":{\"id\":32,\"story\":\"Break it down.\"}}"));
+			// Pictures are looked for in a fresh store and asked of the web.
+			Engine.Datas.DatasManager.Initialize();
+			Reply(62, 0, "{\"p\":[1,1],\"c\":[false]}");
+			Reply(63, 0, "[{},[4,false,[true,false,false,false]],[0,false,[false,false,false,false]],[0,false,[false,false,false,false]],"
+				+ "[0,false,[false,false,false,false]],[0,false,[false,false,false,false]]]");
+			GameObject mask = Make("NetLoadMask");
+			mask.SetActive(false);
+			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
+			masks.BallMask = Make("Ball");
+			masks.AlphaMask = Make("Alpha");
+			mask.SetActive(true);
+			DoorPrefab();
+			// The Main scene's menu under the canvas, with the door's point beside it and its war
+			// map left a bare stage.
+			MainMenuController.LastSceneQueue.Clear();
+			GameObject main = Child<RectTransform>(_root, "MainMenuController").gameObject;
+			Child<RectTransform>(Child<RectTransform>(main, "ScrollBackground").gameObject, "content");
+			MainMenuController menu = main.AddComponent<MainMenuController>();
+			menu.GuidePopList = new GameObject[0];
+			menu._doorControllerPoint = Child<RectTransform>(_root, "DoorControllerPoint").gameObject;
+			StageManager.BindStage(SID.WarController, Child<BaseStage>(_root, "WarController"));
+			Application.LoadLevel("Main");
+			StageManager.BindStage(SID.MainMenuController);
+
+			Run(DoorController.Show());
+			DoorController door = (DoorController)StageManager.GetStage(SID.DoorController);
+			Settle(() => door.ChooseChpaterPage.LayoutGroup.GetComponentInChildren<DoorChapterBox>()?.ChapterData != null);
+			door.ChooseChpaterPage.LayoutGroup.GetComponentInChildren<DoorChapterBox>().GetComponent<Button>().onClick.Invoke();
+			Settle(() => door.ChooseSectionPage.gameObject.activeSelf);
+			door.ChooseSectionPage.GetComponentInChildren<DoorChooseSectionMenu>().GetComponent<Button>().onClick.Invoke();
+
+			Assert.Equal(new[] { "{\"dg\":1}" }, Sent(63));
+			Assert.Equal("4 / 15", door.ChooseDoorPage.ActionBar.TxStep.text);
+			// The first line is told in the box with no portrait, on screen.
+			DoorDialogue told = door.ChooseDoorPage.Dialogue.DialogueCenter;
+			Assert.True(told.gameObject.activeInHierarchy);
+			Assert.Equal("The gate is shut.", told.DialogText.text);
 		}
 
 		[Fact]
