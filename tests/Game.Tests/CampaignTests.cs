@@ -172,6 +172,19 @@ namespace Game.Tests
 			return prefab;
 		}
 
+		/// <summary>
+		/// The loading mask the game shows while it waits, with its ball and its dim layer.
+		/// </summary>
+		private void LoadMask()
+		{
+			GameObject mask = Make("NetLoadMask");
+			mask.SetActive(false);
+			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
+			masks.BallMask = Make("Ball");
+			masks.AlphaMask = Make("Alpha");
+			mask.SetActive(true);
+		}
+
 		private static void Settle(Func<bool> until)
 		{
 			Assert.True(FrameLoop.RunUntil(until, 5));
@@ -403,12 +416,7 @@ namespace Game.Tests
 			Reply(62, 0, "{\"p\":[1,1],\"c\":[false]}");
 			Reply(63, 0, "[{},[4,false,[true,false,false,false]],[0,false,[false,false,false,false]],[0,false,[false,false,false,false]],"
 				+ "[0,false,[false,false,false,false]],[0,false,[false,false,false,false]]]");
-			GameObject mask = Make("NetLoadMask");
-			mask.SetActive(false);
-			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
-			masks.BallMask = Make("Ball");
-			masks.AlphaMask = Make("Alpha");
-			mask.SetActive(true);
+			LoadMask();
 			DoorPrefab();
 			// The Main scene's menu under the canvas, with the door's point beside it and its war
 			// map left a bare stage.
@@ -484,12 +492,7 @@ namespace Game.Tests
 		[Fact]
 		public void ActivitiesOpenAtLoginWithTheServersAdsOnceADay()
 		{
-			GameObject mask = Make("NetLoadMask");
-			mask.SetActive(false);
-			NetLoadMaskObj masks = mask.AddComponent<NetLoadMaskObj>();
-			masks.BallMask = Make("Ball");
-			masks.AlphaMask = Make("Alpha");
-			mask.SetActive(true);
+			LoadMask();
 			// The activity stage's prefab: the count of ads and their list, which keeps only its
 			// count (its object is off, so no rows are laid out).
 			GameObject prefab = Prefab("ActivityController");
