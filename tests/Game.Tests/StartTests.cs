@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Common.Data;
 using Common.Settings;
 using Common.Settings.Tables;
@@ -54,8 +51,7 @@ namespace Game.Tests
 		private readonly GameObject _window = new GameObject("Window");
 		private readonly List<GameObject> _objects = new List<GameObject>();
 		private readonly Dictionary<int, string> _answers = new Dictionary<int, string>();
-		private TcpListener _chat;
-		private Socket _peer;
+		private ChatPeer _chat;
 		private GameObject _root;
 		private MainControl _main;
 
@@ -88,13 +84,9 @@ namespace Game.Tests
 			{
 				NetManager.Logout();
 			}
-			if (_peer != null)
-			{
-				_peer.Close();
-			}
 			if (_chat != null)
 			{
-				_chat.Stop();
+				_chat.Dispose();
 			}
 			foreach (MID id in Enum.GetValues(typeof(MID)))
 			{
@@ -305,57 +297,18 @@ namespace Game.Tests
 
 		private void OpenChat()
 		{
-			_chat = new TcpListener(IPAddress.Loopback, 0);
-			_chat.Start();
+			_chat = new ChatPeer();
 		}
 
 		private int ChatPort
 		{
-			get { return ((IPEndPoint)_chat.LocalEndpoint).Port; }
+			get { return _chat.Port; }
 		}
 
 		private void AcceptChat()
 		{
-			Assert.True(FrameLoop.RunUntil(() => _chat.Pending(), 5));
-			_peer = _chat.AcceptSocket();
-			_peer.ReceiveTimeout = 5000;
+			_chat.Accept();
 			Assert.True(FrameLoop.RunUntil(() => RPCManager.IsConnected, 5));
-		}
-
-		private void Push(string json)
-		{
-			byte[] body = Encoding.UTF8.GetBytes(json);
-			byte[] frame = new byte[body.Length + 3];
-			BitConverter.GetBytes((ushort)body.Length).CopyTo(frame, 0);
-			frame[2] = 1;
-			body.CopyTo(frame, 3);
-			_peer.Send(frame);
-		}
-
-		private byte[] Read(int length)
-		{
-			byte[] buffer = new byte[length];
-			for (int read = 0; read < length; )
-			{
-				read += _peer.Receive(buffer, read, length - read, SocketFlags.None);
-			}
-			return buffer;
-		}
-
-		/// <summary>
-		/// The next call the game sent the chat server, skipping keep-alives.
-		/// </summary>
-		private Json NextCall()
-		{
-			while (true)
-			{
-				byte[] head = Read(3);
-				byte[] body = Read(BitConverter.ToUInt16(head, 0));
-				if (head[2] == 1)
-				{
-					return Json.Parse(Encoding.UTF8.GetString(body));
-				}
-			}
 		}
 
 		#endregion
@@ -629,7 +582,7 @@ namespace Game.Tests
 
 			_main.RPCConnect();
 			AcceptChat();
-			Json login = NextCall();
+			Json login = _chat.NextCall();
 			Assert.Equal("login", login["func"].StringValue);
 			Assert.Equal("[\"Amy\"]", login["args"].ToString());
 
@@ -646,7 +599,7 @@ namespace Game.Tests
 			Console.SetOut(log);
 			try
 			{
-				Push("{\"func\":\"chat\",\"args\":[1,\"bo\",\"hi\"]}");
+				_chat.Push("{\"func\":\"chat\",\"args\":[1,\"bo\",\"hi\"]}");
 				Assert.True(FrameLoop.RunUntil(() => log.ToString().Contains("頻道1 bo:hi"), 5));
 			}
 			finally
@@ -655,7 +608,7 @@ namespace Game.Tests
 			}
 
 			controller.testChat();
-			Json chat = NextCall();
+			Json chat = _chat.NextCall();
 			Assert.Equal("chat", chat["func"].StringValue);
 			Assert.Equal("[1,\"HIHI\"]", chat["args"].ToString());
 		}
@@ -672,7 +625,7 @@ namespace Game.Tests
 				+ "'20':{'id':20,'msg':'Servers restart at {1}'}}"));
 			_main.RPCConnect();
 			AcceptChat();
-			NextCall();
+			_chat.NextCall();
 
 			GameObject banner = Add(new GameObject("Broadcast", typeof(RectTransform)));
 			((RectTransform)banner.transform).sizeDelta = new Vector2(400, 40);
@@ -683,9 +636,9 @@ namespace Game.Tests
 			broadcast.MovingSpeed = 3000;
 			FrameLoop.Step();
 
-			Push("{\"func\":\"sys_msg\",\"args\":[[3,20],[[1,\"6:00\"]]]}");
-			Push("{\"func\":\"sys_msg\",\"args\":[[1,\"Welcome\"],[]]}");
-			Push("{\"func\":\"sys_msg\",\"args\":[[1,\"Bye\"],[]]}");
+			_chat.Push("{\"func\":\"sys_msg\",\"args\":[[3,20],[[1,\"6:00\"]]]}");
+			_chat.Push("{\"func\":\"sys_msg\",\"args\":[[1,\"Welcome\"],[]]}");
+			_chat.Push("{\"func\":\"sys_msg\",\"args\":[[1,\"Bye\"],[]]}");
 			Assert.True(FrameLoop.RunUntil(() => text.text != null && text.text.Length > 0, 5));
 			Assert.Equal("<red>[System]<red>Servers restart at 6:00", text.text);
 			Assert.Equal(200f, text.transform.localPosition.x);
