@@ -24,13 +24,6 @@ namespace Game.Tests
 		private const string STAGES = "CampaignTestsCanvas";
 
 		/// <summary>
-		/// The window a message prefab would hold.
-		/// </summary>
-		private class Window : BaseMessage
-		{
-		}
-
-		/// <summary>
 		/// A stage prefab's stage: it keeps what it was shown with.
 		/// </summary>
 		private class Panel : BaseStage

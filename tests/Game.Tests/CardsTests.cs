@@ -27,26 +27,6 @@ namespace Game.Tests
 		private const string CANVAS = "Canvas";
 
 		/// <summary>
-		/// The window each message prefab holds: it keeps the messages opened, and its Enter button
-		/// runs the message's callback.
-		/// </summary>
-		private class Window : BaseMessage
-		{
-			public static readonly List<MessageData> Opened = new List<MessageData>();
-
-			protected override void AwakeMessage()
-			{
-				Opened.Add(Data);
-			}
-
-			public override void OnEnter()
-			{
-				Data.RunCallback(MessageEventType.ENTER, Data.Content);
-				base.OnEnter();
-			}
-		}
-
-		/// <summary>
 		/// The art of a card, chip or item prefab: it draws nothing, and keeps what it was given.
 		/// </summary>
 		private class BigArt : PerfectBigCard

@@ -29,26 +29,6 @@ namespace Game.Tests
 		private const string CANVAS = "Canvas";
 
 		/// <summary>
-		/// The window each message prefab holds: it keeps the messages opened, and its Enter button
-		/// runs the message's callback.
-		/// </summary>
-		private class Window : BaseMessage
-		{
-			public static readonly List<MessageData> Opened = new List<MessageData>();
-
-			protected override void AwakeMessage()
-			{
-				Opened.Add(Data);
-			}
-
-			public override void OnEnter()
-			{
-				Data.RunCallback(MessageEventType.ENTER, Data.Content);
-				base.OnEnter();
-			}
-		}
-
-		/// <summary>
 		/// A tip prefab's tip: it keeps the text it shows.
 		/// </summary>
 		private class Shown : TipBase

@@ -27,19 +27,6 @@ namespace Game.Tests
 	/// </summary>
 	public class StartTests : IDisposable
 	{
-		/// <summary>
-		/// The window each message prefab holds; it keeps the messages it was opened with.
-		/// </summary>
-		private class Window : BaseMessage
-		{
-			public static readonly List<MessageData> Opened = new List<MessageData>();
-
-			protected override void AwakeMessage()
-			{
-				Opened.Add(Data);
-			}
-		}
-
 		private const int SERVER_ID = 3;
 		/// <summary>
 		/// The key of the answer to the login command that creates an account (rid 0 too).
