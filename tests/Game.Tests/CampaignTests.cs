@@ -178,11 +178,6 @@ namespace Game.Tests
 			mask.SetActive(true);
 		}
 
-		private static void Settle(Func<bool> until)
-		{
-			Assert.True(FrameLoop.RunUntil(until, 5));
-		}
-
 		/// <summary>
 		/// The player, at level 10.
 		/// </summary>

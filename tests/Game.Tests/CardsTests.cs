@@ -173,30 +173,10 @@ namespace Game.Tests
 			return made;
 		}
 
-		private static GameObject Child(GameObject parent, string name, params Type[] components)
-		{
-			GameObject child = new GameObject(name, components);
-			child.transform.SetParent(parent.transform, false);
-			return child;
-		}
-
 		private void Place(string path, UnityEngine.Object asset)
 		{
 			Resources.Place(path, asset);
 			_placed.Add(path);
-		}
-
-		/// <summary>
-		/// A table's rows keyed by id, from JSON written with single quotes.
-		/// </summary>
-		private static Json Rows(string json)
-		{
-			return Json.Parse(json.Replace('\'', '"'));
-		}
-
-		private static void Settle(Func<bool> until)
-		{
-			Assert.True(FrameLoop.RunUntil(until, 5));
 		}
 
 		private static List<string> Messages()

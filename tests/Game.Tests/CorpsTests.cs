@@ -125,14 +125,6 @@ namespace Game.Tests
 		#region helpers
 
 		/// <summary>
-		/// A table's rows keyed by id, from JSON written with single quotes.
-		/// </summary>
-		private static Json Rows(string json)
-		{
-			return Json.Parse(json.Replace('\'', '"'));
-		}
-
-		/// <summary>
 		/// The corps texts: each reads "D" and its id, and the ones the screens fill in have places
 		/// for their values.
 		/// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using Engine.Utility;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Runs a game routine on the stand-in's frame loop, as the game's own callers start it.
+	/// Runs a game routine on the stand-in's frame loop, as the game's own callers start it; and
+	/// the tables and objects the test classes build alike.
 	/// </summary>
 	internal static class Routines
 	{
@@ -26,6 +28,32 @@ namespace Game.Tests
 			bool done = false;
 			CoroutineEx.StartCoroutine(Then(routine, () => done = true));
 			Assert.True(FrameLoop.RunUntil(() => done, 5));
+		}
+
+		/// <summary>
+		/// Runs frames until the condition holds, five seconds at the most.
+		/// </summary>
+		public static void Settle(Func<bool> until)
+		{
+			Assert.True(FrameLoop.RunUntil(until, 5));
+		}
+
+		/// <summary>
+		/// A table's rows keyed by id, from JSON written with single quotes.
+		/// </summary>
+		public static Json Rows(string json)
+		{
+			return Json.Parse(json.Replace('\'', '"'));
+		}
+
+		/// <summary>
+		/// A new object under the parent, with the components given.
+		/// </summary>
+		public static GameObject Child(GameObject parent, string name, params Type[] components)
+		{
+			GameObject child = new GameObject(name, components);
+			child.transform.SetParent(parent.transform, false);
+			return child;
 		}
 
 		/// <summary>

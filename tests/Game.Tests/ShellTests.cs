@@ -202,13 +202,6 @@ namespace Game.Tests
 			return made;
 		}
 
-		private static GameObject Child(GameObject parent, string name, params Type[] components)
-		{
-			GameObject child = new GameObject(name, components);
-			child.transform.SetParent(parent.transform, false);
-			return child;
-		}
-
 		private static Text Label(GameObject parent, string name)
 		{
 			return Child(parent, name, typeof(RectTransform)).AddComponent<Text>();
@@ -218,19 +211,6 @@ namespace Game.Tests
 		{
 			Resources.Place(path, asset);
 			_placed.Add(path);
-		}
-
-		/// <summary>
-		/// A table's rows keyed by id, from JSON written with single quotes.
-		/// </summary>
-		private static Json Rows(string json)
-		{
-			return Json.Parse(json.Replace('\'', '"'));
-		}
-
-		private static void Settle(Func<bool> until)
-		{
-			Assert.True(FrameLoop.RunUntil(until, 5));
 		}
 
 		private static string Tip(GameObject owner, Tip.TipID id)

@@ -101,13 +101,6 @@ namespace Game.Tests
 			return obj;
 		}
 
-		private static GameObject Child(GameObject parent, string name, params Type[] components)
-		{
-			GameObject obj = new GameObject(name, components);
-			obj.transform.SetParent(parent.transform, false);
-			return obj;
-		}
-
 		/// <summary>
 		/// Loads the first scene as the start example does: the Canvas, then the root object,
 		/// whose fields are set before it wakes.
@@ -133,14 +126,6 @@ namespace Game.Tests
 		#endregion
 
 		#region Settings
-
-		/// <summary>
-		/// A table's rows keyed by id, from JSON written with single quotes.
-		/// </summary>
-		private static Json Rows(string json)
-		{
-			return Json.Parse(json.Replace('\'', '"'));
-		}
 
 		/// <summary>
 		/// The server list and the login text are downloaded only from the game's own fixed

@@ -5,6 +5,8 @@ using Common.Settings.Tables;
 using Engine.Utility;
 using Xunit;
 
+using static Game.Tests.Routines;
+
 namespace Game.Tests
 {
 	/// <summary>
@@ -15,14 +17,6 @@ namespace Game.Tests
 		public TableTests()
 		{
 			SBSettings.ExInitialize();
-		}
-
-		/// <summary>
-		/// A table's rows keyed by id, from JSON written with single quotes.
-		/// </summary>
-		private static Json Rows(string json)
-		{
-			return Json.Parse(json.Replace('\'', '"'));
 		}
 
 		[Fact]
