@@ -901,16 +901,25 @@ namespace Game.Tests
 			return new[] { item.TxRank.text, item.TxName.text, item.TxNum.text };
 		}
 
-		[Fact]
-		public void TheRankListShowsThePlayersRankAndTheFirstPageOfRanks()
+		/// <summary>
+		/// The rank list opened from the main menu: the player's ability, twelve ranks, and the
+		/// first page of five shown.
+		/// </summary>
+		private RanklistController ShownRankList()
 		{
 			RanklistController ranklist = RankList();
 			Reply(321, 0, "{\"ability\":4321}");
 			Reply(322, 0, "{\"num\":12}");
 			Reply(323, 0, "{\"mydata\":[9,\"me\",\"Tigers\",991],\"list\":" + Ranks(1, 5) + "}");
-
 			Run(ranklist.ShowStage(SID.MainMenuController, null));
-			RunUntil(() => Sent(323).Count == 1 && ranklist.RankListItems[4].TxName.text == "Player5");
+			RunUntil(() => ranklist.RankListItems[4].TxName.text == "Player5");
+			return ranklist;
+		}
+
+		[Fact]
+		public void TheRankListShowsThePlayersRankAndTheFirstPageOfRanks()
+		{
+			RanklistController ranklist = ShownRankList();
 
 			Assert.Single(Sent(321));
 			Assert.Equal(new[] { "{\"type\":1}" }, Sent(322));
@@ -925,12 +934,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheNextPageShowsTheNextRanksAndALastPageBlanksTheRowsItLacks()
 		{
-			RanklistController ranklist = RankList();
-			Reply(321, 0, "{\"ability\":4321}");
-			Reply(322, 0, "{\"num\":12}");
-			Reply(323, 0, "{\"mydata\":[9,\"me\",\"Tigers\",991],\"list\":" + Ranks(1, 5) + "}");
-			Run(ranklist.ShowStage(SID.MainMenuController, null));
-			RunUntil(() => ranklist.RankListItems[0].TxName.text == "Player1");
+			RanklistController ranklist = ShownRankList();
 
 			Reply(323, 0, "{\"mydata\":[9,\"me\",\"Tigers\",991],\"list\":" + Ranks(11, 12) + "}");
 			ranklist.pageSelector.OnClickBtnEnd();
@@ -946,12 +950,7 @@ namespace Game.Tests
 		[Fact]
 		public void AttackingFromTheRankListTargetsTheRowsPlayerAndCostsActionPoints()
 		{
-			RanklistController ranklist = RankList();
-			Reply(321, 0, "{\"ability\":4321}");
-			Reply(322, 0, "{\"num\":12}");
-			Reply(323, 0, "{\"mydata\":[9,\"me\",\"Tigers\",991],\"list\":" + Ranks(1, 5) + "}");
-			Run(ranklist.ShowStage(SID.MainMenuController, null));
-			RunUntil(() => ranklist.RankListItems[0].TxName.text == "Player1");
+			RanklistController ranklist = ShownRankList();
 			Datas.UserData.Seal = 7;
 			Reply(325, 0, "{\"game\":[]}");
 
