@@ -4,6 +4,7 @@ using System.Reflection;
 using Engine.Utility;
 using Prime31;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -54,6 +55,24 @@ namespace Game.Tests
 			GameObject child = new GameObject(name, components);
 			child.transform.SetParent(parent.transform, false);
 			return child;
+		}
+
+		/// <summary>
+		/// The game's root object as the first scene holds it, its fields set and the billing it
+		/// starts forgotten; it stays off until the caller wakes it.
+		/// </summary>
+		public static MainControl MainControlOn(GameObject root)
+		{
+			ForgetPayments();
+			root.SetActive(false);
+			GoogleAnalyticsV3 analytics = root.AddComponent<GoogleAnalyticsV3>();
+			MainControl main = root.AddComponent<MainControl>();
+			main.GoogleAnalytics = analytics;
+			main.FPS = Child(root, "FPS");
+			main.LoadPage = Child(root, "LoadPage").AddComponent<CanvasGroup>();
+			main.LoadBall = Child(main.LoadPage.gameObject, "LoadBall");
+			main.LoadProgress = Child(main.LoadPage.gameObject, "LoadProgress").AddComponent<Text>();
+			return main;
 		}
 
 		/// <summary>

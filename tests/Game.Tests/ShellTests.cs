@@ -231,15 +231,7 @@ namespace Game.Tests
 		private void StartMainControl()
 		{
 			GameObject root = Make("MainControl");
-			Routines.ForgetPayments();
-			root.SetActive(false);
-			GoogleAnalyticsV3 analytics = root.AddComponent<GoogleAnalyticsV3>();
-			_main = root.AddComponent<MainControl>();
-			_main.GoogleAnalytics = analytics;
-			_main.FPS = Child(root, "FPS");
-			_main.LoadPage = Child(root, "LoadPage").AddComponent<CanvasGroup>();
-			_main.LoadBall = Child(_main.LoadPage.gameObject, "LoadBall");
-			_main.LoadProgress = Child(_main.LoadPage.gameObject, "LoadProgress").AddComponent<Text>();
+			_main = MainControlOn(root);
 			root.SetActive(true);
 			MessageManager.Initialize(_messages);
 		}

@@ -109,15 +109,7 @@ namespace Game.Tests
 		{
 			Add(new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)));
 			_root = Add(new GameObject("MainControl"));
-			Routines.ForgetPayments();
-			_root.SetActive(false);
-			GoogleAnalyticsV3 analytics = _root.AddComponent<GoogleAnalyticsV3>();
-			_main = _root.AddComponent<MainControl>();
-			_main.GoogleAnalytics = analytics;
-			_main.FPS = Child(_root, "FPS");
-			_main.LoadPage = Child(_root, "LoadPage").AddComponent<CanvasGroup>();
-			_main.LoadBall = Child(_main.LoadPage.gameObject, "LoadBall");
-			_main.LoadProgress = Child(_main.LoadPage.gameObject, "LoadProgress").AddComponent<Text>();
+			_main = MainControlOn(_root);
 			_main.FPS.SetActive(false);
 			_main.LoadPage.gameObject.SetActive(false);
 			_root.SetActive(true);
