@@ -56,6 +56,7 @@ public class AnimatorRoutine : IEnumerator, IAdvancedRoutine
     {
         if (!Finished)
         {
+            Pause = false;
             _isStop = true;
         }
     }
@@ -78,6 +79,7 @@ public class AnimatorRoutine : IEnumerator, IAdvancedRoutine
         // normalizedTime counts plays: loopTime 1 waits for one full play, 2 for two.
         if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime < loopTime) return true;
         
+        _hasNext = false;
         return false;
     }
 
