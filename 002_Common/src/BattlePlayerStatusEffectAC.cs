@@ -80,7 +80,7 @@ public class BattlePlayerStatusEffectAC : MonoBehaviour
 
     private void ResetEffect(Animator a)
     {
-        if (a.gameObject.activeInHierarchy)
+        if (a.gameObject.activeSelf)
         {
             a.gameObject.SetActive(false);
         }
