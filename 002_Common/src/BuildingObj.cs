@@ -31,6 +31,10 @@ public class BuildingObj : BaseObj<WarSubLevelStruct> {
         SetImageSprite(UIImg, SourceImg[_info.Type], true);
         // Activity strongholds get a count panel only when they have an attack limit; all others
         // get a soul panel. _panel stays null when the prefab fails to load.
+        if (_panel != null) {
+            Destroy(_panel.gameObject);
+            _panel = null;
+        }
         if (_info.IsActivities) {
             if (_info.MaxAttackCount > 0) {
                 GameObject info = Resources.Load("War/Prefab/Building/BuildingActivitiesInfo", typeof(GameObject)) as GameObject;
