@@ -52,8 +52,8 @@ public class CheckPositionMsg : CheckBaseMsg
     {
         if(null==MStruct)
             return;
-        // Removes whoever the row list last selected, not MStruct.AID.
-        CoroutineEx.StartCoroutine(TakeOffRequest(CurrentMsgAID));
+        // Removes the holder of this slot, MStruct.AID.
+        CoroutineEx.StartCoroutine(TakeOffRequest(MStruct.AID));
         
     }
     public override void EnterClick ()

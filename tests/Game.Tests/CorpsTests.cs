@@ -511,17 +511,35 @@ namespace Game.Tests
 			Assert.Equal(2, page.InfiniteGroup.ChildCount);
 		}
 
+		/// <summary>
+		/// A member of the corps, from the data the server sends.
+		/// </summary>
+		private static MemberStruct AddMember(LeagueData own, string aid, string name, int position)
+		{
+			MemberStruct member = new MemberStruct();
+			member.SetData(Json.Parse(Member(aid, name, position)));
+			own.AddMember(member);
+			return member;
+		}
+
+		/// <summary>
+		/// The position window, with the server taking every position change.
+		/// </summary>
+		private CheckPositionMsg PositionScreen()
+		{
+			CheckPositionMsg appoint = Screen<CheckPositionMsg>(false);
+			appoint._corpsControler = Add<CorpsControl>();
+			Reply(407, 0, "{}");
+			return appoint;
+		}
+
 		[Fact]
 		public void AppointingAMemberGivesThemTheEmptyPosition()
 		{
 			LeagueData own = Join(MemberStruct.POSITION_LEADER);
 			own.AddMember(Datas.CorpsData.OwnDatas.OwnMemberStruct);
-			MemberStruct cat = new MemberStruct();
-			cat.SetData(Json.Parse(Member("m2", "Cat", 4)));
-			own.AddMember(cat);
-			CheckPositionMsg appoint = Screen<CheckPositionMsg>(false);
-			appoint._corpsControler = Add<CorpsControl>();
-			Reply(407, 0, "{}");
+			MemberStruct cat = AddMember(own, "m2", "Cat", 4);
+			CheckPositionMsg appoint = PositionScreen();
 
 			// The manager opens the empty advanced slot: the list offers everyone but the manager.
 			appoint.UpdateMsg(new CorpsPositionItemStruct(0, MemberStruct.POSITION_ADVANCED));
@@ -536,6 +554,26 @@ namespace Game.Tests
 			Assert.Equal(new[] { "{\"j\":3,\"s\":6,\"id\":\"m2\"}" }, Sent(407));
 			Assert.Equal(MemberStruct.POSITION_ADVANCED, cat.Position);
 			Assert.Null(Datas.CorpsData.CurrentMsgAID);
+		}
+
+		[Fact]
+		public void TakingAPositionAwayTakesItFromItsHolderEvenAfterAnotherRowWasPicked()
+		{
+			LeagueData own = Join(MemberStruct.POSITION_LEADER);
+			MemberStruct dog = AddMember(own, "m3", "Dog", MemberStruct.POSITION_ADVANCED);
+			MemberStruct cat = AddMember(own, "m2", "Cat", 4);
+			CheckPositionMsg appoint = PositionScreen();
+
+			// The manager opens Dog's slot, picks Cat's row, then takes the slot from Dog.
+			appoint.UpdateMsg(new CorpsPositionItemStruct(0, dog));
+			appoint.Show(7, MemberStruct.POSITION_ADVANCED);
+			RunUntil(() => appoint.InfiniteGroup.ChildCount == 1);
+			Datas.CorpsData.CurrentMsgAID = "m2";
+			appoint.TakeOffPositionClick();
+			RunUntil(() => dog.Position == MemberStruct.POSITION_NON);
+
+			Assert.Equal(new[] { "{\"j\":0,\"s\":7,\"id\":\"m3\"}" }, Sent(407));
+			Assert.Equal(4, cat.Position);
 		}
 
 		[Fact]
