@@ -42,6 +42,10 @@ public class ChipObj : BaseObj<ChipDB>
         {
             UICard = cardTrans.gameObject.ExAddChild(UICardSource, "CardInfo").GetComponent<SmallCard>();
         }
+        else if (cardTrans != null)
+        {
+            UICard = cardTrans.FindChild("CardInfo").GetComponent<SmallCard>();
+        }
     }
 
     protected override void InitialCardInfo()
