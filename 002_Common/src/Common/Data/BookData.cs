@@ -30,14 +30,21 @@ namespace Common.Data
         }
 
         /// <summary>
-        /// Clear also empties the camp and quality tables, so GetCardAmount throws
-        /// KeyNotFoundException afterwards until a new BookData is built.
+        /// Clear also resets every camp and quality count to zero.
         /// </summary>
         public void Clear()
         {
             _cardIDs.Clear();
             _cardByCamp.Clear();
             _cardByQuality.Clear();
+            foreach (int val in Enum.GetValues(typeof(Players.Enums.PlayerCamp)))
+            {
+                _cardByCamp.Add(val, 0);
+            }
+            foreach (int val in Enum.GetValues(typeof(Players.Enums.PlayerQuality)))
+            {
+                _cardByQuality.Add(val, 0);
+            }
         }
 
         public IList<string> CardIDs
