@@ -185,6 +185,7 @@ public class DoorChooseDoor : BasePage
         if (req.Result == null)
         {
             DebugEx.LogError("rid64 is NULL");
+            AutoMode = false;
             yield break;
         }
 
