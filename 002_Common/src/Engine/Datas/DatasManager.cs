@@ -91,7 +91,14 @@ namespace Engine.Datas
         {
             // With no object names, IsCheckLocal is false, so only the bundle file is fetched and
             // nothing is stored in memory.
-            return LoadAssetBundle(new BundleDataRequest(bundleName, bundleVer));
+            while (_bundleControl.IsLoadData)
+                yield return null;
+
+            _bundleControl.IsLoadData = true;
+
+            yield return CoroutineEx.StartCoroutine(LoadAssetBundle(new BundleDataRequest(bundleName, bundleVer)));
+
+            _bundleControl.IsLoadData = false;
         }
 
         /// <summary>
@@ -121,7 +128,7 @@ namespace Engine.Datas
 
                 // The async path asks for typeof(object), while the sync path asks for
                 // UnityEngine.Object.
-                if (isAsyncRes)
+                if (isAsyncRes && request.Ver <= 1)
                 {
                     ResourceRequest resourceRequest = Resources.LoadAsync(request.ResPath, typeof(object));
 
