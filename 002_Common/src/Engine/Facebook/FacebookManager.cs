@@ -29,7 +29,7 @@ namespace Engine.Facebook
                 _loginFB = false;
                 Login(_scope, OnLoginComplete);
             }
-            else if (!_loginFB)
+            else
             {
                 _loginFB = true;
                 _onLoginFBResult(true);
