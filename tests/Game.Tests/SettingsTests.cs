@@ -54,9 +54,14 @@ namespace Game.Tests
 		{
 			ServeGameSettings(hit => LocalServer.Reply(404, ""));
 
-			SettingsManager.LoadGameSettings();
+			IEnumerator Loading()
+			{
+				yield return SettingsManager.LoadGameSettings();
+			}
+			Run(Loading());
 
-			Assert.True(FrameLoop.RunUntil(() => SettingsManager.IsLoaded, 10));
+			// The tables could not be downloaded, so the settings do not count as loaded.
+			Assert.False(SettingsManager.IsLoaded);
 			List<string> urls = _server.Hits.ConvertAll(h => h.Url);
 			Assert.Contains(urls, u => u.StartsWith("/patch/gamesettings.txt?v="));
 			Assert.Equal(new[] { "/patch/settings/basic.en?v=3", "/patch/settings/level.en?v=4" },

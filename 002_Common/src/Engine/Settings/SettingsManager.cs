@@ -20,6 +20,7 @@ namespace Engine.Settings
 		protected static bool _isLoaded;
 		protected static bool _isLoading;
 		protected static int _requestCount;
+		private static bool _hasLoadFailed;
 
 		private static bool _isEnText;
 		public static bool IsEnText { get { return _isEnText; } set { _isEnText = value; } }
@@ -78,10 +79,11 @@ namespace Engine.Settings
 				if (req.Data != null)
 				{
 					Json gameSettings = req.Data.ExGetJson();
+					_hasLoadFailed = false;
 					yield return CoroutineEx.StartCoroutine(LoadSettings(gameSettings));
 					// Bundle versions are applied only after every table has loaded.
 					LoadBundleVersion(gameSettings);
-					_isLoaded = true;
+					_isLoaded = !_hasLoadFailed;
 				}
 				_isLoading = false;
 			}
@@ -135,6 +137,10 @@ namespace Engine.Settings
 				// Loaded data replaces the registered row object's content in place.
 				_settingsMap[filename].SetData(req.Data.ExGetDecryptedJson());
 			}
+			else
+			{
+				_hasLoadFailed = true;
+			}
 		}
 
 		static IEnumerator LoadingENScriptable(string filename, int version = -1)
@@ -151,6 +157,10 @@ namespace Engine.Settings
 				// Unloading with true also frees the loaded asset; the decrypted Json was already
 				// read from it.
 				req.Data.assetBundle.Unload(true);
+			}
+			else
+			{
+				_hasLoadFailed = true;
 			}
 		}
 
