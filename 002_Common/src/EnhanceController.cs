@@ -867,11 +867,11 @@ public class EnhanceController : SelectCardPanel
                 int findFoodIndex = 0;
 
                 double exp = _totalExp;
-                // Candidates are appended to any material already chosen by hand. The loop does
-                // not check the count already selected or duplicates against it.
-                for (int i = 0; i < _maxEatNumber; i++)
+                // Candidates are appended to any material already chosen by hand. The loop skips
+                // cards already chosen and stops once the selection limit is reached.
+                for (int i = 0; i < _autoFoodList.Count && _selectPlayerIDList.Count < _maxEatNumber; i++)
                 {
-                    if (i < _autoFoodList.Count)
+                    if (!_selectPlayerIDList.Contains(_autoFoodList[i]))
                     {
                         PlayerDB fooder = Datas.PlayerData.GetPlayerByPlayerId(_autoFoodList[i]);
                         _selectPlayerIDList.Add(fooder.PlayerId);
@@ -891,7 +891,7 @@ public class EnhanceController : SelectCardPanel
                     }
                 }
 
-                if (_selectPlayerIDList.Count > 0)
+                if (_selectPlayerIDList.Count > 0 && _autoFoodList.Count > 0)
                 {
                     UpdateEnhanceInfo();
                     UpdateSelectBlack();

@@ -661,6 +661,8 @@ namespace Game.Tests
 			EnhanceController enhance = (EnhanceController)StageManager.GetStage(SID.EnhanceController);
 			enhance.OnShowAll();
 			Tap(enhance, "p1");
+			// One is picked by hand first; auto-feeding adds to it and does not pick it again.
+			Tap(enhance, "e1");
 			enhance.OnAutoEatFood();
 
 			// Six bring it to 4500 exp.
@@ -673,9 +675,11 @@ namespace Game.Tests
 			Settle(() => Datas.PlayerData.GetPlayerByPlayerId("e1") == null);
 			Json sacrifice = Json.Parse(Sent(61)[0])["sacrifice"];
 			Assert.Equal(6, sacrifice.Count);
-			foreach (Json eaten in sacrifice)
+			HashSet<string> eaten = new HashSet<string>();
+			foreach (Json card in sacrifice)
 			{
-				Assert.StartsWith("e", eaten.StringValue);
+				Assert.StartsWith("e", card.StringValue);
+				Assert.True(eaten.Add(card.StringValue));
 			}
 		}
 
