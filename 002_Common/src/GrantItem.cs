@@ -127,6 +127,12 @@ public class GrantItem : SelectPanel
 
     public override void EndStage()
     {
+        if (_grantController != null)
+        {
+            _grantController.GrantEvent.RemoveCallback(
+                Grant.Event.GrantEventType.SELECT_ITEM,
+                OnItemPanel);
+        }
         base.EndStage();
     }
 
