@@ -296,6 +296,7 @@ public class GuideController : BaseStage {
 
     private IEnumerator GoToGuideBattle()
     {
+        battleStep = false;
         yield return 0;
         string battleTestData = Resources.Load<TextAsset>("Guide/GuideBattleData").text;
         Json gameJson = Json.Parse(battleTestData);
