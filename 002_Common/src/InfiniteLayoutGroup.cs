@@ -357,11 +357,12 @@ public class InfiniteLayoutGroup : LayoutGroup
             for (int i = 0, cnt = _eventParams.Count; i < cnt; ++i)
             {
                 RectTransform rt = _eventParams[i];
-                // Skips views destroyed since they were queued; a view that leaves the maps after
-                // being queued would make the _indexMap lookup throw.
-                if(rt != null)
+                // Skips views destroyed since they were queued and views that left the maps after
+                // being queued.
+                int idx;
+                if(rt != null && _indexMap.TryGetValue(rt, out idx))
                 {
-                    OnChildIndexChanged.Invoke(_indexMap[rt], rt.gameObject);
+                    OnChildIndexChanged.Invoke(idx, rt.gameObject);
                 }
             }
             _eventParams.Clear();
@@ -405,26 +406,27 @@ public class InfiniteLayoutGroup : LayoutGroup
         // 取得容器的世界坐标
         Rect selfWorldRect = GetWorldRect(rectTransform);
 
-        float cellWidth = ChildSize.x + Spacing.x;
-        float cellHeight = ChildSize.y + Spacing.y;
+        Vector2 worldScale = rectTransform.lossyScale;
+        float cellWidth = (ChildSize.x + Spacing.x) * worldScale.x;
+        float cellHeight = (ChildSize.y + Spacing.y) * worldScale.y;
         float startX = 0;
         float startY = 0;
         // 设定为父容器的大小
         if (MinSizeAsParent)
         {
-            float width = padding.horizontal + (ChildSize.x + Spacing.x) * horizontalCount - Spacing.x;
-            float height = padding.vertical + (ChildSize.y + Spacing.y) * verticalCount - Spacing.y;
+            float width = (padding.horizontal + (ChildSize.x + Spacing.x) * horizontalCount - Spacing.x) * worldScale.x;
+            float height = (padding.vertical + (ChildSize.y + Spacing.y) * verticalCount - Spacing.y) * worldScale.y;
             float absWidth = Mathf.Abs(selfWorldRect.width);
             float absHeight = Mathf.Abs(selfWorldRect.height);
             // childAlignment % 3 gives the column (0 left, 1 center, 2 right) and / 3 gives the
             // row, so the grid is offset by 0, half or all of the spare space.
-            startX = selfWorldRect.x + (absWidth - width) * ((int)childAlignment % 3 * 0.5f) + padding.left;
-            startY = selfWorldRect.y - (absHeight - height) * ((int)childAlignment / 3 * 0.5f) - padding.top;
+            startX = selfWorldRect.x + (absWidth - width) * ((int)childAlignment % 3 * 0.5f) + padding.left * worldScale.x;
+            startY = selfWorldRect.y - (absHeight - height) * ((int)childAlignment / 3 * 0.5f) - padding.top * worldScale.y;
         }
         else
         {
-            startX = selfWorldRect.x + padding.left;
-            startY = selfWorldRect.y - padding.top;
+            startX = selfWorldRect.x + padding.left * worldScale.x;
+            startY = selfWorldRect.y - padding.top * worldScale.y;
 
         }
 
@@ -444,8 +446,8 @@ public class InfiniteLayoutGroup : LayoutGroup
             scrollRectWorld = GetWorldRect(scrollRect.GetComponent<RectTransform>());
             // The viewport is widened by 20% of a cell on each side so items are placed slightly
             // before they scroll into view.
-            float offsetX = ChildSize.x * 0.2f;
-            float offsetY = ChildSize.y * 0.2f;
+            float offsetX = ChildSize.x * worldScale.x * 0.2f;
+            float offsetY = ChildSize.y * worldScale.y * 0.2f;
             scrollRectWorld.x -= offsetX;       // 左侧扩大其他（0.1f不够）
             scrollRectWorld.y += offsetY;       // 上侧扩大20%
             scrollRectWorld.width += offsetX * 2f; // 向左右两侧扩大其他（0.1f不够）
@@ -458,7 +460,7 @@ public class InfiniteLayoutGroup : LayoutGroup
                 {
                     float tx = startX + cellWidth * ix;
                     float ty = startY - cellHeight * iy;
-                    if(scrollRectWorld.Overlaps(new Rect(tx, ty, ChildSize.x, -ChildSize.y), true))
+                    if(scrollRectWorld.Overlaps(new Rect(tx, ty, ChildSize.x * worldScale.x, -ChildSize.y * worldScale.y), true))
                     {
                         if (showIndexX == -1)
                         {
@@ -484,7 +486,7 @@ public class InfiniteLayoutGroup : LayoutGroup
                 for(int iy = showIndexY + 1; iy < verticalCount; ++iy)
                 {
                     float ty = startY - cellHeight * iy;
-                    if (scrollRectWorld.Overlaps(new Rect(tx, ty, ChildSize.x, -ChildSize.y), true))
+                    if (scrollRectWorld.Overlaps(new Rect(tx, ty, ChildSize.x * worldScale.x, -ChildSize.y * worldScale.y), true))
                     {
                         ++showCountY;
                     }
@@ -570,7 +572,7 @@ public class InfiniteLayoutGroup : LayoutGroup
                         else if(Application.isPlaying && ChildPerfab != null)
                         {
                             c = (UnityEngine.Object.Instantiate(ChildPerfab) as GameObject).GetComponent<RectTransform>();
-                            c.SetParent(rectTransform);
+                            c.SetParent(rectTransform, false);
                             // New views are anchored top-left to match the insets from the left
                             // and top edges used below.
                             c.anchorMin = Vector2.up;
@@ -690,7 +692,8 @@ public class InfiniteLayoutGroup : LayoutGroup
         Vector3 p = rectTransform.TransformPoint(rect.x, rect.yMax, 0); 
         rect.x = p.x;
         rect.y = p.y;
-        rect.height *= -1;
+        rect.width *= rectTransform.lossyScale.x;
+        rect.height *= -rectTransform.lossyScale.y;
         return rect;
     }
 }

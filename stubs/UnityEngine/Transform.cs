@@ -35,6 +35,22 @@ namespace UnityEngine
 
 		public Vector3 localScale { get; set; }
 
+		/// <summary>
+		/// The scale in the world: the local scales up the hierarchy multiplied together.
+		/// </summary>
+		public Vector3 lossyScale
+		{
+			get
+			{
+				if (_parent == null)
+				{
+					return localScale;
+				}
+				Vector3 scale = _parent.lossyScale;
+				return new Vector3(scale.x * localScale.x, scale.y * localScale.y, scale.z * localScale.z);
+			}
+		}
+
 		public Quaternion rotation { get; set; }
 
 		/// <summary>
