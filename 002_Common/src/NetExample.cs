@@ -115,16 +115,15 @@ public class NetExample : MonoBehaviour
 	{
 		DebugEx.Log( "SendRID0 : 登入遊戲" );
 		RID0Request login = new RID0Request( token, account );
-		// SendLoginRrequest is not used here, so this Send returns null while disconnected and the
-		// login never goes out.
-		yield return NetManager.Send( login );
+		// SendLoginRrequest is used here so the login goes out while disconnected.
+		yield return NetManager.SendLoginRrequest( login, new NetMaskData( NetMaskType.TYPE_2 ) );
 
 		if( login.Result == null ) {
 			DebugEx.LogError( "SendRID0 is NULL" );
 			yield break;
 		}
 
-		// The session is stored only when status is 0, ssid is non-empty and newbie is 1.
+		// The session is stored only when status is 0 and ssid is non-empty.
 		// Otherwise the connection stays not connected.
 		if( login.Status == 0 ) {
 			string ssid = login.Result["ssid"].StringValue;
@@ -133,11 +132,9 @@ public class NetExample : MonoBehaviour
 			}
 
 			int newbie = login.Result["newbie"].IntValue;
-			if ( newbie == 1 )
-			{
-				string session = login.Result["session"].StringValue;
-				NetManager.OnLoginSuccess( ssid, session );
-			}
+			DebugEx.Log( "SendRID0 newbie:", newbie );
+			string session = login.Result["session"].StringValue;
+			NetManager.OnLoginSuccess( ssid, session );
 		}
 	}
 
