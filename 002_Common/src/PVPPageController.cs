@@ -113,8 +113,10 @@ public class PVPPageController : BaseStage
         PvpRankController.gameObject.SetActive(false);
         gameObject.SetActive(true);
         transform.localPosition = Vector3.zero;
-        // These are added again on every entry, so HideStage has to run between entries to keep
+        // These are removed before being added on every entry, so repeated entries keep
         // one handler each.
+        ApplicationEx.OnAppPause -= WhenAppPasue;
+        ApplicationEx.OnAppRestore -= WhenAppRestore;
         ApplicationEx.OnAppPause += WhenAppPasue;
         ApplicationEx.OnAppRestore += WhenAppRestore;
     }
