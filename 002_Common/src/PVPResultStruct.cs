@@ -13,6 +13,7 @@ public class PVPResultStruct
         Detail = data;
         AID = Aid;
         ItemIndex = itemIndex;
+        Status = status;
 
         Score = data["score"].IntValue;
 
@@ -47,7 +48,7 @@ public class PVPResultStruct
     public int Status { get; private set; }
     public bool StatusType
     {
-        // Status is never set in the constructor, so it stays 0 and this is false.
+        // Status is set in the constructor from the server's status code.
         get { return (Status > 10 && Status < 18)? true:false; }
     }
 
