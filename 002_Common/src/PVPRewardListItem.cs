@@ -68,8 +68,8 @@ public class PVPRewardListItem : MonoBehaviour {
     /// <returns></returns>
     public bool IsOpen()
     {
-        // activeInHierarchy also reads false when a parent is inactive, which would count a slot
-        // as open.
-        return !MaskUnopen.activeInHierarchy;
+        // activeSelf is read because activeInHierarchy also reads false when a parent is inactive,
+        // which would count a slot as open.
+        return !MaskUnopen.activeSelf;
     }
 }
