@@ -64,8 +64,9 @@ public class PlayerTeamInfoPanel : MonoBehaviour
 		//		野手
 		for (var i = 0; i < GameDefine.HITTER_NUMBER; i++)
         {
-			// An empty place in the order leaves its slot entry from the previous data and adds
-			// nothing to the total.
+			// An empty place in the order leaves its slot entry empty and adds nothing to the total.
+			_fielderPlayers[i] = null;
+			_fielderPost[i] = string.Empty;
 			if (hitterOrder.ContainsKey(i)){
 				var postID = (string)hitterOrder[i];
 				if (_allPlayer.ContainsKey(postID)){
@@ -87,6 +88,7 @@ public class PlayerTeamInfoPanel : MonoBehaviour
         //		投手
         for (var i = 0; i < GameDefine.PITCHER_NUMBER; i++)
         {
+			_pitcherPlayers[i] = null;
 			if (pitcherOrder.ContainsKey(i)){
 				var postID = (string)pitcherOrder[i];
 				if (_allPlayer.ContainsKey(postID)){
@@ -148,11 +150,13 @@ public class PlayerTeamInfoPanel : MonoBehaviour
         IList<string> PlayerIds = new List<string>();
         for (var i = 0; i < _fielderPlayers.Length; i++)
         {
+            if (_fielderPlayers[i] == null) continue;
             var pid = _fielderPlayers[i].PlayerId;
             PlayerIds.Add(pid);
         }
         for (var i = 0; i < _pitcherPlayers.Length; i++)
         {
+            if (_pitcherPlayers[i] == null) continue;
             var pid = _pitcherPlayers[i].PlayerId;
             PlayerIds.Add(pid);
         }
