@@ -44,8 +44,8 @@ public class PrefabAndContainer
 
     private IEnumerator CheckClose(GameObject go)
     {
-        // Polls once per frame until the child is deactivated.
-        while(go.activeSelf)
+        // Polls once per frame until the child is deactivated or destroyed.
+        while(go != null && go.activeSelf)
         {
             yield return null;
         }
