@@ -207,7 +207,7 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IEventSystemHandler, IBegi
             _scrollItems[i].Panel.transform.localPosition = pos[i];
             // Page shown by each panel, wrapped into range. For example, with num 0 and pageNum 3
             // the panels show pages 2, 0 and 1.
-            _scrollItems[i].Index = (num + i - 1 + pageNum) % pageNum;
+            _scrollItems[i].Index = (num + i - 1 + pageNum) % Math.Max(pageNum, 1);
         }
 
         //非循環滑動時,第一頁和最後一頁兩側的圖片要移開
@@ -361,7 +361,7 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IEventSystemHandler, IBegi
         //需要判斷的是 _scrollItems[1].Panel.transform.localPosition.x當前頁面位置 - 目前總頁面寬度 (因為我們要位移一個畫面而已)
         _scrollItems[0].Panel.transform.localPosition =
             new Vector3(_scrollItems[1].Panel.transform.localPosition.x - scrollRectRange.x ,scrollPos.y, 0);
-        _scrollItems[0].Index = (_currentPage - 1 + pageNum) % pageNum;
+        _scrollItems[0].Index = (_currentPage - 1 + pageNum) % Math.Max(pageNum, 1);
         if (isLoop == false)
         {
             if (_currentPage == 0)
@@ -423,7 +423,7 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IEventSystemHandler, IBegi
         _scrollItems[2].Panel.transform.localPosition =
             new Vector3(_scrollItems[1].Panel.transform.localPosition.x + scrollRectRange.x, scrollPos.y,0);
         // No + pageNum is needed here because _currentPage + 1 is never negative.
-        _scrollItems[2].Index = (_currentPage + 1) % pageNum;
+        _scrollItems[2].Index = (_currentPage + 1) % Math.Max(pageNum, 1);
         if (isLoop == false)
         {
             if (_currentPage == pageNum - 1)
