@@ -31,9 +31,10 @@ public class SeasonRankingAwardRow : MonoBehaviour
         TxTitle.text = title;
         // Item i goes into container i after that container is emptied, so a reused row never
         // keeps old icons. There must be no more items than containers.
+        for (int i = 0; i < ItemContainers.Length; i++)
+            ItemContainers[i].transform.ExRemoveAllChildren();
         for (int i = 0; i < items.Length; i++)
         {
-            ItemContainers[i].transform.ExRemoveAllChildren();
             items[i].AddResourceIconObj(ItemContainers[i]);
         }
     }
