@@ -167,7 +167,7 @@ public class SeasonRecordRecordPage : BasePage
 
                 // Names are looked up only when there are players; an empty list blanks the name
                 // columns instead.
-                if (v.Length > 0)
+                if (v != null && v.Length > 0)
                 {
                     // The roster of the viewed team maps each player id to card data, and the
                     // first field of that data builds the player.
@@ -175,6 +175,11 @@ public class SeasonRecordRecordPage : BasePage
 
                     for(int i = 0; i < TxNames.Length; i++)
                     {
+                        if (i >= v.Length)
+                        {
+                            TxNames[i].text = string.Empty;
+                            continue;
+                        }
                         string playerId = v[i].PlayerId;
 
                         _playerIds.Add(playerId);
