@@ -200,17 +200,18 @@ public class SettingInvite : MonoBehaviour
     }
 
     /// <summary>
-    /// This has no null or success check. The success message and the refresh of invite rewards and
-    /// mail run for every status, including after the status 11 error.
+    /// This has no null check. The success message and the refresh of invite rewards and mail run
+    /// only on status 0; any other status shows the error and stops.
     /// </summary>
     IEnumerator ReceiveReward()
     {
         var req = new RID722Request();
         yield return NetManager.Send(req);
 
-        if (req.Status == 11)
+        if (req.Status != 0)
         {
             MainControl.ShowNetErrorMsg("領取失敗");
+            yield break;
         }
         MessageManager.YesMessage(SBSettings.String[5607].Msg);
         CoroutineEx.StartCoroutine(AllBuildStatus.RequestListsBuildsInfos(new UpdateBuildStatusType[]{UpdateBuildStatusType.UPDATE_INVITE_REWARD ,UpdateBuildStatusType.MAIL}));
