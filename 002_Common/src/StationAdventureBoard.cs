@@ -126,6 +126,13 @@ public class StationAdventureBoard : MonoBehaviour
         // Gives the close animation time to play before card data is reapplied.
         yield return new WaitForSeconds(0.3f);
 
+        if(ArrCard != null)
+        {
+            ArrCard.ForEach( c => {
+                c.ClearDatas();
+            });
+        }
+
         yield return CoroutineEx.StartCoroutine(InitialCardBoard());
         yield return CoroutineEx.StartCoroutine(SetInitialCardsData());
 
