@@ -62,8 +62,11 @@ public class TextTipController : TipBase {
 
         TipText.text = sb.ToString();
         GameObject canvas = GameObject.Find("Canvas");
-        // Each shown tip adds a new mask under "Canvas"; only the latest is kept in the static
-        // field for removal.
+        // Each shown tip replaces any earlier mask with a new one under "Canvas"; it is kept in
+        // the static field for removal.
+        if (mask != null) {
+            Destroy(mask);
+        }
         mask = canvas.ExAddChild(TipMask2Prefab);
     }
 
