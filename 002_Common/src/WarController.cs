@@ -107,9 +107,12 @@ public class WarController : BaseStage {
 			// 取得所有州郡資訊
 			yield return CoroutineEx.StartCoroutine(MainControl.Instance.GetWarData());
 		}
-		// This assumes CurrentLevel names a region that exists in the loaded war data, because
-		// GetLevelData is dereferenced without a null check.
-		if (!Datas.WarData.GetLevelData(CurrentLevel).IsContainSubLevelData()) {
+		if (!Datas.WarData.IsContainWarData()) {
+			yield break;
+		}
+		// The stage details are requested only when CurrentLevel names a region in the loaded war data.
+		WarLevelStruct LevelData = Datas.WarData.GetLevelData(CurrentLevel);
+		if (LevelData != null && !LevelData.IsContainSubLevelData()) {
 			// 取得單一州郡詳細進度資料
 			yield return CoroutineEx.StartCoroutine(GetLevelDetailInfo(CurrentLevel));
 		}
@@ -134,7 +137,7 @@ public class WarController : BaseStage {
 		yield return CoroutineEx.StartCoroutine(CheckSubLevelData());
 		// The data is checked again because either request may have failed. On failure the level
 		// is reset to -1 so the next show goes back to the region menu.
-		if (Datas.WarData.IsContainWarData() && Datas.WarData.GetLevelData(CurrentLevel).IsContainSubLevelData()) {
+		if (Datas.WarData.IsContainWarData() && Datas.WarData.GetLevelData(CurrentLevel) != null && Datas.WarData.GetLevelData(CurrentLevel).IsContainSubLevelData()) {
 			BackTo = OnEnterLevelMenu;
 			yield return CoroutineEx.StartCoroutine(LoadMapImage());
 			CoroutineEx.StartParallelRoutines(StageManager.HideStage(SID.WarLevelMenu), StageManager.ShowStage(SID.WarMap, null));

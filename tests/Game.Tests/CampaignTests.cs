@@ -288,6 +288,13 @@ namespace Game.Tests
 			Reply(192, 12, "{}");
 			Run(war.Fight(1, 2));
 			Assert.Null(Datas.WarData.ResultData);
+
+			// A region the loaded war data does not hold is not entered, and the mask goes away.
+			LoadMask();
+			war.CurrentLevel = 2;
+			Run(war.OnEnterLevel());
+			Assert.Equal(-1, war.CurrentLevel);
+			Assert.False(NetLoadMaskObj.Instance.BallMask.activeSelf);
 		}
 
 		[Fact]
