@@ -320,7 +320,7 @@ public class WarMap : BaseStage
         if (param != null)
         {
             WarLevelStruct level = Datas.WarData.GetLevelData(_warController.CurrentLevel);
-            if (level != null && (int)param[0] == level.ID)
+            if (level != null && _mapObj != null && (int)param[0] == level.ID)
             {
                 // Closes every building on the map and removes the attack flag so the finished
                 // event cannot be played further.
