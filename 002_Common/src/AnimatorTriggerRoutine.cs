@@ -93,11 +93,11 @@ public class AnimatorTriggerRoutine : System.Collections.IEnumerator, IAdvancedR
 	}
 
 	/// <summary>
-	/// Stop leaves animator.speed where it is, so a paused routine that is stopped keeps the
-	/// animator at speed 0.
+	/// A paused routine is resumed first, so stopping it gives the animator back its speed.
 	/// </summary>
 	public void Stop()
 	{
+		Pause = false;
 		_state = TriggerState.Complete;
 	}
 
