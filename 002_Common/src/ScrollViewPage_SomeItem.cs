@@ -128,7 +128,7 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IEventSystemHandler, IBegi
     {
         pageNum = MaxPage < 0 ? 0 : MaxPage;
 
-        _scrollRect = this.transform.GetComponent<ScrollRect>() as ScrollRect;
+        _scrollRect = this.transform.GetComponent<ScrollRect>();
         _scrollRect.horizontalScrollbar = null;
         _scrollRect.verticalScrollbar = null;
 

@@ -879,7 +879,7 @@ public class CardPackContent : SelectPanel
 
 	protected override void ResetItem(GameObject obj, int index)
 	{
-		var script = obj.GetComponent<CardPackContentObj>() as CardPackContentObj;
+		var script = obj.GetComponent<CardPackContentObj>();
         if (script != null)
         {
             ProbabilityFormStruct info = _cardPackContentList[index];
