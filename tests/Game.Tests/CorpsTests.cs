@@ -248,11 +248,6 @@ namespace Game.Tests
 			return data;
 		}
 
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
-		}
-
 		/// <summary>
 		/// Runs a routine of the game's, as its screens start them, until it ends.
 		/// </summary>

@@ -30,7 +30,7 @@ namespace Game.Tests
 		{
 			NetManager.Initialize(_server.Url + "includes/tools/mobile_gateway.php", NetMode.Version1);
 			LoginRequest login = LoginRequest.Login("player", "pw", "7", GamePlatform.Google);
-			Routines.Run(Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
+			Routines.Run(Routines.Wait(NetManager.SendLoginRrequest(login, new NetMaskData(NetMaskType.NONE))));
 			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
 			lock (_replies)
 			{
@@ -60,11 +60,6 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			_server.Dispose();
-		}
-
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
 		}
 
 		private KeyValuePair<int, string> Answer(LocalServer.Hit hit)

@@ -22,6 +22,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A routine that ends when what the game hands back to wait on (a coroutine, say) has.
+		/// </summary>
+		public static IEnumerator Wait(object wait)
+		{
+			yield return wait;
+		}
+
+		/// <summary>
 		/// Runs frames until the routine has ended, five seconds at the most.
 		/// </summary>
 		public static void Run(IEnumerator routine)

@@ -54,11 +54,7 @@ namespace Game.Tests
 		{
 			ServeGameSettings(hit => LocalServer.Reply(404, ""));
 
-			IEnumerator Loading()
-			{
-				yield return SettingsManager.LoadGameSettings();
-			}
-			Run(Loading());
+			Run(Wait(SettingsManager.LoadGameSettings()));
 
 			// The tables could not be downloaded, so the settings do not count as loaded.
 			Assert.False(SettingsManager.IsLoaded);

@@ -235,11 +235,6 @@ namespace Game.Tests
 			NetManager.OnLoginSuccess(login.Result["ssid"].StringValue, login.Result["session"].StringValue);
 		}
 
-		private static IEnumerator Wait(object wait)
-		{
-			yield return wait;
-		}
-
 		/// <summary>
 		/// The login screen as the Login scene holds it, once the shared canvas exists; it is not
 		/// started, so it does not fetch the server list from the game's fixed address, and the
