@@ -19,14 +19,7 @@ namespace Common.Data
             _cardIDs = new List<string>();
             _cardByCamp = new Dictionary<int, int>();
             _cardByQuality = new Dictionary<int, int>();
-            foreach (int val in Enum.GetValues(typeof(Players.Enums.PlayerCamp)))
-            {
-                _cardByCamp.Add(val, 0);
-            }
-            foreach (int val in Enum.GetValues(typeof(Players.Enums.PlayerQuality)))
-            {
-                _cardByQuality.Add(val, 0);
-            }
+            Clear();
         }
 
         /// <summary>
