@@ -19,7 +19,7 @@ public class Config {
     /// <summary>
     /// Where the settings files below are downloaded from; a start may point it at another host.
     /// </summary>
-    public static string SettingsUrl = "http://dl.sbm.example/SBM/settings/";
+    public static string SettingsUrl = "https://dl.sbm.example/SBM/settings/";
 
     public static string VersionPositionPath { get { return SettingsUrl + "version_position.en"; } }
 

@@ -67,6 +67,7 @@ public class CorpsListsController : MonoBehaviour
     private void UpdatePage()
     {
         pageSelectorCommom.TotalPage =Datas.CorpsData.PageListData.TotalPage;
+        pageSelectorCommom.CurrentPage = Datas.CorpsData.PageListData.CurrentPage;
         _rightPanel.Show();
         // The left panel shows the first row's club. If that row is empty, it receives null and is
         // cleared.

@@ -37,9 +37,9 @@ public class MailRewardRow : MonoBehaviour
             this.TxSubName.text = this._row.SubName;
             this.TxDate.text = StringExtension.ExCombineString("發送日期\n{1}", new object[] { this._row.Time });
 
-            // Items beyond ItemContainers.Length would index past the array; the second loop
-            // clears the unused containers so icons from a previous row do not linger.
-            int i = 0, count = row.Items.Length;
+            // Items beyond ItemContainers.Length are not shown; the second loop clears the unused
+            // containers so icons from a previous row do not linger.
+            int i = 0, count = Mathf.Min(row.Items.Length, this.ItemContainers.Length);
             for(; i < count; ++i)
             {
                 this.ItemContainers[i].transform.ExRemoveAllChildren();

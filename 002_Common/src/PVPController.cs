@@ -151,9 +151,8 @@ public class PVPController : MonoBehaviour
     {
 
 		AudioManagerEx.Play(AudioID.Click1);
-        // CurrItem() returns null when no tab is checked, so this line throws instead of reaching
-        // the warning.
-        if (CurrItem().PlayerInfoStruct == null)
+        // CurrItem() returns null when no tab is checked.
+        if (CurrItem() == null || CurrItem().PlayerInfoStruct == null)
         {
             DebugEx.LogWarning("Watch Team 失敗! 此資料不存在!");
             return;
@@ -207,10 +206,10 @@ public class PVPController : MonoBehaviour
             return;
         }
 
-        if (CurrItem().PlayerInfoStruct == null)
+        if (CurrItem() == null || CurrItem().PlayerInfoStruct == null)
         {
             DebugEx.LogWarning("開戰失敗! 資料不存在，重新更新");
-            // The selected slot is empty, so the page is moved on to show valid opponents.
+            // No slot is selected, or it is empty, so the page is moved on to show valid opponents.
             Datas.PvpData.ChangePageListing();
             UpdatePlayerListUI();
             return;

@@ -97,8 +97,8 @@ public class TeamEditorController : BaseStage
     /// <param name="param">顯示時的參數</param>
     public override IEnumerator ShowStage(SID fromSid, object[] param)
     {
-        // Team indexes changed this session; cleared on save or when a revert removes them, and
-        // read by SaveTeam to decide what goes to the server.
+        // Team indexes changed this session; cleared when the server takes the save or when a
+        // revert removes them, and read by SaveTeam to decide what goes to the server.
         _readySaveTeam = new List<int>();
         _oldTeamNum = PlayerData.CurrectTeamNum;
         // Snapshot of every team's lineup taken on entry so OnRevertTeamEdit can restore it; the
@@ -443,9 +443,8 @@ public class TeamEditorController : BaseStage
                 saveTeam[_readySaveTeam[i] + 1] = PlayerData.GetTargetTeamContent(_readySaveTeam[i]);
             }
 
+            // The pending list is cleared by SaveTeamEditor only when the server accepts the save.
             yield return CoroutineEx.StartCoroutine(SaveTeamEditor(PlayerData.CurrectTeamNum, saveTeam, isComplete));
-            // The pending list is cleared after the request whether or not the server accepted it.
-            _readySaveTeam.Clear();
         }
         yield break;
     }
@@ -492,8 +491,9 @@ public class TeamEditorController : BaseStage
     {
         yield return CoroutineEx.StartCoroutine(SaveTeam(isComplete));
 
-        // Hiding is skipped while the guide mission step handles leaving the screen.
-        if (!GuideMission.checkDoorMission(true))
+        // Hiding is skipped while a save the server refused is pending, or while the guide mission
+        // step handles leaving the screen.
+        if (_readySaveTeam.Count == 0 && !GuideMission.checkDoorMission(true))
         {
             CoroutineEx.StartCoroutine(StageManager.HideStage(SID.TeamEditorController));
         }
@@ -537,7 +537,7 @@ public class TeamEditorController : BaseStage
     {
         yield return CoroutineEx.StartCoroutine(SaveTeam(isComplete));
 
-        if (!GuideMission.checkDoorMission(true))
+        if (_readySaveTeam.Count == 0 && !GuideMission.checkDoorMission(true))
         {
             CoroutineEx.StartCoroutine(MainMenuController.Show());
         }
@@ -627,6 +627,7 @@ public class TeamEditorController : BaseStage
         {
             // The assignment only changes the local parameter; the caller never sees it.
             isComplete = true;
+            _readySaveTeam.Clear();
             yield return CoroutineEx.StartCoroutine(StageManager.AddStage(SID.TeamEditorSaveComplete, new object[]{SID.TeamEditorSaveComplete}));
         }
         else

@@ -330,8 +330,8 @@ public class TipManager
 
         // 下邊
         float wBottom = canvsHeightHalf - tipHeight;
-        // The y clamp assumes the pivot is at the tip's top, so tip height is subtracted only from
-        // the upper bound.
+        // The y clamp assumes the pivot is at the tip's top, so tip height is subtracted from both
+        // bounds.
         if (pos.y > wBottom)
         {
             pos.y = wBottom - offset;
@@ -339,7 +339,7 @@ public class TipManager
         // 上邊
         else if (Math.Abs(pos.y) + tipHeight > canvsHeightHalf)
         {
-            pos.y = -(canvsHeightHalf - offset);
+            pos.y = -(canvsHeightHalf - tipHeight - offset);
         }
 
         return pos;

@@ -624,14 +624,15 @@ public class TimerEx
 
         public void RemoveTimer(Action<float> callback)
         {
-            // Only timers already active are matched, so one still waiting in _adds is not
-            // removed.
+            // A timer still waiting in _adds is dropped from there too.
             _removes.AddRange(_timers.FindAll(t => t.callback == callback));
+            _adds.RemoveAll(t => t.callback == callback);
         }
 
         public void RemoveTimer(object target)
         {
             _removes.AddRange(_timers.FindAll(t => t.target == target));
+            _adds.RemoveAll(t => t.target == target);
         }
 
         void Update()

@@ -227,11 +227,6 @@ public class WarLevelStruct {
         DebugEx.Log("據點更新資料 Id ", subLevelId, " ", data.ToString());
         // Only a win (first value 1) changes anything.
         if (data[0].IntValue == 1) {
-            // The clear check runs before the stronghold is updated, so the part just won is not
-            // yet counted.
-            if(ClearSubLevelNum == AllSubLevelNum)
-                State = WarMapState.CLEAR;
-
             for (int i = 0; i < data[1].Count; i++) {
                 if ((int)data[1][i] == 1)
                     SoulNum ++;
@@ -240,6 +235,10 @@ public class WarLevelStruct {
             if (_subLevelData.ContainsKey(subLevelId)) {
                 _subLevelData[subLevelId].Update(data);
             }
+
+            // The clear check runs after the stronghold is updated, so the part just won counts.
+            if(ClearSubLevelNum == AllSubLevelNum)
+                State = WarMapState.CLEAR;
 
             // The next stronghold is opened only if it exists and is still locked.
             int nextSubLevelId = CheckNextSubLevel(subLevelId);

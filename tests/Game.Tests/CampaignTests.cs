@@ -93,6 +93,7 @@ namespace Game.Tests
 			MessageManager.ClearMessage();
 			Resources.Place("Message/Prefab/MessageYes", null);
 			Resources.Place("Prefab/Stage/BattleReduceResultPanel", null);
+			Resources.Place("ResourceItem/Icon/CountableItemIcon", null);
 			Resources.Place("Prefab/Stage/ActivityController", null);
 			Resources.Place("Prefab/Stage/WarSubLevelInfoPanel", null);
 			Resources.Place("War/Prefab/Building/BuildingSource", null);
@@ -267,6 +268,25 @@ namespace Game.Tests
 			// Quick results: the battle's result goes to the reduced result panel.
 			Panel panel = (Panel)StageManager.GetStage(SID.BattleReduceResultPanel);
 			Assert.Equal(1, ((Json)panel.Shown[0])["progress"][0].IntValue);
+		}
+
+		[Fact]
+		public void AWinAtTheLastStrongholdLeftClearsTheRegion()
+		{
+			// A region's fifteen strongholds, fourteen of them won already.
+			string parts = string.Empty, won = string.Empty;
+			for (int i = 1; i <= 15; i++)
+			{
+				parts += ",\"part_" + i + "\":" + (10 + i);
+				won += i == 15 ? string.Empty : (i == 1 ? "" : ",") + "\"" + i + "\":[1,[1,1,1],{\"c\":1}]";
+			}
+			SBSettings.Stage.SetData(Json.Parse("{\"1\":{\"id\":1,\"name\":1,\"limit_lv\":1" + parts + "}}"));
+			Datas.WarData.SetData(Json.Parse("{\"list\":{\"1\":[14,42,0,-1]}}"));
+			Datas.WarData.SetSubLevelInfo(1, Json.Parse("{" + won + "}"));
+
+			Datas.WarData.SetResultData(1, 15, Json.Parse("{\"progress\":[1,[1,1,1],{\"c\":1}],\"pay\":[],\"res\":[]}"));
+
+			Assert.Equal(WarMapState.CLEAR, Datas.WarData.GetLevelData(1).State);
 		}
 
 		[Fact]
@@ -557,8 +577,9 @@ namespace Game.Tests
 		[Fact]
 		public void MailListsItsRewardsAndTakingOneAddsItAndDropsItFromTheList()
 		{
+			// The first mail carries two items, one more than its row has places for.
 			Reply(94, 0, "[0,[{\"id\":7,\"time\":\"2026-01-02 10:00:00\",\"reward\":{\"name\":\"Gift\",\"sub_name\":\"For you\","
-				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}},"
+				+ "\"type_1\":2,\"quantity_1\":100,\"items_1\":0,\"type_2\":2,\"quantity_2\":5,\"items_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}},"
 				+ "{\"id\":9,\"time\":\"2026-01-03 10:00:00\",\"reward\":{\"name\":\"Bonus\",\"sub_name\":\"\","
 				+ "\"type_1\":0,\"type_2\":0,\"type_3\":0,\"type_4\":0,\"type_5\":0}}]]");
 			// The mail row's prefab: its texts and its Take button, which takes the row's reward.
@@ -569,7 +590,10 @@ namespace Game.Tests
 			prefab.TxDate = Child<Text>(rowPrefab, "Date");
 			prefab.BtnTake = Child<GrayButtonWithChildren>(rowPrefab, "Take");
 			prefab.BtnTake.GetComponent<Button>().onClick.AddListener(prefab.GetReward);
-			prefab.ItemContainers = new GameObject[0];
+			prefab.ItemContainers = new[] { Child<Image>(rowPrefab, "Item").gameObject };
+			GameObject icon = Prefab("CountableItemIcon");
+			icon.AddComponent<CountableItemIcon>();
+			Resources.Place("ResourceItem/Icon/CountableItemIcon", icon);
 			// The reward page, its list of rows from that prefab starting empty.
 			GameObject page = Make("MailPageReward");
 			page.SetActive(false);
@@ -592,6 +616,7 @@ namespace Game.Tests
 			MailRewardRow gift = Rows(mail)[0];
 			Assert.Equal(new[] { "Gift", "For you" }, new[] { gift.TxName.text, gift.TxSubName.text });
 			Assert.True(gift.BtnTake.EnableButton);
+			Assert.Equal(1, gift.ItemContainers[0].transform.childCount);
 			int money = Datas.UserData.Money;
 			Reply(95, 0, "{\"normal\":[[2,100]]}");
 

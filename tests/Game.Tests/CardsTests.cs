@@ -1127,7 +1127,7 @@ namespace Game.Tests
 			GivePlayer(string.Join(",", cards), fielders, pitchers);
 			TeamEditorPrefab();
 			Reply(472, 0, "{'h':" + Nine() + ",'f':{},'p':" + Nine() + "}");
-			Reply(52, 0, "{}");
+			Reply(52, RID_STATUS.RID_TEAM_MEMBER_CHANGE_INVALID, "{}");
 
 			Run(TeamEditorController.Show());
 			TeamEditorController editor = (TeamEditorController)StageManager.GetStage(SID.TeamEditorController);
@@ -1159,11 +1159,20 @@ namespace Game.Tests
 			Assert.Equal(Datas.PlayerData.Pitchers[0].ToString(), Datas.PlayerData.Pitchers[1].ToString());
 			Assert.Equal("f2", Datas.PlayerData.Fielders[1]["1"].StringValue);
 
+			// The server refuses the save: its error comes up and the editor stays with both teams
+			// still to save.
 			Run(editor.OnBack());
-			Settle(() => Sent(52).Count == 1);
+			Settle(() => Messages().Count == 1);
+			Assert.Equal(new[] { "陣容更動不合法" }, Messages());
+			Assert.True(editor.gameObject.activeSelf);
+			Assert.True(editor.IsEditor(0) && editor.IsEditor(1));
+			Reply(52, 0, "{}");
+			Run(editor.OnBack());
+			Settle(() => Sent(52).Count == 2 && !editor.gameObject.activeSelf);
 
 			// Both teams changed are saved, team 2 now chosen; the server counts teams from 1.
-			Json saved = Json.Parse(Sent(52)[0]);
+			Assert.Equal(Sent(52)[0], Sent(52)[1]);
+			Json saved = Json.Parse(Sent(52)[1]);
 			Assert.Equal(2, saved["use"].IntValue);
 			for (int team = 1; team <= 2; team++)
 			{

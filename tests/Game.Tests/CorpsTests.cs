@@ -336,6 +336,54 @@ namespace Game.Tests
 			Assert.Equal(new[] { "D70061" }, NoticeWindow.Shown);
 		}
 
+		[Fact]
+		public void TheCorpsListOpensAgainOnItsFirstPageWithItsPageSelectorThere()
+		{
+			// The page selector the list loads, kept under an object that stays off.
+			GameObject prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+			prefabs.transform.SetParent(_root.transform, false);
+			CommonPageSelector selector = new GameObject("CommonPageSelector").AddComponent<CommonPageSelector>();
+			selector.transform.SetParent(prefabs.transform, false);
+			selector.BtnFirst = new GameObject("First").AddComponent<ButtonEx2>();
+			selector.BtnPrev = new GameObject("Prev").AddComponent<ButtonEx2>();
+			selector.BtnNext = new GameObject("Next").AddComponent<ButtonEx2>();
+			selector.BtnLast = new GameObject("Last").AddComponent<ButtonEx2>();
+			foreach (ButtonEx2 button in new[] { selector.BtnFirst, selector.BtnPrev, selector.BtnNext, selector.BtnLast })
+			{
+				button.transform.SetParent(selector.transform, false);
+			}
+			Resources.Place(CommonPageSelector.ComonPrefabURL, selector.gameObject);
+			CorpsListsController lists = Screen<CorpsListsController>(false);
+			lists._leftPanel = Screen<CorpsListsLeftPanel>();
+			lists._rightPanel = Screen<CorpsListsRightPanel>();
+			lists._rightPanel.transform.SetParent(lists.transform, false);
+			lists._rightPanel.listItem = new[] { Screen<CorpsListsRightItem>() };
+			string page = ",3],\"list\":[" + League(7, "Tigers", "Ann", 2, 0, 3, 1) + "]}";
+			try
+			{
+				Reply(402, 0, "{\"p\":[1" + page);
+				Run(lists.Show());
+				Reply(402, 0, "{\"p\":[3" + page);
+				lists.pageSelectorCommom.BtnLast.onClick.Invoke();
+				RunUntil(() => Sent(402).Count == 2 && Datas.CorpsData.PageListData.CurrentPage == 3);
+				lists.Hide();
+
+				Reply(402, 0, "{\"p\":[1" + page);
+				Run(lists.Show());
+				Assert.Equal(1, lists.pageSelectorCommom.CurrentPage);
+				Reply(402, 0, "{\"p\":[2" + page);
+				lists.pageSelectorCommom.BtnNext.onClick.Invoke();
+				RunUntil(() => Sent(402).Count == 4);
+			}
+			finally
+			{
+				Resources.Place(CommonPageSelector.ComonPrefabURL, null);
+			}
+
+			Assert.Equal(new[] { "{\"p\":1}", "{\"p\":3}", "{\"p\":1}", "{\"p\":2}" }, Sent(402));
+		}
+
 		/// <summary>
 		/// The corps stage as its scene holds it, on a canvas of the scene's name, where its top bar
 		/// is looked up: the list and league screens with their pages, the top bar's place
@@ -770,6 +818,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { "{\"type\":1,\"id\":\"b2\"}" }, Sent(58));
 			Assert.Equal(new[] { "b1", "b3", "b4" }, Datas.PvpData.PlayerListData.ConvertAll(p => p.ID));
 			Assert.Equal(new[] { 55, 3, 2 }, new[] { Datas.PvpData.OwnStruct.ScoreByDay, Datas.PvpData.OwnStruct.ComboWin, Datas.PvpData.OwnStruct.Morale });
+
+			// With no opponent's tab checked, looking at a team does nothing, and a fight sends nothing
+			// and shows the list's page again.
+			bob.ItemButton.IsOn = false;
+			pvp.playerItem = new PVPRighItem[3];
+			for (int i = 0; i < pvp.playerItem.Length; i++)
+			{
+				pvp.playerItem[i] = Screen<PVPRighItem>();
+				pvp.playerItem[i].CampController = Add<PVPCampController>();
+				pvp.playerItem[i].CampController.ImgCamps = new[] { new GameObject("Wei"), new GameObject("Shu"), new GameObject("Wu"), new GameObject("Qun") };
+			}
+			pvp.WatchTeam();
+			pvp.Fight(1);
+			Assert.Single(Sent(58));
+			Assert.Equal(new[] { "b1", "b3", "b4" }, Array.ConvertAll(pvp.playerItem, p => p.PlayerInfoStruct.ID));
 		}
 
 		[Fact]

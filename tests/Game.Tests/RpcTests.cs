@@ -86,5 +86,27 @@ namespace Game.Tests
 
 			Assert.Empty(_calls);
 		}
+
+		/// <summary>
+		/// The peer resets the link: with a keep-alive of 0 a frame's keep-alive send meets the reset
+		/// first, with 5 the receive does.
+		/// </summary>
+		[Theory]
+		[InlineData(0)]
+		[InlineData(5)]
+		public void ALinkThePeerResetsIsClosedAndReportedOnce(int keepAlive)
+		{
+			int disconnects = 0;
+			_rpc.OnDisconnect = rpc => disconnects++;
+			_rpc.KeepAlive = keepAlive;
+			_chat.Socket.LingerState = new LingerOption(true, 0);
+			_chat.Socket.Close();
+
+			RunFor(30);
+			_rpc.Close();
+
+			Assert.Equal(1, disconnects);
+			Assert.False(_rpc.IsConnected());
+		}
 	}
 }

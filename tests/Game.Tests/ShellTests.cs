@@ -621,6 +621,19 @@ namespace Game.Tests
 			holder.SetActive(false);
 			TipManager.ShowTip(global::Tip.TipID.NormalTip, "Hidden", Vector3.zero, holder);
 			Assert.Equal("Rations", Tip(_canvas, global::Tip.TipID.ItemTip));
+
+			// A tip, 100 high with its pivot at its top, asked for at the 600 high canvas's lower
+			// edge, is raised to show whole above the 10 unit margin.
+			RectTransform canvas = _canvas.GetComponent<RectTransform>();
+			Vector2 size = canvas.sizeDelta;
+			canvas.sizeDelta = new Vector2(800, 600);
+			GameObject low = Make("Low", typeof(RectTransform));
+			TipManager.ShowNewTip(global::Tip.TipID.ItemTipAdd, "Low", new Vector3(0, -295, 0), low);
+			FrameLoop.Step();
+			FrameLoop.Step();
+			FrameLoop.Step();
+			canvas.sizeDelta = size;
+			Assert.Equal(-190f, low.transform.Find("ItemTipAdd").position.y);
 		}
 
 		[Fact]

@@ -179,14 +179,14 @@ namespace TELDALOR
 				}
 				return;
 			}
-			// Any send also resets the keep-alive timer, so pings only go out when the link has
-			// been idle.
-			if (Convert.ToInt32(DateTime.Now.Subtract(_last_alive).TotalSeconds) >= KeepAlive)
-			{
-				SysAlive();
-			}
 			try
 			{
+				// Any send also resets the keep-alive timer, so pings only go out when the link has
+				// been idle.
+				if (Convert.ToInt32(DateTime.Now.Subtract(_last_alive).TotalSeconds) >= KeepAlive)
+				{
+					SysAlive();
+				}
 				if (Recv() >= 0)
 				{
 					Dispatch();
@@ -235,14 +235,22 @@ namespace TELDALOR
 			Send(packet);
 		}
 
+		/// <summary>
+		/// A link that broke in a send or receive no longer counts as connected, but its socket is
+		/// still open and is closed here; a closed socket is let go, so it is closed once.
+		/// </summary>
 		public void Close()
 		{
-			if (!IsConnected())
+			if (_sock == null || Connecting)
 			{
 				return;
 			}
-			_sock.Shutdown(SocketShutdown.Both);
+			if (_sock.Connected)
+			{
+				_sock.Shutdown(SocketShutdown.Both);
+			}
 			_sock.Close();
+			_sock = null;
 			_last_connect = DateTime.Now;
 			if (OnDisconnect != null)
 			{
@@ -292,6 +300,7 @@ namespace TELDALOR
 		{
 			Connecting = false;
 			_sock.Close();
+			_sock = null;
 			if (OnErrorConnect != null)
 			{
 				OnErrorConnect(this);

@@ -312,8 +312,8 @@ public class LeagueData
     }
 
     /// <summary>
-    /// The old leader is reset to POSITION_NON. The final line indexes newLeaderID without a check
-    /// and throws if that member is not in the map.
+    /// The old leader is reset to POSITION_NON. The leader's name changes only when the new leader
+    /// is in the map.
     /// </summary>
     public void SetReplaceLeaderPosition(string oldLeaderID, string newLeaderID)
     {
@@ -325,9 +325,8 @@ public class LeagueData
         if (LeagueMap.ContainsKey(newLeaderID))
         {
             LeagueMap[newLeaderID].SetPosition(MemberStruct.POSITION_LEADER);
+            this.LeaderName = LeagueMap[newLeaderID].Name;
         }
-
-        this.LeaderName = LeagueMap[newLeaderID].Name;
     }
 
     public void SetReplacePostion(string AID, int newPosition)
